@@ -1,0 +1,1 @@
+-- PostgreSQL schema of the tables that the module's SQL reads and writes.

@@ -1,0 +1,25 @@
+#!/bin/bash
+# Installs what a fresh machine lacks (Debian's packages), starts PostgreSQL on localhost
+# and makes the database that the module's settings name, loaded with db/schema.sql.
+set -e
+need=""
+for p in mono-devel xvfb xauth postgresql; do
+  dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
+done
+if [ -n "$need" ]; then
+  apt-get update
+  DEBIAN_FRONTEND=noninteractive apt-get install -y $need
+fi
+ver=$(ls /usr/lib/postgresql | sort -n | tail -1)
+pg_lsclusters -h | grep -q "^$ver main" || pg_createcluster "$ver" main
+pg_ctlcluster "$ver" main start 2>/dev/null || true
+for i in $(seq 30); do pg_isready -q -h localhost && break; sleep 1; done
+su postgres -c "psql -qtc \"SELECT 1 FROM pg_roles WHERE rolname='wsc'\"" | grep -q 1 ||
+  su postgres -c "psql -qc \"CREATE ROLE wsc LOGIN PASSWORD 'wsc'\""
+su postgres -c "psql -qc 'DROP DATABASE IF EXISTS wsc'"
+su postgres -c "psql -qc 'CREATE DATABASE wsc OWNER wsc'"
+root=$(cd "$(dirname "$0")/.." && pwd)
+for f in "$root"/db/schema.sql "$@"; do
+  [ -f "$f" ] && PGPASSWORD=wsc psql -q -v ON_ERROR_STOP=1 -h localhost -U wsc -d wsc -f "$f"
+done
+true
