@@ -19,7 +19,7 @@ su postgres -c "psql -qtc \"SELECT 1 FROM pg_roles WHERE rolname='wsc'\"" | grep
 su postgres -c "psql -qc 'DROP DATABASE IF EXISTS wsc'"
 su postgres -c "psql -qc 'CREATE DATABASE wsc OWNER wsc'"
 root=$(cd "$(dirname "$0")/.." && pwd)
-for f in "$root"/db/schema.sql "$@"; do
+for f in "$root"/db/schema.sql "$root"/db/schema-libraries.sql "$@"; do
   [ -f "$f" ] && PGPASSWORD=wsc psql -q -v ON_ERROR_STOP=1 -h localhost -U wsc -d wsc -f "$f"
 done
 true
