@@ -187,22 +187,6 @@ namespace WorkspaceCustomer
             }
         }
 
-        private void btnCancel_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                Close();
-            }
-            catch (Exception ex)
-            {
-                try
-                {
-                    oTools.ErrorLog(ex.ToString(), ex.Message, "btnOk_Click", this.Name, "WorkspaceCustomer");                    
-                }
-                catch
-                { }
-            }
-        }
         #endregion
 
         #region class methodes
