@@ -1,7 +1,7 @@
 #!/bin/bash
 # Starts the example host against a local PostgreSQL loaded with db/schema.sql and db/sample.sql.
 # Usage: bash scripts/start.sh [document ID | task ID | documents ID,ID,... | tasks ID,ID,... | rule | lcs ORDER_ID | approval PROJECT_ID DOC_ID]
-# With no arguments it opens the workspace of document 1. Runs on $DISPLAY when set, else under Xvfb.
+# With no arguments it opens the rule form. Runs on $DISPLAY when set, else under Xvfb.
 set -e
 root=$(cd "$(dirname "$0")/.." && pwd)
 bash "$root/scripts/install.sh" "$root/db/sample.sql"
@@ -9,5 +9,5 @@ cd "$root"
 dotnet build examples/WorkspaceCustomer.Example/WorkspaceCustomer.Example.csproj -c Release -nologo -v q
 exe=examples/WorkspaceCustomer.Example/bin/Release/net48/WorkspaceCustomer.Example.exe
 export MONO_IOMAP=all
-[ $# -eq 0 ] && set -- document 1
+[ $# -eq 0 ] && set -- rule
 if [ -n "$DISPLAY" ]; then mono "$exe" "$@"; else xvfb-run -a mono "$exe" "$@"; fi

@@ -1,6 +1,6 @@
 // Stand-in for SQL Server: rewrites the T-SQL forms that the module's SQL uses into PostgreSQL.
 // Handled: N'...' literals, [bracketed] names, ISNULL( -> COALESCE(, GETDATE() -> LOCALTIMESTAMP,
-// SELECT TOP n / TOP (n) -> LIMIT n, and IF [NOT] EXISTS (...) stmt [ELSE stmt] (also with BEGIN ... END)
+// SELECT TOP n / TOP (n) -> LIMIT n, a number run into a keyword (5AND) -> 5 AND, and IF [NOT] EXISTS (...) stmt [ELSE stmt] (also with BEGIN ... END)
 // -> a DO block. Anything else passes through as written.
 using System;
 using System.Collections.Generic;
@@ -95,6 +95,8 @@ namespace TSqlOnPostgres
                 {
                     while (j < s.Length && (char.IsDigit(s[j]) || s[j] == '.')) j++;
                     l.Add(new Token(Kind.Num, s.Substring(i, j - i)));
+                    // T-SQL reads "5AND" as "5 AND"; PostgreSQL wants the space.
+                    if (j < s.Length && char.IsLetter(s[j])) l.Add(new Token(Kind.Ws, " "));
                 }
                 else
                 {
