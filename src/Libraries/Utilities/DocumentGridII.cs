@@ -1,0 +1,9 @@
+// The maker's Utilities library, written for this module: the document grid's association types.
+namespace Utilities.DocumentGridII
+{
+    public class cDocumentGrid
+    {
+        // Kept in DOC_ASSOCIATIONS.ASSO_TYPE; same value as DocumentAssociationType.DOCCOMMENTFROMCUSTOMERWORKSPACE.
+        public enum AssociationTypes { Comments_on_Submissions = 1 }
+    }
+}

@@ -1,0 +1,11 @@
+// The maker's WorkFlow library, written for this module: the names that frmMultipleCustumerWS imports from it (class WorkFlow, namespace WorkFlow.Shared).
+namespace WorkFlow
+{
+    public class WorkFlow
+    {
+    }
+}
+
+namespace WorkFlow.Shared
+{
+}
