@@ -26,7 +26,7 @@ namespace DevExpress.XtraGrid
         public void AddRange(BaseView[] views) { foreach (BaseView v in views) Add(v); }
     }
 
-    public class GridControl : UserControl
+    public class GridControl : UserControl, ISupportInitialize
     {
         internal readonly DataGridView Grid = new DataGridView
         {
@@ -41,6 +41,10 @@ namespace DevExpress.XtraGrid
             Controls.Add(Grid);
             Grid.Click += (s, e) => OnClick(e);
         }
+
+        // Each property binds as it is set, so there is nothing to defer.
+        public void BeginInit() { }
+        public void EndInit() { Rebind(); }
 
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public ViewCollection ViewCollection { get; } = new ViewCollection();
@@ -148,9 +152,12 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool StoreDataSettings { get; set; } = true;
     }
 
-    public class BaseView : Component
+    public class BaseView : Component, ISupportInitialize
     {
         GridControl gridControl;
+
+        public void BeginInit() { }
+        public void EndInit() { }
         public string Name { get; set; } = "";
 
         public GridControl GridControl

@@ -1,7 +1,7 @@
 // Stand-in for SQL Server: rewrites the T-SQL forms that the module's SQL uses into PostgreSQL.
 // Handled: N'...' literals, [bracketed] names, ISNULL( -> COALESCE(, GETDATE() -> LOCALTIMESTAMP,
 // SELECT TOP n / TOP (n) -> LIMIT n, a number run into a keyword (5AND) -> 5 AND, and IF [NOT] EXISTS (...) stmt [ELSE stmt] (also with BEGIN ... END)
-// -> a DO block. Anything else passes through as written.
+// -> a DO block, or, when each branch is one SELECT, one query of the rows of the branch that holds. Anything else passes through as written.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -181,6 +181,8 @@ namespace TSqlOnPostgres
                 Token t = l[i];
                 if (bStart && t.Is("IF"))
                 {
+                    int iAfter = SelectIf(l, i, to, sb);
+                    if (iAfter > 0) { i = iAfter; continue; }
                     sb.Append("DO $tsql$ BEGIN ");
                     i = IfBlock(l, i, to, sb);
                     sb.Append(" END $tsql$");
@@ -190,6 +192,47 @@ namespace TSqlOnPostgres
                 sb.Append(t.Text);
                 i++;
             }
+        }
+
+        // l[i] is IF. When each branch is one SELECT, writes the query that returns the rows of the branch that the condition picks
+        // and returns the index after it; else writes nothing and returns -1.
+        private static int SelectIf(List<Token> l, int i, int to, StringBuilder sb)
+        {
+            StringBuilder sbCond = new StringBuilder(), sbThen = new StringBuilder(), sbElse = new StringBuilder();
+            int k = i + 1, iDepth = 0;
+            for (; k < to && !(iDepth == 0 && IsStatementStart(l[k])); k++)
+            {
+                if (l[k].IsSym("(")) iDepth++;
+                else if (l[k].IsSym(")")) iDepth--;
+                sbCond.Append(l[k].Text);
+            }
+            if (k >= to || !l[k].Is("SELECT")) return -1;
+            k = Query(l, k, to, sbThen);
+            int n = Next(l, k - 1);
+            bool bElse = n < to && l[n].Is("ELSE");
+            if (bElse)
+            {
+                int m = Next(l, n);
+                if (m >= to || !l[m].Is("SELECT")) return -1;
+                k = Query(l, m, to, sbElse);
+            }
+            sb.Append("SELECT * FROM (").Append(sbThen).Append(") AS tsql_then WHERE").Append(sbCond);
+            if (bElse) sb.Append(" UNION ALL SELECT * FROM (").Append(sbElse).Append(") AS tsql_else WHERE NOT (").Append(sbCond).Append(")");
+            return k;
+        }
+
+        // Copies one query from l[i] up to a ';' or an ELSE at its level; returns the index of that token, or after the ';'.
+        private static int Query(List<Token> l, int i, int to, StringBuilder sb)
+        {
+            int iDepth = 0;
+            for (; i < to; i++)
+            {
+                if (l[i].IsSym("(")) iDepth++;
+                else if (l[i].IsSym(")")) iDepth--;
+                else if (iDepth == 0 && (l[i].IsSym(";") || l[i].Is("ELSE"))) break;
+                sb.Append(l[i].Text);
+            }
+            return i < to && l[i].IsSym(";") ? i + 1 : i;
         }
 
         // l[i] is IF. Writes "IF cond THEN ...; [ELSE ...;] END IF;" and returns the index after the construct.

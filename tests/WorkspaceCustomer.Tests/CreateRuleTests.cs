@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Xunit;
@@ -7,11 +6,6 @@ namespace WorkspaceCustomer.Tests
 {
     public class CreateRuleTests
     {
-        private static T Field<T>(object oForm, string sName)
-        {
-            return (T)oForm.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
-        }
-
         private static frmCreateRuleWC Open(string sLogin)
         {
             Shared.Tools oTools = Db.NewTools(sLogin);
@@ -28,21 +22,21 @@ namespace WorkspaceCustomer.Tests
             string sRule = "Contains([FILE NAME], 'it''s')";
 
             frmCreateRuleWC frm = Open("alice");
-            Field<FilterControl>(frm, "fltrRule").FilterString = sRule;
-            Field<Button>(frm, "btnOk").PerformClick();
+            Ui.Field<FilterControl>(frm, "fltrRule").FilterString = sRule;
+            Ui.Field<Button>(frm, "btnOk").PerformClick();
             Assert.Equal(sRule, frm.Query);
             Assert.False(frm.Visible);
             frm.Dispose();
 
             // A second save updates the row instead of adding one.
             frm = Open("alice");
-            Assert.Equal(sRule, Field<FilterControl>(frm, "fltrRule").FilterString);
-            Field<Button>(frm, "btnOk").PerformClick();
+            Assert.Equal(sRule, Ui.Field<FilterControl>(frm, "fltrRule").FilterString);
+            Ui.Field<Button>(frm, "btnOk").PerformClick();
             frm.Dispose();
             Assert.Single(Db.Query(Db.NewTools(), "SELECT * FROM USER_CACHE WHERE LOGIN_NAME='alice'").Rows);
 
             frm = Open("bob");
-            Assert.Equal(string.Empty, Field<FilterControl>(frm, "fltrRule").FilterString);
+            Assert.Equal(string.Empty, Ui.Field<FilterControl>(frm, "fltrRule").FilterString);
             frm.Dispose();
         }
     }

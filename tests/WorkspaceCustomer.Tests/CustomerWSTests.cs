@@ -1,0 +1,49 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using Shared;
+using Xunit;
+
+namespace WorkspaceCustomer.Tests
+{
+    public class CustomerWSTests
+    {
+        // Document 9301 of order 93, released on 2026-12-01, with the order's approval status codes 1 and 3.
+        private static Tools Seed()
+        {
+            Tools oTools = Db.NewTools();
+            Db.Run(oTools, "DELETE FROM DOC_INFO WHERE IDOC_ID=9301", "DELETE FROM ORDER_APP_STATUS_CODES WHERE ORDER_ID=93",
+                "INSERT INTO ORDER_APP_STATUS_CODES (ORDER_ID, APP_STAT_CODE, DESCRIPTION, PERCENTAGE_APPROVAL, CLIENT_CODE, REVISION_REQUIRED)" +
+                " VALUES (93, '1', 'Approved', 100, 'A', 0), (93, '3', 'Rejected', 0, 'C', 1)",
+                "INSERT INTO DOC_INFO (IDOC_ID, DOC_NO, ORDER_ID, RELEASED_ON, APP_STAT_CODE) VALUES (9301, 'D-9301', 93, '2026-12-01', '3')");
+            return oTools;
+        }
+
+        private static void Answer(frmCustomerWS frm, string sCode, string sClientRef, DateTime dtReceived)
+        {
+            Ui.Field<TextBox>(frm, "txtApprovalStatusCode").Text = sCode;
+            Ui.Field<TextBox>(frm, "txtCR").Text = sClientRef;
+            Ui.Field<DateTimePicker>(frm, "dtpRBOn").Value = dtReceived;
+            Ui.Field<Button>(frm, "btnSave").PerformClick();
+            Ui.Field<Button>(frm, "btnExit").PerformClick();
+        }
+
+        [Fact]
+        public void TheDocumentsWorkspaceSavesTheCustomersAnswer()
+        {
+            Tools oTools = Seed();
+            CWTools oCW = new CWTools(ref oTools);
+            string sErr = null;
+            using (Ui oUi = new Ui())
+            {
+                oUi.On<frmCustomerWS>(frm => Answer(frm, "1", "REF-93", new DateTime(2026, 12, 20)));
+                Assert.Equal(1, oCW.ShowDocumentWorkspace(9301, true, ref sErr));
+            }
+
+            DataRow oDoc = Db.Query(oTools, "SELECT APP_STAT_CODE, CLIENT_REF, RECIVE_BACK_ON FROM DOC_INFO WHERE IDOC_ID=9301").Rows[0];
+            Assert.Equal("1", oDoc["APP_STAT_CODE"]);
+            Assert.Equal("REF-93", oDoc["CLIENT_REF"]);
+            Assert.Equal(new DateTime(2026, 12, 20), ((DateTime)oDoc["RECIVE_BACK_ON"]).Date);
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace WorkspaceCustomer.Tests
+{
+    // Works the module's modal forms from a timer while a test's call waits on them: runs the action given for a form's type once it
+    // shows, and closes each message box, keeping its text.
+    internal sealed class Ui : IDisposable
+    {
+        public readonly List<string> Messages = new List<string>();
+        private readonly Dictionary<Type, Action<Form>> oActions = new Dictionary<Type, Action<Form>>();
+        private readonly Timer oTimer = new Timer { Interval = 50 };
+
+        public Ui()
+        {
+            oTimer.Tick += Tick;
+            oTimer.Start();
+        }
+
+        public static T Field<T>(object oObject, string sName)
+        {
+            return (T)oObject.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oObject);
+        }
+
+        public void On<T>(Action<T> oAction) where T : Form
+        {
+            oActions[typeof(T)] = f => oAction((T)f);
+        }
+
+        private void Tick(object sender, EventArgs e)
+        {
+            foreach (Form oForm in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (!oForm.Visible) continue;
+                if (oForm.GetType().Name.Contains("MessageBox"))
+                {
+                    FieldInfo oText = oForm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Messages.Add(oText != null ? (string)oText.GetValue(oForm) : oForm.Text);
+                    oForm.Close();
+                    continue;
+                }
+                Action<Form> oAction;
+                if (oActions.TryGetValue(oForm.GetType(), out oAction))
+                {
+                    oActions.Remove(oForm.GetType());
+                    oAction(oForm);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            oTimer.Dispose();
+        }
+    }
+}
