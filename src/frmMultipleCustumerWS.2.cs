@@ -18,9 +18,9 @@ using DevExpress.XtraEditors;
 
 using Shared;
 using Shared.Document;
-using Shared.Enumerators;
-using Shared.NucleusEnumerators.Document;
-using Shared.NucleusEnumerators;
+using static Shared.Enumerators;
+using static Shared.NucleusEnumerators.Document;
+using static Shared.NucleusEnumerators;
 using Utilities;
 using Nucleus_GateWay;
 using Nucleus_GateWay.WBS;
@@ -1036,6 +1036,132 @@ namespace WorkspaceCustomer
                 oDocumentTools = null;
                 oPublicTools = null;
                 objCommonTools = null;
+            }
+        }
+            /// <summary>
+        /// Task mode of SaveASCToSelectedDoc: dsCustWs.Tables[0] holds the documents of the listed
+        /// tasks. Each checked task row that passed the checks gets its comment file on its
+        /// documents and its customer workspace update; its documents then take their latest
+        /// comment association, and the row and its documents are flagged IS_SUCCESS. A problem
+        /// with one task is written to its STATUS. The bar goes on from iPercentageAddind by
+        /// incrementRange per task.
+        /// </summary>
+        private int AddTskDocClientComment(DataSet dsCustWs, int iPercentageAddind, int incrementRange)
+        {
+            string sMessage = string.Empty;
+            DataSet dsCustWs1 = null;
+            CWTools cwTools = new CWTools(ref oTools);
+            cWorkFlow oWorkFlow = new cWorkFlow(ref oTools);
+            DocumentTools oDocumentTools = new DocumentTools(ref oTools);
+            DocumentTools objCommonTools = new DocumentTools(ref oTools);
+            cTransmittal oTransmittal = new cTransmittal(ref oTools);
+            try
+            {
+                foreach (DataRow drTask in oDsSelected.Tables[0].Select("ICHK=1"))
+                {
+                    string sClientReference = drTask["CLIENT_REF"].ToString();
+                    // A row that failed a check of SaveASCToSelectedDoc already shows it in STATUS.
+                    if (drTask["APP_STATUS_CODE"].ToString() == string.Empty || drTask["RECIVE_BACK_ON"].ToString() == ""
+                        || sClientReference.Length > 128 || drTask["COMMENTS_PURPOSE"].ToString().Length > 63)
+                        continue;
+
+                    int iTaskId = int.Parse(drTask["TASK_ID"].ToString());
+                    int.TryParse(drTask["APP_STATUS_PERCENT"].ToString(), out iAppStatusPercentage);
+                    DataSet dsTaskDocs = new DataSet();
+                    dsTaskDocs.Tables.Add(dsCustWs.Tables[0].Clone());
+                    DataRow[] drDocs = dsCustWs.Tables[0].Select("TASK_ID=" + iTaskId);
+                    foreach (DataRow drDoc in drDocs)
+                        dsTaskDocs.Tables[0].ImportRow(drDoc);
+
+                    string sReceiveBackOn = Convert.ToDateTime(drTask["RECIVE_BACK_ON"].ToString()).ToString("yyyy/MM/dd HH:mm", CultureInfo.CreateSpecificCulture("en-US"));
+                    sMessage = string.Empty;
+                    if (cwTools.Validate_ClientCommentDate(ObjectType.Task, iTaskId, sReceiveBackOn, ref sMessage) != (int)ReturnCode.Success)
+                    {
+                        drTask["STATUS"] = sMessage;
+                        continue;
+                    }
+
+                    if (oDocumentTools.CheckObsoleteDocuments(dsTaskDocs, ref sMessage) == (int)ReturnCode.Success && sMessage.Length > 0)
+                    {
+                        drTask["STATUS"] = "Selected document(s) obsolete. Cannot update the approval status code.";
+                        continue;
+                    }
+
+                    if (drTask["FILE_PATH"].ToString() != string.Empty)
+                    {
+                        if (CheckfileExits(oTools.CompileSQL(drTask["FILE_PATH"].ToString()), ref sMessage) != (int)ReturnCode.Success
+                            || objCommonTools.AddCommentsfromCustomerWorkspce(iTaskId, sClientReference, "TASK", oTools.CompileSQL(drTask["FILE_PATH"].ToString()),
+                                   oTools.CompileSQL(drTask["COMMENTS_PURPOSE"].ToString()), oDsRoutData, ref sMessage) != (int)ReturnCode.Success)
+                        {
+                            drTask["STATUS"] = sMessage;
+                            continue;
+                        }
+                    }
+
+                    if (ICalledFrom != 0 && oWorkFlow.CheckEntryStillThere(int.Parse(drTask["ROUTING_ID"].ToString()),
+                                                                           int.Parse(drTask["ROUTING_SUB_ID"].ToString()), ref sMessage) != (int)ReturnCode.Success)
+                    {
+                        drTask["STATUS"] = sMessage;
+                        continue;
+                    }
+
+                    if (oTransmittal.GetSchemaUpdateCustomerWorkSpace(ref dsCustWs1, ref sMessage) != ReturnCode_Nucleus.Success)
+                        throw new Exception(sMessage);
+
+                    DataRow drCustomerWSUpdate = dsCustWs1.Tables["INPUT_MAIN"].NewRow();
+                    drCustomerWSUpdate["PROCESS_ID"] = 1;
+                    drCustomerWSUpdate["OBJECT_ID"] = iTaskId;
+                    drCustomerWSUpdate["OBJECT_TYPE"] = 1;
+                    drCustomerWSUpdate["APP_STAT_CODE"] = oTools.CompileSQL(drTask["APP_STATUS_CODE"].ToString());
+                    drCustomerWSUpdate["CLIENT_REF"] = sClientReference;
+                    drCustomerWSUpdate["RECIVE_BACK_ON"] = sReceiveBackOn;
+                    drCustomerWSUpdate["APR_REQ_CODE"] = oTools.CompileSQL(drTask["APR_REQ_CODE"].ToString());
+                    drCustomerWSUpdate["REV_REQ"] = 0;
+                    drCustomerWSUpdate["WORK_PERCENT"] = iAppStatusPercentage;
+                    dsCustWs1.Tables["INPUT_MAIN"].Rows.Add(drCustomerWSUpdate);
+                    dsCustWs1.AcceptChanges();
+                    if (oTransmittal.UpdateCustomerWorkSpace(ref dsCustWs1, ref sMessage) != ReturnCode_Nucleus.Success)
+                    {
+                        drTask["STATUS"] = sMessage;
+                        continue;
+                    }
+
+                    oDocumentTools.iClientcomment = (int)ObjectType.Cust_Comment_Doc;
+                    if (oDocumentTools.UpdateAssoDocNumber(dsTaskDocs, ref sMessage) != (int)ReturnCode.Success)
+                    {
+                        drTask["STATUS"] = sMessage;
+                        continue;
+                    }
+
+                    // The documents' association numbers go back to dsCustWs, which the mail reads.
+                    for (int i = 0; i < drDocs.Length; i++)
+                    {
+                        drDocs[i]["DOC_ID_ASSO"] = dsTaskDocs.Tables[0].Rows[i]["DOC_ID_ASSO"];
+                        drDocs[i]["DOC_NO_ASSO"] = dsTaskDocs.Tables[0].Rows[i]["DOC_NO_ASSO"];
+                        drDocs[i]["IS_SUCCESS"] = 1;
+                        if (dsTaskDocs.Tables[0].Rows[i]["DOC_ID_ASSO"].ToString() != "0")
+                            drTask["DOC_ID_ASSO"] = dsTaskDocs.Tables[0].Rows[i]["DOC_ID_ASSO"];
+                    }
+
+                    drTask["IS_SUCCESS"] = 1;
+                    drTask["STATUS"] = "Updated Successfully.";
+
+                    iPercentageAddind += incrementRange;
+                    if (iPercentageAddind > 100)
+                        iPercentageAddind = incrementRange;
+                    progressBar1.Value = iPercentageAddind;
+                }
+                return (int)ReturnCode.Success;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                try
+                {
+                    oTools.ErrorLog(ex.ToString(), ex.Message, string.Empty, this.Name, "WorkspaceCustomer");
+                }
+                catch { }
+                return -1;
             }
         }
     }

@@ -80,8 +80,10 @@ namespace DevExpress.XtraEditors.Mask
 namespace DevExpress.XtraEditors.Repository
 {
     // Editor settings shared by every grid cell (or filter value) that uses the item.
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public string Name { get; set; } = "";
         public bool ReadOnly { get; set; }
         public bool AutoHeight { get; set; } = true;
@@ -138,8 +140,10 @@ namespace DevExpress.XtraEditors.Repository
         internal override void RaiseValueChanged(object sender) { SelectedValueChanged?.Invoke(sender, EventArgs.Empty); }
     }
 
-    public class VistaTimeProperties
+    public class VistaTimeProperties : ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
     }
 

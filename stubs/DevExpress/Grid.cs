@@ -31,7 +31,7 @@ namespace DevExpress.XtraGrid
         internal readonly DataGridView Grid = new DataGridView
         {
             Dock = DockStyle.Fill, AutoGenerateColumns = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false,
-            SelectionMode = DataGridViewSelectionMode.FullRowSelect, RowHeadersWidth = 24, EditMode = DataGridViewEditMode.EditOnEnter
+            SelectionMode = DataGridViewSelectionMode.FullRowSelect, RowHeadersWidth = 24, EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2
         };
         object dataSource;
         BaseView mainView;
@@ -199,14 +199,20 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         // Writes the cell being edited into the data source.
+        // A value-changed handler that posts again while the commit runs is a no-op.
+        bool posting;
+
         public void PostEditor()
         {
-            if (Grid != null && Grid.IsCurrentCellInEditMode) { Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); Grid.EndEdit(); }
+            if (posting || Grid == null || !Grid.IsCurrentCellInEditMode) return;
+            posting = true;
+            try { Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); Grid.EndEdit(); }
+            finally { posting = false; }
         }
 
         public void RefreshEditor(bool updateValueFromSource)
         {
-            if (Grid != null && updateValueFromSource) Grid.RefreshEdit();
+            if (Grid != null && updateValueFromSource && Grid.EditingControl != null) Grid.RefreshEdit();
         }
 
         public void SaveLayoutToXml(string xmlFile)
@@ -251,6 +257,12 @@ namespace DevExpress.XtraGrid.Views.Base
             var ordered = new System.Collections.Generic.List<GridColumn>();
             foreach (GridColumn c in Columns) if (c.Visible) ordered.Add(c);
             ordered.Sort((a, b) => a.VisibleIndex.CompareTo(b.VisibleIndex));
+            // Mono's grid loses its current cell's row when the columns are cleared under bound rows, so the
+            // rows are unbound meanwhile; the focus moves that this makes are not the user's.
+            object bound = Grid.DataSource;
+            bool wasQuiet = inFocusedRowChanged;
+            inFocusedRowChanged = true;
+            Grid.DataSource = null;
             Grid.Columns.Clear();
             foreach (GridColumn c in ordered)
             {
@@ -278,6 +290,8 @@ namespace DevExpress.XtraGrid.Views.Base
                     foreach (EditorButton b in be.Buttons)
                         Grid.Columns.Add(new DataGridViewButtonColumn { Text = b.Text, UseColumnTextForButtonValue = true, HeaderText = "", Width = 24, Tag = b, Name = col.Name + "_btn" + b.Index });
             }
+            Grid.DataSource = bound;
+            inFocusedRowChanged = wasQuiet;
         }
 
         internal GridColumn ColumnAt(int index)
@@ -287,15 +301,22 @@ namespace DevExpress.XtraGrid.Views.Base
             return null;
         }
 
+        bool inFocusedRowChanged;
+
         internal override void Attach(DataGridView grid)
         {
             grid.CurrentCellChanged += (s, e) =>
             {
                 int row = grid.CurrentCell == null ? -1 : grid.CurrentCell.RowIndex;
-                if (row == focusedRow) return;
+                // While there are rows one of them keeps the focus.
+                if (row == focusedRow || (row < 0 && grid.Rows.Count > 0)) return;
                 int prev = focusedRow;
                 focusedRow = row;
-                FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(prev, row));
+                // A handler that refreshes the grid moves the current cell again; that is no new focus.
+                if (inFocusedRowChanged) return;
+                inFocusedRowChanged = true;
+                try { FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(prev, row)); }
+                finally { inFocusedRowChanged = false; }
             };
             grid.CellContentClick += (s, e) =>
             {
@@ -310,7 +331,10 @@ namespace DevExpress.XtraGrid.Views.Base
             grid.CurrentCellDirtyStateChanged += (s, e) =>
             {
                 if (grid.IsCurrentCellDirty && (grid.CurrentCell is DataGridViewCheckBoxCell || grid.CurrentCell is DataGridViewComboBoxCell))
+                {
                     grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                    if (grid.CurrentCell.OwningColumn.Tag is GridColumn c) c.ColumnEdit?.RaiseValueChanged(this);
+                }
             };
             grid.CellParsing += (s, e) =>
             {
@@ -324,7 +348,9 @@ namespace DevExpress.XtraGrid.Views.Base
             };
             grid.CellValueChanged += (s, e) =>
             {
-                if (e.RowIndex >= 0 && grid.Columns[e.ColumnIndex].Tag is GridColumn c) c.ColumnEdit?.RaiseValueChanged(this);
+                // Check boxes and combos raise theirs above, when the user changes them.
+                if (e.RowIndex >= 0 && grid.Columns[e.ColumnIndex].Tag is GridColumn c && !(grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn || grid.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn))
+                    c.ColumnEdit?.RaiseValueChanged(this);
             };
             grid.DataError += (s, e) => { e.ThrowException = false; };
         }

@@ -46,7 +46,10 @@ namespace WorkspaceCustomer.Tests
                 if (oActions.TryGetValue(oForm.GetType(), out oAction))
                 {
                     oActions.Remove(oForm.GetType());
-                    oAction(oForm);
+                    // Run outside the tick: Mono's timer does not tick again until the tick returns, and the action may open
+                    // a modal form of its own.
+                    Form oShown = oForm;
+                    oForm.BeginInvoke((MethodInvoker)(() => oAction(oShown)));
                 }
             }
         }

@@ -143,8 +143,7 @@ namespace Nucleus_GateWay
                     int iAdded;
                     if (Convert.ToInt32(oRow["OBJECT_TYPE"]) == 0)
                     {
-                        int iSeries;
-                        object oSeries = int.TryParse(oRow["NEXT_LCS_REV_SER_ID"].ToString(), out iSeries) ? (object)iSeries : null;
+                        object oSeries = oRow["NEXT_LCS_REV_SER_ID"].ToString().Length > 0 ? oRow["NEXT_LCS_REV_SER_ID"].ToString() : null;
                         iAdded = Utilities.Sql.Exec(oTools, oTrans,
                             "UPDATE DOC_INFO SET APP_STAT_CODE = COALESCE(@p1, APP_STAT_CODE), CLIENT_REF = COALESCE(@p2, CLIENT_REF)," +
                             " RECIVE_BACK_ON = COALESCE(@p3, RECIVE_BACK_ON), APR_REQ_CODE = COALESCE(@p4, APR_REQ_CODE), REV_REQ = COALESCE(@p5, REV_REQ)," +
