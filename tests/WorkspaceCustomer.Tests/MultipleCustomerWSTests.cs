@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using Shared;
@@ -30,14 +31,10 @@ namespace WorkspaceCustomer.Tests
             return oDs;
         }
 
-        [Fact]
-        public void TheCheckedDocumentsTakeTheAppliedCodeAndTheOthersShowTheirPrompt()
+        // Opens the form, checks the rows that bChecked picks, answers Bulk Update with the first approval status code,
+        // saves and exits; returns the grid's rows and the messages shown.
+        private static DataTable SaveThroughBulkUpdate(frmMultipleCustumerWS frm, Func<DataRow, bool> bChecked, out List<string> lstMessages)
         {
-            Tools oTools = Seed();
-            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
-            {
-                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402,9403", ICalledFrom = 0
-            };
             DataTable oDtRows = null;
             using (Ui oUi = new Ui())
             {
@@ -50,7 +47,7 @@ namespace WorkspaceCustomer.Tests
                 oUi.On<frmCustomerWS>(f =>
                 {
                     Ui.Field<Button>(f, "btnApprovalStatusCode").PerformClick();
-                    Ui.Field<TextBox>(f, "txtCR").Text = "REF-94";
+                    Ui.Field<TextBox>(f, "txtCR").Text = "REF-9";
                     Ui.Field<DateTimePicker>(f, "dtpRBOn").Value = new DateTime(2026, 12, 20);
                     Ui.Field<Button>(f, "btnSave").PerformClick();
                 });
@@ -58,7 +55,7 @@ namespace WorkspaceCustomer.Tests
                 {
                     oDtRows = Ui.Field<DataSet>(f, "oDsSelected").Tables[0];
                     Ui.Field<CheckBox>(f, "chkSelectAll").Checked = true;
-                    oDtRows.Select("IDOC_ID=9403")[0]["ICHK"] = 0;
+                    foreach (DataRow oRow in oDtRows.Rows) if (!bChecked(oRow)) oRow["ICHK"] = 0;
                     Ui.Field<ToolStripButton>(f, "tsbtnBulkUpdate").PerformClick();
                     // Mono leaves the owner of a dialog disabled when the dialog hides itself instead of closing.
                     f.Enabled = true;
@@ -66,14 +63,54 @@ namespace WorkspaceCustomer.Tests
                     Ui.Field<Button>(f, "btnExit").PerformClick();
                 });
                 frm.ShowDialog();
-                Assert.Contains(WMsg.MsgManager.GetMessage("M_3675"), oUi.Messages);
+                lstMessages = oUi.Messages;
             }
+            return oDtRows;
+        }
 
+        [Fact]
+        public void TheCheckedDocumentsTakeTheAppliedCodeAndTheOthersShowTheirPrompt()
+        {
+            Tools oTools = Seed();
+            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
+            {
+                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402,9403", ICalledFrom = 0
+            };
+            List<string> lstMessages;
+            DataTable oDtRows = SaveThroughBulkUpdate(frm, r => (int)r["IDOC_ID"] != 9403, out lstMessages);
+
+            Assert.Contains(WMsg.MsgManager.GetMessage("M_3675"), lstMessages);
             Assert.Equal("Please select Approval Status Code(Internal)", oDtRows.Select("IDOC_ID=9403")[0]["STATUS"]);
             Assert.Equal("Updated Successfully.", oDtRows.Select("IDOC_ID=9401")[0]["STATUS"]);
             DataTable oDocs = Db.Query(oTools, "SELECT IDOC_ID, APP_STAT_CODE, CLIENT_REF FROM DOC_INFO WHERE IDOC_ID BETWEEN 9401 AND 9403 ORDER BY IDOC_ID");
             Assert.Equal(new object[] { "1", "1", DBNull.Value }, new[] { oDocs.Rows[0][1], oDocs.Rows[1][1], oDocs.Rows[2][1] });
-            Assert.Equal("REF-94", oDocs.Rows[1]["CLIENT_REF"]);
+            Assert.Equal("REF-9", oDocs.Rows[1]["CLIENT_REF"]);
+        }
+
+        [Fact]
+        public void TheCheckedTasksTakeTheAppliedCodeInOneBatch()
+        {
+            Tools oTools = Seed();
+            // Tasks 9501 (document 9401) and 9502 (documents 9402, 9403) of order 94.
+            Db.Run(oTools, "DELETE FROM WBS_DETAILS WHERE TASK_ID IN (9501, 9502)", "DELETE FROM WBS_HEADER WHERE WBS_ID=95",
+                "DELETE FROM WBS_OBJECTS WHERE TASK_ID IN (9501, 9502)", "DELETE FROM DP_LEVEL_DOC WHERE GENO_KEY=95",
+                "DELETE FROM REV_SERIES_DTL_MSTR WHERE REV_SERIES_ID=95",
+                "INSERT INTO WBS_HEADER (WBS_ID, ORDER_ID) VALUES (95, 94)",
+                "INSERT INTO WBS_DETAILS (TASK_ID, WBS_ID, TASK_NAME, RELEASED_ON) VALUES (9501, 95, 'T-9501', '2026-12-01'), (9502, 95, 'T-9502', '2026-12-01')",
+                "INSERT INTO WBS_OBJECTS (TASK_ID, OBJECT_ID, OBJECT_TYPE, LINK_TYPE) VALUES (9501, 9401, 0, 0), (9502, 9402, 0, 0), (9502, 9403, 0, 0)",
+                "INSERT INTO DP_LEVEL_DOC (GENO_KEY) VALUES (95)", "UPDATE DOC_INFO SET GENO_KEY=95 WHERE IDOC_ID BETWEEN 9401 AND 9403",
+                "INSERT INTO REV_SERIES_DTL_MSTR (REV_SERIES_ID, INTERNAL_REV_NO, EXTERNAL_REV_NO) VALUES (95, 0, 'A')");
+            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
+            {
+                CalledForTask = 1, OrderID = 94, TaskID = "9501,9502", ICalledFrom = 0
+            };
+            List<string> lstMessages;
+            DataTable oDtRows = SaveThroughBulkUpdate(frm, r => true, out lstMessages);
+
+            Assert.Contains(WMsg.MsgManager.GetMessage("M_3675"), lstMessages);
+            Assert.Equal(new object[] { "Updated Successfully.", "Updated Successfully." }, new[] { oDtRows.Rows[0]["STATUS"], oDtRows.Rows[1]["STATUS"] });
+            DataTable oTasks = Db.Query(oTools, "SELECT APP_STATUS_CODE, CLIENT_REF FROM WBS_DETAILS WHERE TASK_ID IN (9501, 9502) ORDER BY TASK_ID");
+            Assert.Equal(new object[] { "1", "REF-9", "1", "REF-9" }, new[] { oTasks.Rows[0][0], oTasks.Rows[0][1], oTasks.Rows[1][0], oTasks.Rows[1][1] });
         }
     }
 }
