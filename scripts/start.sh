@@ -1,6 +1,6 @@
 #!/bin/bash
 # Starts the example host against a local PostgreSQL loaded with db/schema.sql and db/sample.sql.
-# Usage: bash scripts/start.sh [document ID | task ID | documents ID,ID,... | tasks ID,ID,... | rule | lcs ORDER_ID | approval PROJECT_ID DOC_ID]
+# Usage: bash scripts/start.sh [document ID | task ID | documents ID,ID,... [ORDER_ID] | tasks ID,ID,... [ORDER_ID] | rule]
 # With no arguments it opens the rule form. Runs on $DISPLAY when set, else under Xvfb.
 set -e
 root=$(cd "$(dirname "$0")/.." && pwd)

@@ -45,5 +45,28 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal("REF-93", oDoc["CLIENT_REF"]);
             Assert.Equal(new DateTime(2026, 12, 20), ((DateTime)oDoc["RECIVE_BACK_ON"]).Date);
         }
+
+        [Fact]
+        public void TheTasksWorkspaceSavesTheCustomersAnswer()
+        {
+            Tools oTools = Seed();
+            // Task 9302 of order 93, released on 2026-12-01, with document 9301.
+            Db.Run(oTools, "DELETE FROM WBS_DETAILS WHERE TASK_ID=9302", "DELETE FROM WBS_HEADER WHERE WBS_ID=93", "DELETE FROM WBS_OBJECTS WHERE TASK_ID=9302",
+                "INSERT INTO WBS_HEADER (WBS_ID, ORDER_ID) VALUES (93, 93)",
+                "INSERT INTO WBS_DETAILS (TASK_ID, WBS_ID, TASK_NAME, RELEASED_ON) VALUES (9302, 93, 'T-9302', '2026-12-01')",
+                "INSERT INTO WBS_OBJECTS (TASK_ID, OBJECT_ID, OBJECT_TYPE, LINK_TYPE) VALUES (9302, 9301, 0, 0)");
+            CWTools oCW = new CWTools(ref oTools);
+            string sErr = null;
+            using (Ui oUi = new Ui())
+            {
+                oUi.On<frmCustomerWS>(frm => Answer(frm, "1", "REF-9302", new DateTime(2026, 12, 21)));
+                Assert.Equal(1, oCW.ShowTaskWorkspace(9302, true, true, ref sErr));
+            }
+
+            DataRow oTask = Db.Query(oTools, "SELECT APP_STATUS_CODE, CLIENT_REF, RECIVE_BACK_ON FROM WBS_DETAILS WHERE TASK_ID=9302").Rows[0];
+            Assert.Equal("1", oTask["APP_STATUS_CODE"]);
+            Assert.Equal("REF-9302", oTask["CLIENT_REF"]);
+            Assert.Equal(new DateTime(2026, 12, 21), ((DateTime)oTask["RECIVE_BACK_ON"]).Date);
+        }
     }
 }
