@@ -503,12 +503,11 @@ namespace WorkspaceCustomer
                         }
                         else if (iCalledForTask == 1)
                         {
-                            // Task mode reads ICHK from table 0 and the name from table 1 at the
-                            // same index k. It relies on row k of both tables describing the same
-                            // task.
+                            // Task mode reads the name from table 1 and ICHK from the table 0 row
+                            // of the same TASK_ID.
                             for (int k = 0; k < oDsSelected.Tables[1].Rows.Count; k++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Rows[k]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[k]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
 
@@ -597,7 +596,7 @@ namespace WorkspaceCustomer
                             for (int k = 0; k < oDsSelected.Tables[1].Rows.Count; k++)
                             {
 
-                                int.TryParse(oDsSelected.Tables[0].Rows[k]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[k]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
                                     if (sFileName.Equals(oDsSelected.Tables[1].Rows[k]["DOC_NO"].ToString().ToUpper()))
@@ -680,7 +679,7 @@ namespace WorkspaceCustomer
                             for (int k = 0; k < oDsSelected.Tables[1].Rows.Count; k++)
                             {
 
-                                int.TryParse(oDsSelected.Tables[0].Rows[k]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[k]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
                                     // The same TASK_ID mapping as the DOC_NO rule copies the path

@@ -695,12 +695,11 @@ namespace WorkspaceCustomer
                         }
                         else if (iCalledForTask == 1)
                         {
-                            // In task mode the placeholder values come from table 1, but FILE_PATH
-                            // is written to table 0 at the same index, so rows of the two tables
-                            // are paired by position.
+                            // In task mode the placeholder values come from table 1, and ICHK and
+                            // FILE_PATH are those of the table 0 row of the same TASK_ID.
                             for (int iRowIndex = 0; iRowIndex < oDsSelected.Tables[1].Rows.Count; iRowIndex++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Rows[iRowIndex]["ICHK"].ToString(), out iChecked);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[iRowIndex]["TASK_ID"])[0]["ICHK"].ToString(), out iChecked);
                                 if (iChecked == 1)
                                 {
                                     sSplittedDataQuery = sDataQuery;
@@ -714,7 +713,7 @@ namespace WorkspaceCustomer
 
                                     if (filteredRowCollection.Length > 0)
                                     {
-                                        oDsSelected.Tables[0].Rows[iRowIndex]["FILE_PATH"] = filteredRowCollection[0]["FILE_PATH"].ToString();
+                                        oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[iRowIndex]["TASK_ID"])[0]["FILE_PATH"] = filteredRowCollection[0]["FILE_PATH"].ToString();
                                     }
                                 }
                             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Windows.Forms;
 using Shared;
 using Xunit;
@@ -32,8 +33,9 @@ namespace WorkspaceCustomer.Tests
         }
 
         // Opens the form, checks the rows that bChecked picks, answers Bulk Update with the first approval status code,
-        // saves and exits; returns the grid's rows and the messages shown.
-        private static DataTable SaveThroughBulkUpdate(frmMultipleCustumerWS frm, Func<DataRow, bool> bChecked, out List<string> lstMessages)
+        // runs oBeforeSave, saves and exits; returns the grid's rows and the messages shown.
+        private static DataTable SaveThroughBulkUpdate(frmMultipleCustumerWS frm, Func<DataRow, bool> bChecked, out List<string> lstMessages,
+            Action<frmMultipleCustumerWS, Ui> oBeforeSave = null)
         {
             DataTable oDtRows = null;
             using (Ui oUi = new Ui())
@@ -59,6 +61,7 @@ namespace WorkspaceCustomer.Tests
                     Ui.Field<ToolStripButton>(f, "tsbtnBulkUpdate").PerformClick();
                     // Mono leaves the owner of a dialog disabled when the dialog hides itself instead of closing.
                     f.Enabled = true;
+                    oBeforeSave?.Invoke(f, oUi);
                     Ui.Field<Button>(f, "btnSave").PerformClick();
                     Ui.Field<Button>(f, "btnExit").PerformClick();
                 });
@@ -87,23 +90,26 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal("REF-9", oDocs.Rows[1]["CLIENT_REF"]);
         }
 
-        [Fact]
-        public void TheCheckedTasksTakeTheAppliedCodeInOneBatch()
+        // Tasks 9501 (document 9401) and 9502 (documents 9402, 9403) of order 94, opened in the form.
+        private static frmMultipleCustumerWS SeedTasks(ref Tools oTools)
         {
-            Tools oTools = Seed();
-            // Tasks 9501 (document 9401) and 9502 (documents 9402, 9403) of order 94.
+            oTools = Seed();
             Db.Run(oTools, "DELETE FROM WBS_DETAILS WHERE TASK_ID IN (9501, 9502)", "DELETE FROM WBS_HEADER WHERE WBS_ID=95",
                 "DELETE FROM WBS_OBJECTS WHERE TASK_ID IN (9501, 9502)", "DELETE FROM DP_LEVEL_DOC WHERE GENO_KEY=95",
-                "DELETE FROM REV_SERIES_DTL_MSTR WHERE REV_SERIES_ID=95",
+                "DELETE FROM REV_SERIES_DTL_MSTR WHERE REV_SERIES_ID=95", "DELETE FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403",
                 "INSERT INTO WBS_HEADER (WBS_ID, ORDER_ID) VALUES (95, 94)",
                 "INSERT INTO WBS_DETAILS (TASK_ID, WBS_ID, TASK_NAME, RELEASED_ON) VALUES (9501, 95, 'T-9501', '2026-12-01'), (9502, 95, 'T-9502', '2026-12-01')",
                 "INSERT INTO WBS_OBJECTS (TASK_ID, OBJECT_ID, OBJECT_TYPE, LINK_TYPE) VALUES (9501, 9401, 0, 0), (9502, 9402, 0, 0), (9502, 9403, 0, 0)",
                 "INSERT INTO DP_LEVEL_DOC (GENO_KEY) VALUES (95)", "UPDATE DOC_INFO SET GENO_KEY=95 WHERE IDOC_ID BETWEEN 9401 AND 9403",
                 "INSERT INTO REV_SERIES_DTL_MSTR (REV_SERIES_ID, INTERNAL_REV_NO, EXTERNAL_REV_NO) VALUES (95, 0, 'A')");
-            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
-            {
-                CalledForTask = 1, OrderID = 94, TaskID = "9501,9502", ICalledFrom = 0
-            };
+            return new frmMultipleCustumerWS(NoRouting(), ref oTools) { CalledForTask = 1, OrderID = 94, TaskID = "9501,9502", ICalledFrom = 0 };
+        }
+
+        [Fact]
+        public void TheCheckedTasksTakeTheAppliedCodeInOneBatch()
+        {
+            Tools oTools = null;
+            frmMultipleCustumerWS frm = SeedTasks(ref oTools);
             List<string> lstMessages;
             DataTable oDtRows = SaveThroughBulkUpdate(frm, r => true, out lstMessages);
 
@@ -111,6 +117,28 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal(new object[] { "Updated Successfully.", "Updated Successfully." }, new[] { oDtRows.Rows[0]["STATUS"], oDtRows.Rows[1]["STATUS"] });
             DataTable oTasks = Db.Query(oTools, "SELECT APP_STATUS_CODE, CLIENT_REF FROM WBS_DETAILS WHERE TASK_ID IN (9501, 9502) ORDER BY TASK_ID");
             Assert.Equal(new object[] { "1", "REF-9", "1", "REF-9" }, new[] { oTasks.Rows[0][0], oTasks.Rows[0][1], oTasks.Rows[1][0], oTasks.Rows[1][1] });
+        }
+
+        // A file named after the second document of task 9502 becomes that task's comment, on each of its documents.
+        [Fact]
+        public void AFileMatchedByDocumentNumberIsTheCommentOfItsTask()
+        {
+            Tools oTools = null;
+            frmMultipleCustumerWS frm = SeedTasks(ref oTools);
+            string sFolder = Path.Combine(Path.GetTempPath(), "wsc-match");
+            Directory.CreateDirectory(sFolder);
+            string sFile = Path.Combine(sFolder, "D-9403.pdf");
+            File.WriteAllText(sFile, "comments");
+            List<string> lstMessages;
+            SaveThroughBulkUpdate(frm, r => true, out lstMessages, (f, oUi) =>
+            {
+                oUi.OnFolder(sFolder);
+                Ui.Field<ToolStripMenuItem>(f, "tsmIMatchDocNo").PerformClick();
+            });
+
+            DataTable oAssoc = Db.Query(oTools, "SELECT MAIN_DOC_ID, FILE_NAME FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403 ORDER BY MAIN_DOC_ID");
+            Assert.Equal(new object[] { 9402, sFile, 9403, sFile }, oAssoc.Rows.Count == 2
+                ? new[] { oAssoc.Rows[0][0], oAssoc.Rows[0][1], oAssoc.Rows[1][0], oAssoc.Rows[1][1] } : new object[0]);
         }
     }
 }

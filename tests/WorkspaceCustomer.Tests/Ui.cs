@@ -30,6 +30,17 @@ namespace WorkspaceCustomer.Tests
             oActions[typeof(T)] = f => oAction((T)f);
         }
 
+        // Answers the next folder dialog with sPath. Mono shows a FolderBrowserDialog in a CommonDialog+DialogForm whose owner field
+        // is the dialog.
+        public void OnFolder(string sPath)
+        {
+            oActions[typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic)] = f =>
+            {
+                Field<FolderBrowserDialog>(f, "owner").SelectedPath = sPath;
+                f.DialogResult = DialogResult.OK;
+            };
+        }
+
         private void Tick(object sender, EventArgs e)
         {
             foreach (Form oForm in Application.OpenForms.Cast<Form>().ToList())
