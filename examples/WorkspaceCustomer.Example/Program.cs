@@ -2,6 +2,7 @@
 // CWTools entry or the form named on the command line (see scripts/start.sh).
 using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using Shared;
 using WorkspaceCustomer;
@@ -35,6 +36,12 @@ internal static class Program
                 frmMany.OrderID = args.Length > 2 ? int.Parse(args[2]) : 1;
                 if (sWhat == "documents") { frmMany.CalledForDocument = 1; frmMany.DocumentID = args[1]; }
                 else { frmMany.CalledForTask = 1; frmMany.TaskID = args[1]; }
+                // Mono leaves a form disabled when a dialog it opened hides itself instead of closing (frmCustomerWS does,
+                // for Bulk Update); the form is enabled again once no other dialog is open.
+                Application.Idle += (s, e) =>
+                {
+                    if (!frmMany.Enabled && !Application.OpenForms.Cast<Form>().Any(f => f != frmMany && f.Visible && f.Modal)) frmMany.Enabled = true;
+                };
                 frmMany.ShowDialog();
                 return 0;
             case "rule":
