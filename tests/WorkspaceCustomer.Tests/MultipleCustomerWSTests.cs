@@ -136,9 +136,36 @@ namespace WorkspaceCustomer.Tests
                 Ui.Field<ToolStripMenuItem>(f, "tsmIMatchDocNo").PerformClick();
             });
 
+            Assert.Contains(WMsg.MsgManager.GetMessage("M_3675"), lstMessages);
             DataTable oAssoc = Db.Query(oTools, "SELECT MAIN_DOC_ID, FILE_NAME FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403 ORDER BY MAIN_DOC_ID");
             Assert.Equal(new object[] { 9402, sFile, 9403, sFile }, oAssoc.Rows.Count == 2
                 ? new[] { oAssoc.Rows[0][0], oAssoc.Rows[0][1], oAssoc.Rows[1][0], oAssoc.Rows[1][1] } : new object[0]);
+        }
+
+        // A file with the base name of the document's file becomes its numbered client comment.
+        [Fact]
+        public void AFileMatchedByFileNameIsTheNumberedCommentOfItsDocument()
+        {
+            Tools oTools = Seed();
+            Db.Run(oTools, "DELETE FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403");
+            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
+            {
+                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402,9403", ICalledFrom = 0
+            };
+            string sFolder = Path.Combine(Path.GetTempPath(), "wsc-match-file");
+            Directory.CreateDirectory(sFolder);
+            string sFile = Path.Combine(sFolder, "D-9400.txt");
+            File.WriteAllText(sFile, "comments");
+            List<string> lstMessages;
+            SaveThroughBulkUpdate(frm, r => (int)r["IDOC_ID"] == 9401, out lstMessages, (f, oUi) =>
+            {
+                oUi.OnFolder(sFolder);
+                Ui.Field<ToolStripMenuItem>(f, "tsmIMatchFileName").PerformClick();
+            });
+
+            Assert.Contains(WMsg.MsgManager.GetMessage("M_3675"), lstMessages);
+            DataTable oAssoc = Db.Query(oTools, "SELECT MAIN_DOC_ID, FILE_NAME, ASSO_DOC_NO FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403");
+            Assert.Equal(new object[] { 9401, sFile, "D-9401-CC-1" }, oAssoc.Rows.Count == 1 ? oAssoc.Rows[0].ItemArray : new object[0]);
         }
     }
 }

@@ -15,13 +15,15 @@ namespace Workflow
 
         // The current stage of the running workflow (WF_RUN.STATUS 0) of the object ("DOC" or "TSK") and what the login may do there:
         // riCanComment and riHasAccess are 1 when the login is a resource of that stage; riIsApp / riIsReq / riIsOther tell its stage type
-        // (3 is the customer stage, 2 approval, 1 review), the *ToAll ones whether the login is its only resource; riStatus is 0 while the
-        // run goes on, 1 when it has ended, -1 when there is none. Returns 1, or -1 with the error in rsStageIn.
+        // (3 is the customer stage, 2 approval, 1 review), riIsAppToAll whether the login is its only resource; riComment (the UACState that
+        // frmMultipleCustumerWS reads as its comment right) is Allowed when no workflow runs on the object or the login is a resource of
+        // its stage; riStatus is 0 while the run goes on, 1 when it has ended, -1 when there is none. Returns 1, or -1 with the error in rsStageIn.
         public int GetUserAccessibility(int iObjectId, string sObjectType, ref int riCanComment, ref int riHasAccess, ref int riIsAppToAll, ref int riIsApp,
-            ref int riIsReqToAll, ref int riIsReq, ref int riIsOther, ref int riStageType, ref int riStageId, ref int riStatus, ref string rsStageIn)
+            ref int riComment, ref int riIsReq, ref int riIsOther, ref int riStageType, ref int riStageId, ref int riStatus, ref string rsStageIn)
         {
-            riCanComment = riHasAccess = riIsAppToAll = riIsApp = riIsReqToAll = riIsReq = riIsOther = riStageType = riStageId = 0;
+            riCanComment = riHasAccess = riIsAppToAll = riIsApp = riIsReq = riIsOther = riStageType = riStageId = 0;
             riStatus = -1;
+            riComment = (int)Shared.Enumerators.UACState.Allowed;
             try
             {
                 if (sObjectType != "DOC" && sObjectType != "TSK") throw new ArgumentException("The object type must be DOC or TSK.");
@@ -45,7 +47,7 @@ namespace Workflow
                 riIsApp = bRes && riStageType == 2 ? 1 : 0;
                 riIsAppToAll = riIsApp == 1 && bOnly ? 1 : 0;
                 riIsReq = bRes && riStageType == 1 ? 1 : 0;
-                riIsReqToAll = riIsReq == 1 && bOnly ? 1 : 0;
+                riComment = (int)(bRes ? Shared.Enumerators.UACState.Allowed : Shared.Enumerators.UACState.Denied);
                 riIsOther = bRes && riStageType != 1 && riStageType != 2 ? 1 : 0;
                 rsStageIn = riStageId.ToString();
                 return 1;
