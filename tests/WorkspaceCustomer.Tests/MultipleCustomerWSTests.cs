@@ -90,6 +90,25 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal("REF-9", oDocs.Rows[1]["CLIENT_REF"]);
         }
 
+        // Document 9402 was released after the date the answer came back: its row shows why and the document keeps its code.
+        [Fact]
+        public void ARowReceivedBackBeforeItsReleaseIsNotSaved()
+        {
+            Tools oTools = Seed();
+            Db.Run(oTools, "UPDATE DOC_INFO SET RELEASED_ON='2026-12-24' WHERE IDOC_ID=9402");
+            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
+            {
+                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402", ICalledFrom = 0
+            };
+            List<string> lstMessages;
+            DataTable oDtRows = SaveThroughBulkUpdate(frm, r => true, out lstMessages);
+
+            Assert.Equal(WMsg.MsgManager.GetMessage("M_7737"), oDtRows.Select("IDOC_ID=9402")[0]["STATUS"]);
+            Assert.Equal("Updated Successfully.", oDtRows.Select("IDOC_ID=9401")[0]["STATUS"]);
+            DataTable oDocs = Db.Query(oTools, "SELECT APP_STAT_CODE FROM DOC_INFO WHERE IDOC_ID IN (9401, 9402) ORDER BY IDOC_ID");
+            Assert.Equal(new object[] { "1", DBNull.Value }, new[] { oDocs.Rows[0][0], oDocs.Rows[1][0] });
+        }
+
         // Tasks 9501 (document 9401) and 9502 (documents 9402, 9403) of order 94, opened in the form.
         private static frmMultipleCustumerWS SeedTasks(ref Tools oTools)
         {
