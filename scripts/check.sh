@@ -1,8 +1,9 @@
 #!/bin/bash
-# Installs what is needed, builds the module and its tests, and runs the tests under Mono and Xvfb.
+# Installs what is needed, builds the module and its tests, and runs the tests under Mono and Xvfb
+# on a clean database of their own (wsc_test).
 set -e
 root=$(cd "$(dirname "$0")/.." && pwd)
-bash "$root/scripts/install.sh"
+bash "$root/scripts/install.sh" wsc_test
 cd "$root"
 dotnet build tests/WorkspaceCustomer.Tests/WorkspaceCustomer.Tests.csproj -c Release -nologo -v q
 out=tests/WorkspaceCustomer.Tests/bin/Release/net48
