@@ -2637,7 +2637,7 @@ namespace WorkspaceCustomer
                     if (oDsInput != null && oDsInput.Tables.Count > 0)
                     {
                         oDsInput.Tables[0].Rows[0]["STATUS_DESC"] = sNextLCSDesc.ToString();
-                        oDsInput.Tables[0].Rows[0]["NEXT_LCS"] = sNextLCS.ToString();
+                        oDsInput.Tables[0].Rows[0]["NEXT_LCS_CODE"] = sNextLCS.ToString();
                         oDsInput.Tables[0].Rows[0]["NEXT_LCS_REV_SER_ID"] = oCWTools.INextRevId;
                     }
                 }

@@ -450,7 +450,7 @@ namespace WorkspaceCustomer
             // gcNextLCS
             // 
             resources.ApplyResources(this.gcNextLCS, "gcNextLCS");
-            this.gcNextLCS.FieldName = "NEXT_LCS";
+            this.gcNextLCS.FieldName = "NEXT_LCS_CODE";
             this.gcNextLCS.Name = "gcNextLCS";
             this.gcNextLCS.OptionsColumn.ShowInCustomizationForm = false;
             // 
@@ -481,7 +481,7 @@ namespace WorkspaceCustomer
             // 
             resources.ApplyResources(this.gcNextLCSUserRevNo, "gcNextLCSUserRevNo");
             this.gcNextLCSUserRevNo.ColumnEdit = this.repCmbNextLCSRev;
-            this.gcNextLCSUserRevNo.FieldName = "NEXT_LCS_USER_REV_NO";
+            this.gcNextLCSUserRevNo.FieldName = "NEXT_USER_REV_NO_VALUE";
             this.gcNextLCSUserRevNo.Name = "gcNextLCSUserRevNo";
             this.gcNextLCSUserRevNo.ShowButtonMode = DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum.ShowAlways;
             // 
@@ -496,7 +496,7 @@ namespace WorkspaceCustomer
             // 
             // gcNextIntRevNo
             // 
-            this.gcNextIntRevNo.FieldName = "NEXT_LCS_INT_REV_NO";
+            this.gcNextIntRevNo.FieldName = "NEXT_USER_REV_NO_INDEX";
             this.gcNextIntRevNo.Name = "gcNextIntRevNo";
             this.gcNextIntRevNo.OptionsColumn.ShowInCustomizationForm = false;
             // 

@@ -268,7 +268,7 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 DataGridViewColumn col;
                 if (c.ColumnEdit is RepositoryItemCheckEdit chk)
-                    col = new DataGridViewCheckBoxColumn { TrueValue = chk.ValueChecked, FalseValue = chk.ValueUnchecked };
+                    col = new DataGridViewCheckBoxColumn { CellTemplate = new CheckCell(), TrueValue = chk.ValueChecked, FalseValue = chk.ValueUnchecked };
                 else if (c.ColumnEdit is RepositoryItemComboBox cmb)
                 {
                     var cc = new DataGridViewComboBoxColumn { DisplayStyle = DataGridViewComboBoxDisplayStyle.ComboBox };
@@ -292,6 +292,16 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             Grid.DataSource = bound;
             inFocusedRowChanged = wasQuiet;
+        }
+
+        // Mono's check box cell shows and toggles only bool values: a value is checked when it is the column's TrueValue.
+        class CheckCell : DataGridViewCheckBoxCell
+        {
+            protected override object GetValue(int rowIndex)
+            {
+                object value = base.GetValue(rowIndex);
+                return value is bool ? value : Convert.ToString(value) == Convert.ToString(TrueValue);
+            }
         }
 
         internal GridColumn ColumnAt(int index)
@@ -320,21 +330,44 @@ namespace DevExpress.XtraGrid.Views.Base
             };
             grid.CellContentClick += (s, e) =>
             {
+                // Mono's check box cell toggles on a click without marking the cell dirty: the tick is posted here.
+                if (e.RowIndex >= 0 && grid.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn && grid.Columns[e.ColumnIndex].Tag is GridColumn cc)
+                {
+                    grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                    cc.ColumnEdit?.RaiseValueChanged(this);
+                }
                 if (e.RowIndex < 0 || !(grid.Columns[e.ColumnIndex].Tag is EditorButton b)) return;
                 grid.CurrentCell = grid.Rows[e.RowIndex].Cells[e.ColumnIndex - 1 - b.Index];
                 ((RepositoryItemButtonEdit)ColumnAt(e.ColumnIndex).ColumnEdit).RaiseButton(this, b);
             };
-            grid.CellClick += (s, e) => { if (e.RowIndex >= 0 && grid.Columns[e.ColumnIndex].Tag is GridColumn c) c.ColumnEdit?.RaiseClick(this); };
+            // A combo lists its repository item's items as they are when its cell is edited.
+            grid.CellBeginEdit += (s, e) =>
+            {
+                if (grid.Columns[e.ColumnIndex].Tag is GridColumn c && c.ColumnEdit is RepositoryItemComboBox cmb && grid.CurrentCell is DataGridViewComboBoxCell cell)
+                {
+                    cell.Items.Clear();
+                    cell.Items.AddRange(cmb.Items.ToArray());
+                }
+            };
+            grid.CellClick += (s, e) =>
+            {
+                if (e.RowIndex < 0 || !(grid.Columns[e.ColumnIndex].Tag is GridColumn c)) return;
+                c.ColumnEdit?.RaiseClick(this);
+                // A click on a combo opens its list, as the editor does.
+                if (grid.CurrentCell is DataGridViewComboBoxCell && !grid.CurrentCell.ReadOnly && grid.BeginEdit(false) && grid.EditingControl is ComboBox cb) cb.DroppedDown = true;
+            };
             grid.CellEnter += (s, e) => { if (e.RowIndex >= 0 && grid.Columns[e.ColumnIndex].Tag is GridColumn c) c.ColumnEdit?.RaiseEnter(this); };
             grid.CellMouseEnter += (s, e) => { if (e.RowIndex >= 0 && grid.Columns[e.ColumnIndex].Tag is GridColumn c) c.ColumnEdit?.RaiseMouseEnter(this); };
-            // Check boxes and combos post their value at once, like the editors do.
-            grid.CurrentCellDirtyStateChanged += (s, e) =>
+            // Mono's combo cell does not mark itself dirty when the user picks an item: the pick is posted at once, like the editor does.
+            grid.EditingControlShowing += (s, e) =>
             {
-                if (grid.IsCurrentCellDirty && (grid.CurrentCell is DataGridViewCheckBoxCell || grid.CurrentCell is DataGridViewComboBoxCell))
+                if (!(e.Control is ComboBox cb) || cb.Tag != null) return;
+                cb.Tag = this;
+                cb.SelectionChangeCommitted += (s2, e2) =>
                 {
                     grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
                     if (grid.CurrentCell.OwningColumn.Tag is GridColumn c) c.ColumnEdit?.RaiseValueChanged(this);
-                }
+                };
             };
             grid.CellParsing += (s, e) =>
             {

@@ -16,8 +16,9 @@ namespace Search
 
         // The statuses after (iDirection > 0), before (< 0) or around (0) the life-cycle status of document iDocId
         // (-1: none, so all of them), nearest first; iOrderId > 0 keeps those listed for the order in ORDER_LCS, when it lists any
-        // (-1, -2: any order). bShowList lets the user pick one; the result then holds only that row. Returns 1, or -1 (rsErr).
-        public int Get_LifeCycleStatus(int iDocId, int iDirection, int iOrderId, ref DataSet roDs, ref string rsErr, bool bShowList)
+        // (-1, -2: any order). bAll returns them all; else the user picks one from a list and the result holds only that row (none
+        // when cancelled). Returns 1, or -1 (rsErr).
+        public int Get_LifeCycleStatus(int iDocId, int iDirection, int iOrderId, ref DataSet roDs, ref string rsErr, bool bAll)
         {
             try
             {
@@ -32,7 +33,7 @@ namespace Search
                     " WHERE (@p0 <= 0 OR NOT EXISTS (SELECT 1 FROM ORDER_LCS O WHERE O.ORDER_ID = @p0) OR EXISTS (SELECT 1 FROM ORDER_LCS O WHERE O.ORDER_ID = @p0 AND O.STATUS_CODE = L.STATUS_CODE))" +
                     " AND (@p1 = 0 OR (@p1 > 0 AND COALESCE(L.SEQ_NO, 0) > @p2) OR (@p1 < 0 AND COALESCE(L.SEQ_NO, 0) < @p2))" +
                     " ORDER BY COALESCE(L.SEQ_NO, 0) * @p3, L.STATUS_CODE", iOrderId, Math.Sign(iDirection), iSeq, iDirection < 0 ? -1 : 1);
-                roDs = Result(oDt, bShowList, "Life-cycle status", "STATUS_DESC");
+                roDs = Result(oDt, !bAll, "Life-cycle status", "STATUS_DESC");
                 return 1;
             }
             catch (Exception ex)
@@ -80,12 +81,8 @@ namespace Search
         // The rows as they are, or only the one the user picks from a list of sColumn.
         private static DataSet Result(DataTable oDt, bool bPick, string sTitle, string sColumn)
         {
+            if (!bPick) return oDt.DataSet;
             DataSet oDs = new DataSet();
-            if (!bPick)
-            {
-                oDs.Tables.Add(oDt);
-                return oDs;
-            }
             DataTable oPicked = oDt.Clone();
             using (Form oForm = new Form())
             using (ListBox oList = new ListBox())
