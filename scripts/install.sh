@@ -1,6 +1,7 @@
 #!/bin/bash
 # Installs what a fresh machine lacks (Debian's packages), starts PostgreSQL on localhost
-# and makes the database DATABASE anew, loaded with db/schema.sql and the files named after it.
+# and makes the database DATABASE anew, loaded with db/schema.sql and the files named after it (which may name the login that
+# runs this, :'login').
 # Usage: bash scripts/install.sh DATABASE [--keep] [FILE.sql ...]; with --keep a DATABASE that is
 # there already is kept as it is.
 set -e
@@ -26,6 +27,6 @@ su postgres -c "psql -qc 'DROP DATABASE IF EXISTS $db'"
 su postgres -c "psql -qc 'CREATE DATABASE $db OWNER wsc'"
 root=$(cd "$(dirname "$0")/.." && pwd)
 for f in "$root"/db/schema.sql "$root"/db/schema-libraries.sql "$@"; do
-  [ -f "$f" ] && PGPASSWORD=wsc psql -q -v ON_ERROR_STOP=1 -h localhost -U wsc -d "$db" -f "$f"
+  [ -f "$f" ] && PGPASSWORD=wsc psql -q -v ON_ERROR_STOP=1 -v login="$(id -un)" -h localhost -U wsc -d "$db" -f "$f"
 done
 true

@@ -1,5 +1,5 @@
-// The host's part, and no more: the real Shared.Tools on the database of App.config, then the
-// CWTools entry or the form named on the command line (see scripts/start.sh).
+// The host's part, and no more: the real Shared.Tools on the database of App.config, handed the host's document picker and
+// send-on (stubs/Host), then the CWTools entry or the form named on the command line (see scripts/start.sh).
 using System;
 using System.Data;
 using System.Linq;
@@ -14,6 +14,7 @@ internal static class Program
     {
         Application.EnableVisualStyles();
         Tools oTools = new Tools();
+        oTools.oIShowObj = new HostShowObj(oTools);
         string sWhat = args.Length > 0 ? args[0] : "rule";
         switch (sWhat)
         {

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Windows.Forms;
 using Shared;
 using Xunit;
@@ -44,6 +46,48 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal("1", oDoc["APP_STAT_CODE"]);
             Assert.Equal("REF-93", oDoc["CLIENT_REF"]);
             Assert.Equal(new DateTime(2026, 12, 20), ((DateTime)oDoc["RECIVE_BACK_ON"]).Date);
+        }
+
+        // The host's part: notes each send-on the module asks for.
+        private sealed class Host : Shared.Document.IShowObj
+        {
+            public readonly List<string> SentOn = new List<string>();
+
+            public int Get_Documents(ref DataSet oDs, ref string sErr, bool bMultiSelect)
+            {
+                return 0;
+            }
+
+            public int PromptAndSentDocTask(int iDocumentID, bool bPrompt, ref string sMessage)
+            {
+                SentOn.Add(iDocumentID + (bPrompt ? " asked" : ""));
+                return 1;
+            }
+        }
+
+        [Fact]
+        public void TheDocumentsCommentFileIsSavedAndTheHostAsksToSendItOn()
+        {
+            Tools oTools = Seed();
+            Db.Run(oTools, "DELETE FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID=9301");
+            string sFile = Path.Combine(Path.GetTempPath(), "CC-9301.txt");
+            File.WriteAllText(sFile, "Comments on D-9301");
+            Host oHost = new Host();
+            oTools.oIShowObj = oHost;
+            CWTools oCW = new CWTools(ref oTools);
+            string sErr = null;
+            using (Ui oUi = new Ui())
+            {
+                oUi.On<frmCustomerWS>(frm =>
+                {
+                    Ui.Field<TextBox>(frm, "txtClientComments").Text = sFile;
+                    Answer(frm, "1", "REF-93", new DateTime(2026, 12, 20));
+                });
+                Assert.Equal(1, oCW.ShowDocumentWorkspace(9301, true, ref sErr));
+            }
+
+            Assert.Equal(new[] { "9301 asked" }, oHost.SentOn);
+            Assert.Equal(sFile, Db.Query(oTools, "SELECT FILE_NAME FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID=9301").Rows[0]["FILE_NAME"]);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
-// The maker's Workflow library, written for this module: the user's rights on an object's running workflow, the routing check, and the (host-less) notifications and prompts.
+// The maker's Workflow library, written for this module: the user's rights on an object's running workflow, the routing check, the (host-less) notifications and the prompt.
 using System;
 using System.Data;
+using System.Windows.Forms;
 
 namespace Workflow
 {
@@ -88,10 +89,12 @@ namespace Workflow
             return 1;
         }
 
-        // Asks whether to send the objects of the type ("DOC" or "TSK") on; there is no host to ask here, so it goes ahead. Returns 1, or -1.
+        // Asks the user whether to send the objects of the type ("DOC" or "TSK") on. Returns 1 for Yes, 0 for No, -1 for another type.
         public int Prompt(string sObjectType, Shared.Enumerators.ObjectSendType oSendType)
         {
-            return sObjectType == "DOC" || sObjectType == "TSK" ? 1 : -1;
+            if (sObjectType != "DOC" && sObjectType != "TSK") return -1;
+            return MessageBox.Show("Send the " + (sObjectType == "DOC" ? "documents" : "tasks") + " on to the next stage of their workflow?", oTools.ApplicationName,
+                MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes ? 1 : 0;
         }
 
         private DataTable Query(string sSql, params object[] aValues)
