@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Shared;
 using Xunit;
@@ -88,6 +90,74 @@ namespace WorkspaceCustomer.Tests
             DataTable oDocs = Db.Query(oTools, "SELECT IDOC_ID, APP_STAT_CODE, CLIENT_REF FROM DOC_INFO WHERE IDOC_ID BETWEEN 9401 AND 9403 ORDER BY IDOC_ID");
             Assert.Equal(new object[] { "1", "1", DBNull.Value }, new[] { oDocs.Rows[0][1], oDocs.Rows[1][1], oDocs.Rows[2][1] });
             Assert.Equal("REF-9", oDocs.Rows[1]["CLIENT_REF"]);
+        }
+
+        // The user ticks two rows with the mouse: both stay ticked and the bulk buttons are enabled.
+        [Fact]
+        public void RowsTickedByHandStayTickedAndEnableBulkUpdate()
+        {
+            Tools oTools = Seed();
+            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
+            {
+                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402,9403", ICalledFrom = 0
+            };
+            object[] aTicks = null;
+            bool bBulk = false;
+            using (Ui oUi = new Ui())
+            {
+                oUi.On<frmMultipleCustumerWS>(f =>
+                {
+                    DataGridView oGrid = Ui.Field<DataGridView>(Ui.Field<Control>(f, "gcMultipleSelect"), "Grid");
+                    Ui.Click(oGrid, 0, "gclSlect");
+                    Ui.Click(oGrid, 1, "gclSlect");
+                    DataTable oDtRows = Ui.Field<DataSet>(f, "oDsSelected").Tables[0];
+                    aTicks = new[] { oDtRows.Rows[0]["ICHK"], oDtRows.Rows[1]["ICHK"], oDtRows.Rows[2]["ICHK"] };
+                    bBulk = Ui.Field<ToolStripButton>(f, "tsbtnBulkUpdate").Enabled;
+                    f.Close();
+                });
+                frm.ShowDialog();
+            }
+
+            Assert.Equal(new object[] { 1, 1, 0 }, aTicks);
+            Assert.True(bBulk);
+        }
+
+        // A row's Next LCS is picked from the list of statuses; its Next Revision No drop-down then lists that status's series, and
+        // the revision picked there is saved with the status.
+        [Fact]
+        public void ARowsNextLcsAndTheRevisionPickedFromItsSeriesAreSaved()
+        {
+            Tools oTools = Seed();
+            Db.Run(oTools, "DELETE FROM LIFECYCLE_STATUS_MASTER WHERE STATUS_CODE='T94'", "DELETE FROM REV_SERIES_DTL_MSTR WHERE REV_SERIES_ID=94",
+                "INSERT INTO LIFECYCLE_STATUS_MASTER (STATUS_CODE, STATUS_DESC, SEQ_NO, USE_EXT_REV_SERIES, REV_SERIES_ID) VALUES ('T94', 'Issued T94', 94, 0, 94)",
+                "INSERT INTO REV_SERIES_DTL_MSTR (REV_SERIES_ID, INTERNAL_REV_NO, EXTERNAL_REV_NO) VALUES (94, 1, '0'), (94, 2, '1')");
+            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
+            {
+                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402", ICalledFrom = 0
+            };
+            List<string> lstMessages;
+            object[] aListed = null;
+            SaveThroughBulkUpdate(frm, r => (int)r["IDOC_ID"] == 9401, out lstMessages, (f, oUi) =>
+            {
+                oUi.On<Form>(l =>
+                {
+                    ListBox oList = l.Controls.OfType<ListBox>().Single();
+                    oList.SelectedIndex = oList.Items.Cast<DataRowView>().ToList().FindIndex(r => r["STATUS_CODE"].ToString() == "T94");
+                    l.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                });
+                DataGridView oGrid = Ui.Field<DataGridView>(Ui.Field<Control>(f, "gcMultipleSelect"), "Grid");
+                Ui.Click(oGrid, 0, "gcNextLCSDes_btn0");
+                Ui.Click(oGrid, 0, "gcNextLCSUserRevNo");
+                ComboBox oCombo = (ComboBox)oGrid.EditingControl;
+                aListed = oCombo.Items.Cast<object>().ToArray();
+                oCombo.DroppedDown = false;
+                oCombo.SelectedIndex = 1;
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oCombo, new object[] { EventArgs.Empty });
+            });
+
+            Assert.Equal(new object[] { "0", "1" }, aListed);
+            DataRow oDoc = Db.Query(oTools, "SELECT NEXT_LCS_CODE, NEXT_USER_REV_NO_VALUE, NEXT_USER_REV_NO_INDEX FROM DOC_INFO WHERE IDOC_ID=9401").Rows[0];
+            Assert.Equal(new object[] { "T94", "1", 2 }, oDoc.ItemArray);
         }
 
         // Document 9402 was released after the date the answer came back: its row shows why and the document keeps its code.

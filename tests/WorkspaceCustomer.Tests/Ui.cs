@@ -25,6 +25,15 @@ namespace WorkspaceCustomer.Tests
             return (T)oObject.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oObject);
         }
 
+        // Clicks a cell of a grid as the mouse does: the cell becomes current, then its content and the cell are clicked.
+        public static void Click(DataGridView oGrid, int iRow, string sColumn)
+        {
+            oGrid.CurrentCell = oGrid.Rows[iRow].Cells[sColumn];
+            DataGridViewCellEventArgs e = new DataGridViewCellEventArgs(oGrid.Columns[sColumn].Index, iRow);
+            foreach (string sMethod in new[] { "OnCellContentClick", "OnCellClick" })
+                typeof(DataGridView).GetMethod(sMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oGrid, new object[] { e });
+        }
+
         public void On<T>(Action<T> oAction) where T : Form
         {
             oActions[typeof(T)] = f => oAction((T)f);
@@ -60,7 +69,12 @@ namespace WorkspaceCustomer.Tests
                     // Run outside the tick: Mono's timer does not tick again until the tick returns, and the action may open
                     // a modal form of its own.
                     Form oShown = oForm;
-                    oForm.BeginInvoke((MethodInvoker)(() => oAction(oShown)));
+                    // An action that fails closes its form, so that the call the test waits on returns and the test fails.
+                    oForm.BeginInvoke((MethodInvoker)(() =>
+                    {
+                        try { oAction(oShown); }
+                        catch (Exception ex) { Messages.Add(ex.Message); oShown.Close(); }
+                    }));
                 }
             }
         }
