@@ -1,6 +1,6 @@
 // Stands in for DevExpress WinForms controls: DevExpress.XtraEditors.FilterControl and
 // DevExpress.XtraEditors.Filtering. The user builds conditions (field, comparison, value), joined by And;
-// FilterString holds them in the criteria syntax, e.g. "Contains([FILE NAME], 'abc') And [X] = 'y'".
+// FilterString holds them in the criteria syntax, e.g. "[FILE NAME] Like '%abc%' And [X] = 'y'".
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -53,22 +53,22 @@ namespace DevExpress.XtraEditors
 {
     public class FilterControl : Control
     {
-        // Comparison captions, with the criteria each one writes ({0} field, {1} quoted value).
+        // Comparison captions, with the criteria each one writes ({0} field, {1} value with its quotes doubled).
         static readonly string[][] Clauses = {
-            new[] { "Equals", "[{0}] = {1}" }, new[] { "Does not equal", "[{0}] <> {1}" },
-            new[] { "Contains", "Contains([{0}], {1})" }, new[] { "Begins with", "StartsWith([{0}], {1})" },
-            new[] { "Ends with", "EndsWith([{0}], {1})" }, new[] { "Is like", "[{0}] Like {1}" } };
+            new[] { "Equals", "[{0}] = '{1}'" }, new[] { "Does not equal", "[{0}] <> '{1}'" },
+            new[] { "Contains", "[{0}] Like '%{1}%'" }, new[] { "Begins with", "[{0}] Like '{1}%'" },
+            new[] { "Ends with", "[{0}] Like '%{1}'" }, new[] { "Is like", "[{0}] Like '{1}'" } };
 
         class Condition { public string Field, Clause, Value; }
 
         readonly List<Condition> conditions = new List<Condition>();
         readonly ListBox lstConditions = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
-        readonly ComboBox cmbField = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 140 };
-        readonly ComboBox cmbClause = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
-        readonly Panel pnlValue = new Panel { Width = 180, Height = 24 };
+        readonly ComboBox cmbField = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 85 };
+        readonly ComboBox cmbClause = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 90 };
+        readonly Panel pnlValue = new Panel { Width = 150, Height = 24 };
         Control valueEditor;
-        readonly Button btnAdd = new Button { Text = "Add", Width = 60 };
-        readonly Button btnRemove = new Button { Text = "Remove", Width = 70 };
+        readonly Button btnAdd = new Button { Text = "Add", Width = 40 };
+        readonly Button btnRemove = new Button { Text = "Remove", Width = 55 };
 
         public FilterControl()
         {
@@ -94,7 +94,7 @@ namespace DevExpress.XtraEditors
                 var parts = new List<string>();
                 foreach (Condition c in conditions)
                     foreach (string[] cl in Clauses)
-                        if (cl[0] == c.Clause) parts.Add(string.Format(cl[1], c.Field, "'" + c.Value.Replace("'", "''") + "'"));
+                        if (cl[0] == c.Clause) parts.Add(string.Format(cl[1], c.Field, c.Value.Replace("'", "''")));
                 return string.Join(" And ", parts);
             }
             set
@@ -103,7 +103,7 @@ namespace DevExpress.XtraEditors
                 foreach (string part in Regex.Split(value ?? "", @"\s+And\s+(?=(?:[^']*'[^']*')*[^']*$)", RegexOptions.IgnoreCase))
                     foreach (string[] cl in Clauses)
                     {
-                        string pattern = "^" + Regex.Escape(cl[1]).Replace(@"\{0}", "(.+?)").Replace(@"\{1}", "'((?:[^']|'')*)'") + "$";
+                        string pattern = "^" + Regex.Escape(cl[1]).Replace(@"\{0}", "(.+?)").Replace(@"\{1}", "((?:[^']|'')*)") + "$";
                         Match m = Regex.Match(part.Trim(), pattern, RegexOptions.IgnoreCase);
                         if (!m.Success) continue;
                         conditions.Add(new Condition { Field = m.Groups[1].Value, Clause = cl[0], Value = m.Groups[2].Value.Replace("''", "'") });

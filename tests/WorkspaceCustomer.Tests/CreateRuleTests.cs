@@ -19,7 +19,7 @@ namespace WorkspaceCustomer.Tests
         public void TheRuleIsSavedAndReadBackForTheSameLoginOnly()
         {
             Db.Run(Db.NewTools(), "DELETE FROM USER_CACHE WHERE LOGIN_NAME IN ('alice', 'bob')");
-            string sRule = "Contains([FILE NAME], 'it''s')";
+            string sRule = "[FILE NAME] Like '%it''s%'";
 
             frmCreateRuleWC frm = Open("alice");
             Ui.Field<FilterControl>(frm, "fltrRule").FilterString = sRule;

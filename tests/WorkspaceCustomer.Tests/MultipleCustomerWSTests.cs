@@ -256,5 +256,43 @@ namespace WorkspaceCustomer.Tests
             DataTable oAssoc = Db.Query(oTools, "SELECT MAIN_DOC_ID, FILE_NAME, ASSO_DOC_NO FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403");
             Assert.Equal(new object[] { 9401, sFile, "D-9401-CC-1" }, oAssoc.Rows.Count == 1 ? oAssoc.Rows[0].ItemArray : new object[0]);
         }
+
+        // A rule "File Name Begins with 'Document Number'" picks each document's file, not one that only contains the number.
+        [Fact]
+        public void FilesMatchedByARuleAreTheCommentsOfTheirDocuments()
+        {
+            Tools oTools = Seed();
+            Db.Run(oTools, "DELETE FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403");
+            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
+            {
+                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402,9403", ICalledFrom = 0
+            };
+            string sFolder = Path.Combine(Path.GetTempPath(), "wsc-match-rule");
+            Directory.CreateDirectory(sFolder);
+            foreach (string sName in new[] { "D-9401.pdf", "D-9402.txt", "X-D-9403.pdf" }) File.WriteAllText(Path.Combine(sFolder, sName), "comments");
+            List<string> lstMessages;
+            SaveThroughBulkUpdate(frm, r => true, out lstMessages, (f, oUi) =>
+            {
+                oUi.On<frmCreateRuleWC>(r =>
+                {
+                    // The filter control's row as the user fills it: File Name, Begins with, Document Number, Add.
+                    Control oRule = Ui.Field<Control>(r, "fltrRule");
+                    Ui.Field<ComboBox>(oRule, "cmbField").Items.Add("File Name");
+                    Ui.Field<ComboBox>(oRule, "cmbField").SelectedIndex = 0;
+                    Ui.Field<ComboBox>(oRule, "cmbClause").Items.Add("Begins with");
+                    Ui.Field<ComboBox>(oRule, "cmbClause").SelectedIndex = 0;
+                    Ui.Field<Control>(oRule, "valueEditor").Text = "Document Number";
+                    Ui.Field<Button>(oRule, "btnAdd").PerformClick();
+                    Ui.Field<Button>(r, "btnOk").PerformClick();
+                });
+                oUi.OnFolder(sFolder);
+                Ui.Field<ToolStripMenuItem>(f, "tsmIRule").PerformClick();
+                f.Enabled = true;
+            });
+
+            DataTable oAssoc = Db.Query(oTools, "SELECT MAIN_DOC_ID, FILE_NAME FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403 ORDER BY MAIN_DOC_ID");
+            Assert.Equal(new object[] { 9401, Path.Combine(sFolder, "D-9401.pdf"), 9402, Path.Combine(sFolder, "D-9402.txt") }, oAssoc.Rows.Count == 2
+                ? new[] { oAssoc.Rows[0][0], oAssoc.Rows[0][1], oAssoc.Rows[1][0], oAssoc.Rows[1][1] } : new object[0]);
+        }
     }
 }
