@@ -257,12 +257,18 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal(new object[] { 9401, sFile, "D-9401-CC-1" }, oAssoc.Rows.Count == 1 ? oAssoc.Rows[0].ItemArray : new object[0]);
         }
 
-        // A rule "File Name Begins with 'Document Number'" picks each document's file, not one that only contains the number.
+        // A rule "File Name Begins with 'Document Number'" picks each document's file, not one that only contains the number;
+        // document 9402 runs in a workflow at a stage of the login.
         [Fact]
         public void FilesMatchedByARuleAreTheCommentsOfTheirDocuments()
         {
             Tools oTools = Seed();
-            Db.Run(oTools, "DELETE FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403");
+            Db.Run(oTools, "DELETE FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403", "DELETE FROM WF_RUN_STAGE_RES_LIST WHERE RUN_ID=94",
+                "DELETE FROM WF_RUN_ROUTING_HISTORY WHERE RUN_ID=94", "DELETE FROM WF_RUN WHERE RUN_ID=94", "DELETE FROM WF_TEAM_STAGE_DET WHERE STAGE_ID=94",
+                "INSERT INTO WF_TEAM_STAGE_DET (STAGE_ID, WF_TEAM_ID, STAGE_TYPE) VALUES (94, 94, 3)",
+                "INSERT INTO WF_RUN (RUN_ID, WF_TEAM_ID, OBJECT_ID, OBJECT_TYPE, STATUS) VALUES (94, 94, 9402, 'DOC', 0)",
+                "INSERT INTO WF_RUN_ROUTING_HISTORY (RUN_ID, SENT_TO_STAGE_ID, STATUS) VALUES (94, 94, 0)",
+                "INSERT INTO WF_RUN_STAGE_RES_LIST (RUN_ID, STAGE_ID, LOGIN_NAME) VALUES (94, 94, 'tester')");
             frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
             {
                 CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402,9403", ICalledFrom = 0
@@ -271,7 +277,7 @@ namespace WorkspaceCustomer.Tests
             Directory.CreateDirectory(sFolder);
             foreach (string sName in new[] { "D-9401.pdf", "D-9402.txt", "X-D-9403.pdf" }) File.WriteAllText(Path.Combine(sFolder, sName), "comments");
             List<string> lstMessages;
-            SaveThroughBulkUpdate(frm, r => true, out lstMessages, (f, oUi) =>
+            DataTable oDtRows = SaveThroughBulkUpdate(frm, r => true, out lstMessages, (f, oUi) =>
             {
                 oUi.On<frmCreateRuleWC>(r =>
                 {
@@ -293,6 +299,7 @@ namespace WorkspaceCustomer.Tests
             DataTable oAssoc = Db.Query(oTools, "SELECT MAIN_DOC_ID, FILE_NAME FROM DOC_ASSOCIATIONS WHERE MAIN_DOC_ID BETWEEN 9401 AND 9403 ORDER BY MAIN_DOC_ID");
             Assert.Equal(new object[] { 9401, Path.Combine(sFolder, "D-9401.pdf"), 9402, Path.Combine(sFolder, "D-9402.txt") }, oAssoc.Rows.Count == 2
                 ? new[] { oAssoc.Rows[0][0], oAssoc.Rows[0][1], oAssoc.Rows[1][0], oAssoc.Rows[1][1] } : new object[0]);
+            Assert.Equal("Updated Successfully.", oDtRows.Select("IDOC_ID=9402")[0]["STATUS"]);
         }
     }
 }

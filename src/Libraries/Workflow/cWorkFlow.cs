@@ -50,7 +50,6 @@ namespace Workflow
                 riIsReq = bRes && riStageType == 1 ? 1 : 0;
                 riComment = (int)(bRes ? Shared.Enumerators.UACState.Allowed : Shared.Enumerators.UACState.Denied);
                 riIsOther = bRes && riStageType != 1 && riStageType != 2 ? 1 : 0;
-                rsStageIn = riStageId.ToString();
                 return 1;
             }
             catch (Exception ex)
