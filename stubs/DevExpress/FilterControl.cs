@@ -61,10 +61,19 @@ namespace DevExpress.XtraEditors
 
         class Condition { public string Field, Clause, Value; }
 
+        // A list filled from its menu before it opens: Mono opens a combo on the mouse press (an empty one not at all) and raises
+        // DropDown only after that, so the items are asked for before the press or key reaches the combo.
+        class MenuCombo : ComboBox
+        {
+            public Action Opening;
+            protected override void OnMouseDown(MouseEventArgs e) { Opening(); base.OnMouseDown(e); }
+            protected override void OnKeyDown(KeyEventArgs e) { Opening(); base.OnKeyDown(e); }
+        }
+
         readonly List<Condition> conditions = new List<Condition>();
         readonly ListBox lstConditions = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
-        readonly ComboBox cmbField = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 85 };
-        readonly ComboBox cmbClause = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 90 };
+        readonly MenuCombo cmbField = new MenuCombo { DropDownStyle = ComboBoxStyle.DropDownList, Width = 85 };
+        readonly MenuCombo cmbClause = new MenuCombo { DropDownStyle = ComboBoxStyle.DropDownList, Width = 90 };
         readonly Panel pnlValue = new Panel { Width = 150, Height = 24 };
         Control valueEditor;
         readonly Button btnAdd = new Button { Text = "Add", Width = 40 };
@@ -76,9 +85,9 @@ namespace DevExpress.XtraEditors
             bar.Controls.AddRange(new Control[] { cmbField, cmbClause, pnlValue, btnAdd, btnRemove });
             Controls.Add(lstConditions);
             Controls.Add(bar);
-            cmbField.DropDown += (s, e) => FillFields();
+            cmbField.Opening = FillFields;
             cmbField.SelectedIndexChanged += (s, e) => ShowValueEditor();
-            cmbClause.DropDown += (s, e) => FillClauses();
+            cmbClause.Opening = FillClauses;
             btnAdd.Click += (s, e) => AddCondition();
             btnRemove.Click += (s, e) => { if (lstConditions.SelectedIndex >= 0) { conditions.RemoveAt(lstConditions.SelectedIndex); ShowConditions(); } };
         }

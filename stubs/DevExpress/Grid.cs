@@ -64,7 +64,9 @@ namespace DevExpress.XtraGrid
 
         public void RefreshDataSource()
         {
-            if (dataSource is DataView dv) dv.Table.AcceptChanges();
+            // Posts the focused row's pending edit; accepting the table's changes instead would reset the rows, and Mono's grid
+            // would scroll back to its first column.
+            if (dataSource != null && Grid.BindingContext != null) Grid.BindingContext[dataSource].EndCurrentEdit();
             Grid.Refresh();
         }
 
