@@ -780,7 +780,15 @@ namespace WorkspaceCustomer
                 else
                     UpdateDocDetails();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                try
+                {
+                    oTools.ErrorLog(ex.ToString(), ex.Message, "", this.Name, "WorkspaceCustomer");
+                }
+                catch { }
+            }
         }
 
         private void btnApprReq_Click(object sender, System.EventArgs e)
@@ -1041,6 +1049,7 @@ namespace WorkspaceCustomer
                         {
                             cmbNxtRevNo.DataSource = oDsLcsRevSeries.Tables[0].DefaultView;
                             cmbNxtRevNo.DisplayMember = "EXTERNAL_REV_NO";
+                            cmbNxtRevNo.ValueMember = "INTERNAL_REV_NO";
                         }
                     }
                     cmbNxtRevNo.Text = oDS.Tables[0].Rows[0]["NEXT_USER_REV_NO_VALUE"].ToString();
@@ -1651,6 +1660,8 @@ namespace WorkspaceCustomer
                             oTools.ErrorLog(ex.ToString(), ex.Message, "", this.Name, "WorkspaceCustomer");
                         }
                         catch { }
+                        sMessage = ex.Message;
+                        return -1;
                     }
                 }
 
@@ -1767,6 +1778,7 @@ namespace WorkspaceCustomer
                     }
                 }
 
+                iRet1 = 1;
                 this.Hide();
             }
 
@@ -2008,7 +2020,6 @@ namespace WorkspaceCustomer
                             {
                                 oDtR["NEXT_USER_REV_NO_VALUE"] = oTools.CompileSQL(cmbNxtRevNo.Text.ToString());
                             
-                                oDtR["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
                                 if (oDsLcsRevSeries != null && oDsLcsRevSeries.Tables.Count > 0 && oDsLcsRevSeries.Tables[0].Rows.Count > 0)
                                 {
                                     oCWTools = new CWTools(ref oTools);
@@ -2017,6 +2028,7 @@ namespace WorkspaceCustomer
                                     if (iNextLCSInternalRevNo < 0)
                                         iNextRevOverRidden = 1;
                                 }
+                                oDtR["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
                                 oDtR["NEXT_REV_OVERRIDDEN"] = iNextRevOverRidden;
                             }
                         }
@@ -2082,6 +2094,7 @@ namespace WorkspaceCustomer
                         }
                     }
                 }
+                frmApp.Dispose();
             }
             catch (Exception ex)
             {
@@ -2225,6 +2238,8 @@ namespace WorkspaceCustomer
                 if (rbFromDisk.Checked)
                 {
                     txtClientComments.Text = string.Empty;
+                    if (iCalledFromBulkUpdation == 1 && oDsInput != null && oDsInput.Tables.Count > 0)
+                        oDsInput.Tables[0].Rows[0]["FILE_PATH"] = string.Empty;
                 }
                 else if (rbFromWrench.Checked)
                 {
@@ -2282,7 +2297,7 @@ namespace WorkspaceCustomer
                         oRow = null;
                         oRow = oDS.Tables[0].NewRow();
                         oRow["PATH"] = ofAd.FileName;
-                        oRow["FILE_TYPE"] = ofAd.FileName.Substring(ofAd.FileName.LastIndexOf('.')).ToUpper();
+                        oRow["FILE_TYPE"] = Path.GetExtension(ofAd.FileName).ToUpper();
                         oDS.Tables["FILE_TYPES"].Rows.Add(oRow);
                         oDS.Tables["FILE_TYPES"].AcceptChanges();
                         iInValid = oTools.GetRestrictedFileTypes(oDS, ref sErr, false);
@@ -2623,6 +2638,7 @@ namespace WorkspaceCustomer
                         {
                             cmbNxtRevNo.DataSource = oDsLcsRevSeries.Tables[0].DefaultView;
                             cmbNxtRevNo.DisplayMember = "EXTERNAL_REV_NO";
+                            cmbNxtRevNo.ValueMember = "INTERNAL_REV_NO";
                         }
                         cmbNxtRevNo.Text = sNextUsrRevNo.ToString();
                         if (sNextUsrRevNo.ToString() == "")
@@ -2645,7 +2661,17 @@ namespace WorkspaceCustomer
                 oTools.Msg("");
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                oTools.Msg("");
+                System.Windows.Forms.Cursor.Current = Cursors.Default;
+                ShowMessege(ex.Message, MessageBoxIcon.Warning);
+                try
+                {
+                    oTools.ErrorLog(ex.ToString(), ex.Message, "btnNxtLCS_Click", this.Name, "WorkspaceCustomer");
+                }
+                catch { }
+            }
         }
 
         private void cmbNxtRevNo_Validated(object sender, EventArgs e)
@@ -2718,6 +2744,8 @@ namespace WorkspaceCustomer
                 //Resets LCS
                 txtNextLCS.Text = string.Empty;
                 txtNextLCS.Tag = null;
+                lblNextRevisionNo.Tag = null;
+                cmbNxtRevNo.Text = string.Empty;
 
             }
             catch (Exception ex)

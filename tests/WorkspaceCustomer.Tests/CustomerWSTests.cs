@@ -46,6 +46,13 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal("1", oDoc["APP_STAT_CODE"]);
             Assert.Equal("REF-93", oDoc["CLIENT_REF"]);
             Assert.Equal(new DateTime(2026, 12, 20), ((DateTime)oDoc["RECIVE_BACK_ON"]).Date);
+
+            // Opened with the routing rows, the workspace tells its caller that the answer was saved.
+            using (Ui oUi = new Ui())
+            {
+                oUi.On<frmCustomerWS>(frm => Answer(frm, "1", "REF-93-2", new DateTime(2026, 12, 21)));
+                Assert.Equal(1, oCW.ShowDocumentWorkspace(9301, new DataSet(), true, ref sErr));
+            }
         }
 
         // The host's part: notes each send-on the module asks for.
