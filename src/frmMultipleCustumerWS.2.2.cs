@@ -127,7 +127,7 @@ namespace WorkspaceCustomer
                                 iRetVal = -1;
                             }
                             else //Add taskids for tasklevel status update
-                                taskIds = string.Join(",", oDsSelected.Tables[0].AsEnumerable().Select(r => r.Field<Int32>("TASK_ID")));
+                                taskIds += "," + drSelected[rw]["TASK_ID"].ToString();
                         }
                         if (taskIds.Trim().Length <= 0) { oDsSelected.AcceptChanges(); return; }
                         sSQL[0] = string.Format(@"*,SELECT DOC_INFO.IDOC_ID, DOC_INFO.INT_REV_NO,DOC_INFO.REV_SERIES_ID, DOC_INFO.GENO_KEY, DOC_INFO.APP_STAT_CODE,WO.TASK_ID

@@ -150,8 +150,8 @@ namespace WorkspaceCustomer
                     string sReturnMessage = string.Empty;
                     DataSet dsCustWs1 = new DataSet();
 
-                    // Task mode checks the checked rows here, fetches the documents of every task
-                    // with one query, and passes them to AddTskDocClientComment instead of using
+                    // Task mode checks the checked rows here, fetches the documents of the tasks
+                    // that pass with one query, and passes them to AddTskDocClientComment instead of using
                     // the per-row loop below.
                     if (iCalledForTask == 1)
                     {
@@ -197,7 +197,7 @@ namespace WorkspaceCustomer
                                 returnValue = -1;
                             }
                             else
-                                sTaskID = string.Join(",", oDsSelected.Tables[0].AsEnumerable().Select(r => r.Field<Int32>("TASK_ID")));
+                                sTaskID += "," + foundRows[i]["TASK_ID"].ToString();
                         }
 
                         if (!(sTaskID.Trim().Length > 0))
@@ -272,6 +272,12 @@ namespace WorkspaceCustomer
                     }
                     else
                     {                        
+                        // IS_SUCCESS is dropped and re-added here too, so flags from an earlier
+                        // save are cleared before this run sets them again.
+                        if (oDsSelected.Tables[0].Columns.Contains("IS_SUCCESS"))
+                            oDsSelected.Tables[0].Columns.Remove("IS_SUCCESS");
+                        oDsSelected.Tables[0].Columns.Add("IS_SUCCESS", typeof(int));
+
                         // The per-row mode walks every row, checked or not, so each row ends with
                         // a STATUS text. Only checked rows that have a status code and a
                         // receive-back date are saved.

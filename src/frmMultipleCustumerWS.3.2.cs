@@ -344,6 +344,9 @@ namespace WorkspaceCustomer
             }
             catch (Exception oExp)
             {
+                oTools.Msg("");
+                System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                ShowMessege(oExp.Message, MessageBoxIcon.Warning);
                 try { oTools.ErrorLog(oExp.ToString(), oExp.Message, "btnNxtLCS_Click", this.Name, "WorkspaceCustomer"); }
                 catch { }
             }
@@ -442,7 +445,7 @@ namespace WorkspaceCustomer
                         {
                              for (int x = 0; x < oDsSelected.Tables[1].Rows.Count; x++)
                             {
-                            int.TryParse(oDsSelected.Tables[0].Rows[x]["ICHK"].ToString(), out iChk);
+                            int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[x]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                              if (iChk == 1)
                              {
                                     sExtFrmDataset = Path.GetFileNameWithoutExtension(oDsSelected.Tables[1].Rows[x]["ORIGINAL_F_NAME"].ToString()).ToUpper();
@@ -513,7 +516,7 @@ namespace WorkspaceCustomer
                         {
                             for (int x = 0; x < oDsSelected.Tables[1].Rows.Count; x++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Rows[x]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[x]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
                                     if (sTmpFrmPath.Equals(oDsSelected.Tables[1].Rows[x]["DOC_NO"].ToString().ToUpper()))
@@ -585,7 +588,7 @@ namespace WorkspaceCustomer
                         {
                             for (int x = 0; x < oDsSelected.Tables[1].Rows.Count; x++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Rows[x]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[x]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
                                     if (sTmpFrmPath.Equals(oDsSelected.Tables[1].Rows[x]["CLIENT_DOC_NO"].ToString().ToUpper()))
@@ -737,13 +740,13 @@ namespace WorkspaceCustomer
                 gvMultipleSelectionWS.RefreshEditor(true);
                 oDsSelected.AcceptChanges();
                 drAll = oDsSelected.Tables[0].Select("ICHK=1");
-                if (drAll.Length > 1)
+                if (drAll.Length > 0)
                 {
                     tsbBtnSelect.Enabled = true;
                     tsbtnBulkUpdate.Enabled = true;
                 }
                     
-                else if (!(drAll.Length > 1))
+                else if (!(drAll.Length > 0))
                 {
                     tsbBtnSelect.Enabled = false;
                     tsbtnBulkUpdate.Enabled = false;

@@ -307,8 +307,8 @@ namespace WorkspaceCustomer
                 oTools.Msg("Loading...");
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
                 oWsTools = new CWTools(ref oTools);
-                // With no selected rows the exception goes straight to the catch block, which only
-                // logs it, so the user sees no message.
+                // With no selected rows the exception goes straight to the catch block, which resets
+                // the status text and cursor, shows the message and logs it.
                 if (!((oDsSelected != null) && (oDsSelected.Tables.Count > 0) && (oDsSelected.Tables[0].Rows.Count > 0))) throw new ApplicationException("There is no document exist for this operation.");
                 //get first doc id
                 if (iCalledForDocument == 1) int.TryParse(oDsSelected.Tables[0].Rows[0]["IDOC_ID"].ToString(), out iDocId);
@@ -369,13 +369,16 @@ namespace WorkspaceCustomer
                         }
                     }
                 }
-                // The status text and cursor are reset here, on the path that did not throw.
+                // The status text and cursor are reset here, and in the catch on the path that threw.
                 oTools.Msg(string.Empty);
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
 
             catch (Exception exc)
             {
+                oTools.Msg(string.Empty);
+                System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+                ShowMessege(exc.Message, MessageBoxIcon.Warning);
                 try { oTools.ErrorLog(exc.ToString(), exc.Message, "btnNxtLCS_Click", this.Name, "WorkspaceCustomer"); }
                 catch { }
             }
@@ -826,14 +829,14 @@ namespace WorkspaceCustomer
                 gvMultipleSelectionWS.RefreshEditor(true);
                 oDsSelected.AcceptChanges();
                 drTemp = oDsSelected.Tables[0].Select("ICHK=1");
-                // The bulk buttons need at least two checked rows; with one or none they are
-                // disabled.
-                if (drTemp.Length > 1)
+                // The bulk buttons need at least one checked row, as after select-all; with none
+                // they are disabled.
+                if (drTemp.Length > 0)
                 {
                     tsbBtnSelect.Enabled = true;
                     tsbtnBulkUpdate.Enabled = true;
                 }
-                else if (!(drTemp.Length > 1))
+                else if (!(drTemp.Length > 0))
                 {
                     tsbBtnSelect.Enabled = false;
                     tsbtnBulkUpdate.Enabled = false;

@@ -174,6 +174,7 @@ namespace WorkspaceCustomer
                     oFrmAddExistingClient.StartPosition = FormStartPosition.CenterScreen;
                     oFrmAddExistingClient.ShowDialog();
                     iFrom = oFrmAddExistingClient.From;
+                    oFrmAddExistingClient.Dispose();
                     if (iFrom == 1)
                     {
                         iRows = (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetSelectedRows();
@@ -219,6 +220,9 @@ namespace WorkspaceCustomer
                         }
                         catch (Exception ex)
                         {
+                            MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            try { oTools.ErrorLog(ex.ToString(), ex.Message, "repBTNSelectFile_ButtonClick", this.Name, "WorkspaceCustomer"); }
+                            catch { }
                         }
                     }
                 }
@@ -296,6 +300,7 @@ namespace WorkspaceCustomer
             {
                 sDocId = null;
                 iRows = null;
+                oApprovalCodes.Dispose();
                 oApprovalCodes = null;
             }
         }
@@ -617,16 +622,16 @@ namespace WorkspaceCustomer
 
                                     sData = sQuery;
                                     if (sData.Contains("Client Document Number"))
-                                        sData = sData.Replace("Client Document Number", oDsSelected.Tables[0].Rows[j]["CLIENT_DOC_NO"].ToString());
+                                        sData = sData.Replace("Client Document Number", oDsSelected.Tables[0].Rows[j]["CLIENT_DOC_NO"].ToString().Replace("'", "''"));
 
                                     if (sData.Contains("Document Number"))
-                                        sData = sData.Replace("Document Number", oDsSelected.Tables[0].Rows[j]["DOC_NO"].ToString());
+                                        sData = sData.Replace("Document Number", oDsSelected.Tables[0].Rows[j]["DOC_NO"].ToString().Replace("'", "''"));
 
                                     if (sData.Contains("Sheet Number"))
-                                        sData = sData.Replace("Sheet Number", oDsSelected.Tables[0].Rows[j]["SHEET_NO"].ToString());
+                                        sData = sData.Replace("Sheet Number", oDsSelected.Tables[0].Rows[j]["SHEET_NO"].ToString().Replace("'", "''"));
 
                                     if (sData.Contains("Revision Number"))
-                                        sData = sData.Replace("Revision Number", oDsSelected.Tables[0].Rows[j]["REV_NO_VALUE"].ToString());
+                                        sData = sData.Replace("Revision Number", oDsSelected.Tables[0].Rows[j]["REV_NO_VALUE"].ToString().Replace("'", "''"));
 
 
                                     drFiles = oDs1.Tables[0].Select(sData);
@@ -642,28 +647,28 @@ namespace WorkspaceCustomer
                         {
                             for (int j = 0; j < oDsSelected.Tables[1].Rows.Count; j++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Rows[j]["ICHK"].ToString(), out iChecked);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[j]["TASK_ID"])[0]["ICHK"].ToString(), out iChecked);
                                 if (iChecked == 1)
                                 {
                                     sData = sQuery;
                                     if (sData.Contains("Client Document Number"))
-                                        sData = sData.Replace("Client Document Number", oDsSelected.Tables[1].Rows[j]["CLIENT_DOC_NO"].ToString());
+                                        sData = sData.Replace("Client Document Number", oDsSelected.Tables[1].Rows[j]["CLIENT_DOC_NO"].ToString().Replace("'", "''"));
 
                                     if (sData.Contains("Document Number"))
-                                        sData = sData.Replace("Document Number", oDsSelected.Tables[1].Rows[j]["DOC_NO"].ToString());
+                                        sData = sData.Replace("Document Number", oDsSelected.Tables[1].Rows[j]["DOC_NO"].ToString().Replace("'", "''"));
 
                                     if (sData.Contains("Sheet Number"))
-                                        sData = sData.Replace("Sheet Number", oDsSelected.Tables[1].Rows[j]["SHEET_NO"].ToString());
+                                        sData = sData.Replace("Sheet Number", oDsSelected.Tables[1].Rows[j]["SHEET_NO"].ToString().Replace("'", "''"));
 
                                     if (sData.Contains("Revision Number"))
-                                        sData = sData.Replace("Revision Number", oDsSelected.Tables[1].Rows[j]["REV_NO_VALUE"].ToString());
+                                        sData = sData.Replace("Revision Number", oDsSelected.Tables[1].Rows[j]["REV_NO_VALUE"].ToString().Replace("'", "''"));
 
 
                                     drFiles = oDs1.Tables[0].Select(sData);
 
                                     if (drFiles.Length > 0)
                                     {
-                                        oDsSelected.Tables[0].Rows[j]["FILE_PATH"] = drFiles[0]["FILE_PATH"].ToString();
+                                        oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[j]["TASK_ID"])[0]["FILE_PATH"] = drFiles[0]["FILE_PATH"].ToString();
                                     }
                                 }
                             }
@@ -671,6 +676,7 @@ namespace WorkspaceCustomer
                         }
                         oDsSelected.AcceptChanges();
                     }
+                    oFolderBrowserDialog.Dispose();
                 }
             }
             catch (Exception ex)
@@ -695,6 +701,7 @@ namespace WorkspaceCustomer
                 drFiles = null;
                 dataRow = null;
                 oDs1 = null;
+                frm.Dispose();
                 frm = null;
 
             }

@@ -147,6 +147,7 @@ namespace WorkspaceCustomer
             finally
             {
                 sSplitedDocId = null;
+                if (ofrmCustomerWS != null) ofrmCustomerWS.Dispose();
                 ofrmCustomerWS = null;
                 oDsBulkUpdate = null;
                 dr = null;
@@ -170,6 +171,7 @@ namespace WorkspaceCustomer
                     frmAddExistingClientComment.StartPosition = FormStartPosition.CenterScreen;
                     frmAddExistingClientComment.ShowDialog();
                     iFrom = frmAddExistingClientComment.From;
+                    frmAddExistingClientComment.Dispose();
 
                     if (iFrom == 1)
                     {
@@ -202,7 +204,7 @@ namespace WorkspaceCustomer
                         {
                             ai = (gcMultipleSelect.FocusedView as GridView).GetSelectedRows();
                             // Only the first returned document is used. Exceptions in this branch
-                            // are swallowed by the inner catch and not logged.
+                            // are shown and logged by the inner catch.
                             oTools.oIShowObj.Get_Documents(ref oDsGetDocument, ref sError, false);
                             if (oDsGetDocument != null && oDsGetDocument.Tables.Count > 0 && oDsGetDocument.Tables[0].Rows.Count > 0)
                             {
@@ -222,7 +224,12 @@ namespace WorkspaceCustomer
 
                             }
                         }
-                        catch (Exception) { }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            try { oTools.ErrorLog(ex.ToString(), ex.Message, "repBTNSelectFile_ButtonClick", this.Name, "WorkspaceCustomer"); }
+                            catch { }
+                        }
                     }
                 }
                 else if (e.Button.Index == 1)
@@ -308,6 +315,7 @@ namespace WorkspaceCustomer
             {
                 sSplitedDocId = null;
                 ai = null;
+                frmApprovalStatusCodes.Dispose();
                 frmApprovalStatusCodes = null;
             }
         }
@@ -676,14 +684,15 @@ namespace WorkspaceCustomer
                                     // other order, "Client Document Number" would become "Client
                                     // D-100" for a row with DOC_NO D-100. As an example, FILE_NAME
                                     // LIKE '%Document Number%' becomes FILE_NAME LIKE '%D-100%'.
-                                    if (sSplittedDataQuery.Contains("Client Document Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Client Document Number", oDsSelected.Tables[0].Rows[iRowIndex]["CLIENT_DOC_NO"].ToString());
-                                    if (sSplittedDataQuery.Contains("Document Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Document Number", oDsSelected.Tables[0].Rows[iRowIndex]["DOC_NO"].ToString());
-                                    if (sSplittedDataQuery.Contains("Sheet Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Sheet Number", oDsSelected.Tables[0].Rows[iRowIndex]["SHEET_NO"].ToString());
-                                    if (sSplittedDataQuery.Contains("Revision Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Revision Number", oDsSelected.Tables[0].Rows[iRowIndex]["REV_NO_VALUE"].ToString());
+                                    if (sSplittedDataQuery.Contains("Client Document Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Client Document Number", oDsSelected.Tables[0].Rows[iRowIndex]["CLIENT_DOC_NO"].ToString().Replace("'", "''"));
+                                    if (sSplittedDataQuery.Contains("Document Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Document Number", oDsSelected.Tables[0].Rows[iRowIndex]["DOC_NO"].ToString().Replace("'", "''"));
+                                    if (sSplittedDataQuery.Contains("Sheet Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Sheet Number", oDsSelected.Tables[0].Rows[iRowIndex]["SHEET_NO"].ToString().Replace("'", "''"));
+                                    if (sSplittedDataQuery.Contains("Revision Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Revision Number", oDsSelected.Tables[0].Rows[iRowIndex]["REV_NO_VALUE"].ToString().Replace("'", "''"));
 
                                     // The first matching file wins, and with no match the row
-                                    // keeps its FILE_PATH. A malformed expression makes Select
-                                    // throw, which is logged and stops the remaining rows.
+                                    // keeps its FILE_PATH. The values' quotes are doubled, so an
+                                    // apostrophe stays inside its string; a malformed expression
+                                    // makes Select throw, which is logged and stops the remaining rows.
                                     filteredRowCollection = poDs.Tables[0].Select(sSplittedDataQuery);
 
                                     if (filteredRowCollection.Length > 0)
@@ -704,10 +713,10 @@ namespace WorkspaceCustomer
                                 {
                                     sSplittedDataQuery = sDataQuery;
 
-                                    if (sSplittedDataQuery.Contains("Client Document Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Client Document Number", oDsSelected.Tables[1].Rows[iRowIndex]["CLIENT_DOC_NO"].ToString());
-                                    if (sSplittedDataQuery.Contains("Document Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Document Number", oDsSelected.Tables[1].Rows[iRowIndex]["DOC_NO"].ToString());
-                                    if (sSplittedDataQuery.Contains("Sheet Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Sheet Number", oDsSelected.Tables[1].Rows[iRowIndex]["SHEET_NO"].ToString());
-                                    if (sSplittedDataQuery.Contains("Revision Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Revision Number", oDsSelected.Tables[1].Rows[iRowIndex]["REV_NO_VALUE"].ToString());
+                                    if (sSplittedDataQuery.Contains("Client Document Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Client Document Number", oDsSelected.Tables[1].Rows[iRowIndex]["CLIENT_DOC_NO"].ToString().Replace("'", "''"));
+                                    if (sSplittedDataQuery.Contains("Document Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Document Number", oDsSelected.Tables[1].Rows[iRowIndex]["DOC_NO"].ToString().Replace("'", "''"));
+                                    if (sSplittedDataQuery.Contains("Sheet Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Sheet Number", oDsSelected.Tables[1].Rows[iRowIndex]["SHEET_NO"].ToString().Replace("'", "''"));
+                                    if (sSplittedDataQuery.Contains("Revision Number")) sSplittedDataQuery = sSplittedDataQuery.Replace("Revision Number", oDsSelected.Tables[1].Rows[iRowIndex]["REV_NO_VALUE"].ToString().Replace("'", "''"));
 
                                     filteredRowCollection = poDs.Tables[0].Select(sSplittedDataQuery);
 
@@ -722,6 +731,7 @@ namespace WorkspaceCustomer
                         // grid.
                         oDsSelected.AcceptChanges();
                     }
+                    oFolderBrowserDialog.Dispose();
                 }
             }
             catch (Exception ex)
@@ -743,6 +753,7 @@ namespace WorkspaceCustomer
                 filteredRowCollection = null;
                 newRow = null;
                 poDs = null;
+                frmCreateRule.Dispose();
                 frmCreateRule = null;
             }
         }

@@ -128,7 +128,7 @@ namespace WorkspaceCustomer
                 iNextRevId = oCWTools.INextRevId;
 
                 // Validate User rev
-                oCWTools.ValidatLcs(oDsLcsRevSeries.Tables[0], sNextLcsCode, sNextUserRevNo.ToString(), iNextRevId.ToString());
+                oCWTools.ValidatLcs(oCWTools.ODsRevSeries.Tables[0], sNextLcsCode, sNextUserRevNo.ToString(), iNextRevId.ToString());
 
                 iNextLCSInternalRevNo = oCWTools.INextIntRevNo;
                 //Enable User Access

@@ -142,9 +142,9 @@ namespace WorkspaceCustomer
                 sRevNo = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_USER_REV_NO_VALUE"].ToString();
                 iNextRevId = oCSTools.INextRevId;
 
-                // Validates against the table stored by the focus handler; if that field was never
-                // set, the exception goes to the catch and is logged.
-                oCSTools.ValidatLcs(oDsLcsRevSeries.Tables[0], str, sRevNo.ToString(), iNextRevId.ToString());
+                // Validates against the series GetRevisionSeries has just loaded for this row; if
+                // it loaded none, the exception goes to the catch and is logged.
+                oCSTools.ValidatLcs(oCSTools.ODsRevSeries.Tables[0], str, sRevNo.ToString(), iNextRevId.ToString());
                 iNextLCSInternalRevNo = oCSTools.INextIntRevNo;
                 // Same rule as in the focus handler, but NEXT_USER_REV_NO_VALUE is left as the
                 // user chose it.
@@ -213,8 +213,8 @@ namespace WorkspaceCustomer
                 {
                     var item = menu.Items[i];
                     // Items are matched by their Tag, which holds the menu command's GridStringId;
-                    // the group box entry and the descending sort entry are both removed.
-                    if (Object.Equals(item.Tag, GridStringId.MenuColumnGroupBox) || Object.Equals(item.Tag, GridStringId.MenuColumnSortDescending))
+                    // only the group box entry is removed.
+                    if (Object.Equals(item.Tag, GridStringId.MenuColumnGroupBox))
                         menu.Items.Remove(item);
                 }
             }
@@ -277,13 +277,13 @@ namespace WorkspaceCustomer
             try
             {
                 DateTime date;
-                // If parsing fails, date stays DateTime.MinValue, whose hour is 0, so it also
+                // If parsing fails, date stays DateTime.MinValue, whose time is 00:00, so it also
                 // takes the branch below.
                 DateTime.TryParse(e.NewValue.ToString(), out date);
 
-                // Only the hour is tested, so 00:45 counts too: adding a current time of 14:27
-                // gives 15:12. Any value from 01:00 on passes through unchanged.
-                if(date.Hour == 0)
+                // Only a date with no time (00:00) takes the current time; any other time, 00:45
+                // among them, passes through unchanged.
+                if(date.TimeOfDay == TimeSpan.Zero)
                 {
                     DateTime now = date.Add(DateTime.Now.TimeOfDay);
                     // The new value becomes a string in day-month-year order with hours and

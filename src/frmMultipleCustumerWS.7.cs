@@ -524,6 +524,7 @@ namespace WorkspaceCustomer
                     else
                         this.chkRevisionRquired.Enabled = true;
                 }
+                ofrmASC.Dispose();
             }
             catch (System.Exception ex)
             {
@@ -591,6 +592,8 @@ namespace WorkspaceCustomer
             }
             catch (System.Exception ex)
             {
+                Cursor.Current = Cursors.Default;
+                MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 try
                 {
                     oTools.ErrorLog(ex.ToString(),
@@ -639,6 +642,7 @@ namespace WorkspaceCustomer
                     else
                         this.chkRevisionRquired.Enabled = true;
                 }
+                ofrmASC.Dispose();
             }
             catch (System.Exception ex)
             {
@@ -704,6 +708,7 @@ namespace WorkspaceCustomer
             }
             catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 try
                 {
                     oTools.ErrorLog(ex.ToString(),

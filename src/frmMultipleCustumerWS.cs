@@ -598,6 +598,7 @@ namespace WorkspaceCustomer
                         chkRevisionRquired.Enabled = true;
                     }
                 }//if (oAST.Assigned != null)
+                oAST.Dispose();
             }
             catch (Exception ex)
             {
@@ -658,6 +659,8 @@ namespace WorkspaceCustomer
             }
             catch (Exception ex)
             {
+                Cursor.Current = Cursors.Default;
+                MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 try { oTools.ErrorLog(ex.ToString(), ex.Message, "btnApply_Click", this.Name, "WorkspaceCustomer"); }
                 catch { }
             }
@@ -705,6 +708,7 @@ namespace WorkspaceCustomer
                         chkRevisionRquired.Enabled = true;
                     }
                 }//if (oAST.Assigned != null)
+                oAST.Dispose();
             }
             catch (Exception ex)
             {
@@ -755,12 +759,12 @@ namespace WorkspaceCustomer
         {
             try
             {
-                // Passes the literal "Save" as the mode argument. Errors are logged only, not
-                // shown to the user.
+                // Passes the literal "Save" as the mode argument. Errors are shown and logged.
                 SaveASCToSelectedDoc("Save");
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 try { oTools.ErrorLog(ex.ToString(), ex.Message, "btnSave_Click", this.Name, "WorkspaceCustomer"); }
                 catch { }
             }

@@ -179,6 +179,27 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal(new object[] { "1", DBNull.Value }, new[] { oDocs.Rows[0][0], oDocs.Rows[1][0] });
         }
 
+        // Saved again with only 9402, which fails, the form does not report a save: 9401's flag from the first save is gone.
+        [Fact]
+        public void ASecondSaveOfOnlyAFailingRowIsNotReportedAsSaved()
+        {
+            Tools oTools = Seed();
+            Db.Run(oTools, "UPDATE DOC_INFO SET RELEASED_ON='2026-12-24' WHERE IDOC_ID=9402");
+            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
+            {
+                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402", ICalledFrom = 0
+            };
+            List<string> lstMessages;
+            SaveThroughBulkUpdate(frm, r => true, out lstMessages, (f, oUi) =>
+            {
+                Ui.Field<Button>(f, "btnSave").PerformClick();
+                Ui.Field<DataSet>(f, "oDsSelected").Tables[0].Select("IDOC_ID=9401")[0]["ICHK"] = 0;
+            });
+
+            string[] aResults = { WMsg.MsgManager.GetMessage("M_3675"), WMsg.MsgManager.GetMessage("M_4384") };
+            Assert.Equal(aResults, lstMessages.Where(m => aResults.Contains(m)));
+        }
+
         // Tasks 9501 (document 9401) and 9502 (documents 9402, 9403) of order 94, opened in the form.
         private static frmMultipleCustumerWS SeedTasks(ref Tools oTools)
         {
