@@ -485,6 +485,7 @@ namespace WorkspaceCustomer
                 {
                     oDsAppStatCode = oAppStatus.oDsSelAppStatCode;
                 }
+				oAppStatus.Dispose();
 				return 1;
 			}
 			catch(Exception exc)

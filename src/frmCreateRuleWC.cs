@@ -1,7 +1,7 @@
 /*
  * Lets the user build a file-name filter rule in a DevExpress filter control and keeps the last
  * confirmed rule for each login in the USER_CACHE table. On load, the form registers one string
- * column, prepares a read-only combo editor, and asks GetFilterString for the stored rule, which
+ * column, prepares a pick-only combo editor, and asks GetFilterString for the stored rule, which
  * it applies only if non-empty. The clause menu is pruned each time it opens, so only five
  * comparison captions remain. Confirming copies the control's FilterString into Query, writes it
  * back through SetFilterString and hides the form. Every handler and helper sends exceptions to
@@ -83,9 +83,9 @@ namespace WorkspaceCustomer
                 ricbStatus.AutoHeight = false;
                 ricbStatus.Items.AddRange(new object[] { "Document Number", "Client Document Number", "Sheet Number", "Internal Revision Number" });
                 ricbStatus.Name = "ricbStatus";
-                // HideTextEditor blocks typing into the box, and ReadOnly is set on top of it.
+                // HideTextEditor blocks typing into the box; a value is chosen from its list.
                 ricbStatus.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor;
-                ricbStatus.ReadOnly = true;
+                ricbStatus.ReadOnly = false;
 
                 // GetFilterString leaves query unchanged when it finds no row or hits an error, so
                 // the length check keeps the control's default filter in those cases.
@@ -109,9 +109,10 @@ namespace WorkspaceCustomer
             try
             {
                 // Every value editor the control opens is swapped for the combo, whatever the
-                // column or operator. ReadOnly is set again through the event args.
+                // column or operator. ReadOnly is cleared again through the event args, so a value
+                // can be chosen.
                 e.CustomRepositoryItem = ricbStatus;
-                e.CustomRepositoryItem.ReadOnly = true;
+                e.CustomRepositoryItem.ReadOnly = false;
             }
             catch (Exception ex)
             {

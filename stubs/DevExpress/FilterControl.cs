@@ -166,7 +166,7 @@ namespace DevExpress.XtraEditors
             return null;
         }
 
-        // Asks BeforeShowValueEditor which editor to use, then shows a combo or a text box for it.
+        // Asks BeforeShowValueEditor which editor to use, then shows a combo or a text box for it; a read-only combo takes no choice.
         void ShowValueEditor()
         {
             UnboundFilterColumn col = SelectedColumn();
@@ -175,7 +175,7 @@ namespace DevExpress.XtraEditors
             pnlValue.Controls.Clear();
             if (e.CustomRepositoryItem is RepositoryItemComboBox cb)
             {
-                var combo = new ComboBox { DropDownStyle = cb.ReadOnly || cb.TextEditStyle != DevExpress.XtraEditors.Controls.TextEditStyles.Standard ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown };
+                var combo = new ComboBox { DropDownStyle = cb.ReadOnly || cb.TextEditStyle != DevExpress.XtraEditors.Controls.TextEditStyles.Standard ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown, Enabled = !cb.ReadOnly };
                 combo.Items.AddRange(cb.Items.ToArray());
                 valueEditor = combo;
             }

@@ -39,5 +39,24 @@ namespace WorkspaceCustomer.Tests
             Assert.Equal(string.Empty, Ui.Field<FilterControl>(frm, "fltrRule").FilterString);
             frm.Dispose();
         }
+
+        // The user builds File Name Begins with 'Sheet Number', the value picked from the editor's list.
+        [Fact]
+        public void TheRulesValueIsPickedFromTheList()
+        {
+            frmCreateRuleWC frm = Open("carol");
+            Control oRule = Ui.Field<Control>(frm, "fltrRule");
+            Ui.Field<ComboBox>(oRule, "cmbField").Items.Add("File Name");
+            Ui.Field<ComboBox>(oRule, "cmbField").SelectedIndex = 0;
+            Ui.Field<ComboBox>(oRule, "cmbClause").Items.Add("Begins with");
+            Ui.Field<ComboBox>(oRule, "cmbClause").SelectedIndex = 0;
+            ComboBox oValue = (ComboBox)Ui.Field<Control>(oRule, "valueEditor");
+            Assert.True(oValue.Enabled);
+            oValue.SelectedItem = "Sheet Number";
+            Ui.Field<Button>(oRule, "btnAdd").PerformClick();
+            Ui.Field<Button>(frm, "btnOk").PerformClick();
+            frm.Dispose();
+            Assert.Equal("[FILE NAME] Like 'Sheet Number%'", frm.Query);
+        }
     }
 }
