@@ -284,7 +284,7 @@ namespace WorkspaceCustomer
             {
                 DateTime dtReceivedBack;
                 DateTime.TryParse(e.NewValue.ToString(), out dtReceivedBack);
-                if (dtReceivedBack.Hour == 0)
+                if (dtReceivedBack.TimeOfDay == TimeSpan.Zero)
                 {
                     DateTime dt = dtReceivedBack.Add(DateTime.Now.TimeOfDay);
                     e.NewValue = dt.ToString("dd-MM-yyyy HH:mm");
