@@ -161,6 +161,7 @@ namespace WorkspaceCustomer.Tests
         }
 
         // Document 9402 was released after the date the answer came back: its row shows why and the document keeps its code.
+        // Saved again with only 9402, the form does not report a save: 9401's flag from the first save is gone.
         [Fact]
         public void ARowReceivedBackBeforeItsReleaseIsNotSaved()
         {
@@ -171,31 +172,18 @@ namespace WorkspaceCustomer.Tests
                 CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402", ICalledFrom = 0
             };
             List<string> lstMessages;
-            DataTable oDtRows = SaveThroughBulkUpdate(frm, r => true, out lstMessages);
-
-            Assert.Equal(WMsg.MsgManager.GetMessage("M_7737"), oDtRows.Select("IDOC_ID=9402")[0]["STATUS"]);
-            Assert.Equal("Updated Successfully.", oDtRows.Select("IDOC_ID=9401")[0]["STATUS"]);
-            DataTable oDocs = Db.Query(oTools, "SELECT APP_STAT_CODE FROM DOC_INFO WHERE IDOC_ID IN (9401, 9402) ORDER BY IDOC_ID");
-            Assert.Equal(new object[] { "1", DBNull.Value }, new[] { oDocs.Rows[0][0], oDocs.Rows[1][0] });
-        }
-
-        // Saved again with only 9402, which fails, the form does not report a save: 9401's flag from the first save is gone.
-        [Fact]
-        public void ASecondSaveOfOnlyAFailingRowIsNotReportedAsSaved()
-        {
-            Tools oTools = Seed();
-            Db.Run(oTools, "UPDATE DOC_INFO SET RELEASED_ON='2026-12-24' WHERE IDOC_ID=9402");
-            frmMultipleCustumerWS frm = new frmMultipleCustumerWS(NoRouting(), ref oTools)
-            {
-                CalledForDocument = 1, OrderID = 94, DocumentID = "9401,9402", ICalledFrom = 0
-            };
-            List<string> lstMessages;
+            object[] aStatus = null;
             SaveThroughBulkUpdate(frm, r => true, out lstMessages, (f, oUi) =>
             {
                 Ui.Field<Button>(f, "btnSave").PerformClick();
-                Ui.Field<DataSet>(f, "oDsSelected").Tables[0].Select("IDOC_ID=9401")[0]["ICHK"] = 0;
+                DataTable oDtRows = Ui.Field<DataSet>(f, "oDsSelected").Tables[0];
+                aStatus = new[] { oDtRows.Select("IDOC_ID=9401")[0]["STATUS"], oDtRows.Select("IDOC_ID=9402")[0]["STATUS"] };
+                oDtRows.Select("IDOC_ID=9401")[0]["ICHK"] = 0;
             });
 
+            Assert.Equal(new object[] { "Updated Successfully.", WMsg.MsgManager.GetMessage("M_7737") }, aStatus);
+            DataTable oDocs = Db.Query(oTools, "SELECT APP_STAT_CODE FROM DOC_INFO WHERE IDOC_ID IN (9401, 9402) ORDER BY IDOC_ID");
+            Assert.Equal(new object[] { "1", DBNull.Value }, new[] { oDocs.Rows[0][0], oDocs.Rows[1][0] });
             string[] aResults = { WMsg.MsgManager.GetMessage("M_3675"), WMsg.MsgManager.GetMessage("M_4384") };
             Assert.Equal(aResults, lstMessages.Where(m => aResults.Contains(m)));
         }
