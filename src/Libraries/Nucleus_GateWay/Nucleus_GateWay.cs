@@ -8,7 +8,7 @@ using Shared;
 
 namespace Nucleus_GateWay
 {
-    // Named by frmMultipleCustumerWS.5.cs's using alias; it calls none of its members.
+    // Named by frmMultipleCustumerWS.GridEvents.cs's using alias; it calls none of its members.
     public class Nucleus_GateWay
     {
     }
