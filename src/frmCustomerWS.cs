@@ -667,7 +667,7 @@ namespace WorkspaceCustomer
             string[] sSQL = new string[1];
             string sErr = string.Empty;
             string sDate = string.Empty;
-            DataSet ODsRRSchedules = new DataSet();
+            DataSet oDsDocDetails = new DataSet();
             DataSet oDsTransmittal = new DataSet();            
 
             try
@@ -725,14 +725,14 @@ namespace WorkspaceCustomer
                 if (iCalledForDocument == 1)
                 {
                     iRet = -1;
-                    iRet = oDocTools.Get_DocumentDetails(iDocumentID, ref ODsRRSchedules, ref sErr, false);
+                    iRet = oDocTools.Get_DocumentDetails(iDocumentID, ref oDsDocDetails, ref sErr, false);
                     if (iRet == 1)
                     {
-                        if (ODsRRSchedules != null && ODsRRSchedules.Tables.Count > 0 && ODsRRSchedules.Tables[0].Rows.Count > 0)
+                        if (oDsDocDetails != null && oDsDocDetails.Tables.Count > 0 && oDsDocDetails.Tables[0].Rows.Count > 0)
                         {
-                            if (ODsRRSchedules.Tables[0].Rows[0]["RELEASED_ON"].ToString().Length > 0)
+                            if (oDsDocDetails.Tables[0].Rows[0]["RELEASED_ON"].ToString().Length > 0)
                             {
-                                if (Convert.ToDateTime(dtpRBOn.Value.ToShortDateString().ToString() + " 00:00:00") < Convert.ToDateTime(Convert.ToDateTime(ODsRRSchedules.Tables[0].Rows[0]["RELEASED_ON"].ToString()).ToShortDateString() + " 00:00:00"))
+                                if (Convert.ToDateTime(dtpRBOn.Value.ToShortDateString() + " 00:00:00") < Convert.ToDateTime(Convert.ToDateTime(oDsDocDetails.Tables[0].Rows[0]["RELEASED_ON"].ToString()).ToShortDateString() + " 00:00:00"))
                                 {
                                     MessageBox.Show(MsgManager.GetMessage("M_7737"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                                     return;
@@ -761,7 +761,7 @@ namespace WorkspaceCustomer
                 }
                 else
                 {
-                    if (Convert.ToDateTime(dtpRBOn.Value.ToShortDateString().ToString() + " 00:00:00") > Convert.ToDateTime(DateTime.Now.ToShortDateString() + " 00:00:00"))
+                    if (Convert.ToDateTime(dtpRBOn.Value.ToShortDateString() + " 00:00:00") > Convert.ToDateTime(DateTime.Now.ToShortDateString() + " 00:00:00"))
                     {
                         MessageBox.Show(MsgManager.GetMessage("M_3111"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
@@ -979,7 +979,7 @@ namespace WorkspaceCustomer
         private void Display_Task_Doc_Details()
         {
             int iRet = -1;
-            int iIsRev = 0;
+            int iCanUpdate = 0;
             string sErr = "";
 
             string[] sSQL = new string[1];
@@ -1045,7 +1045,7 @@ namespace WorkspaceCustomer
                         lblNextRevisionNo.Tag = iVal;
                         CollectRevisionSeries(ref oDsLcsRevSeries, iVal);
 
-                        if (oDsLcsRevSeries != null && oDsLcsRevSeries.Tables[0].Rows.Count > 0 && oDsLcsRevSeries.Tables[0].Rows.Count > 0)
+                        if (oDsLcsRevSeries != null && oDsLcsRevSeries.Tables[0].Rows.Count > 0)
                         {
                             cmbNxtRevNo.DataSource = oDsLcsRevSeries.Tables[0].DefaultView;
                             cmbNxtRevNo.DisplayMember = "EXTERNAL_REV_NO";
@@ -1075,9 +1075,9 @@ namespace WorkspaceCustomer
                 }
                 else if (txtApprovalStatusCode.Text != "" && this.iCalledForDocument == 1)// To check updation access of client on customer workspace with set document overriden approval status code
                 {
-                    iRet = CanUpdateCustomerWorkspace(ref iIsRev, ref sErr);
+                    iRet = CanUpdateCustomerWorkspace(ref iCanUpdate, ref sErr);
                     if (iRet != 1) throw (new Exception(sErr));
-                    if (iIsRev == 1)
+                    if (iCanUpdate == 1)
                     {
                         //When the external work stage is hold or started, then allow the edit on CW
                         dtpRBOn.Enabled = true;
@@ -1257,7 +1257,7 @@ namespace WorkspaceCustomer
             string[] sSQL = new string[1];
             DataSet oDS = new DataSet();
             int iRet = -1;
-            int iID = 0;
+            int iWfTeamId = 0;
             try
             {
                 sSQL[0] = "*,SELECT RUN_ID,STATUS,WF_TEAM_ID FROM WF_RUN WHERE OBJECT_ID = " + iDocumentID + " and OBJECT_TYPE = 'DOC'";
@@ -1273,12 +1273,12 @@ namespace WorkspaceCustomer
                         return 1;
                     }
                     if (oDS.Tables[0].Rows[0]["WF_TEAM_ID"] != DBNull.Value)
-                        iID = Convert.ToInt32(oDS.Tables[0].Rows[0]["WF_TEAM_ID"].ToString());
+                        iWfTeamId = Convert.ToInt32(oDS.Tables[0].Rows[0]["WF_TEAM_ID"].ToString());
 
                     sSQL[0] = "*,SELECT A.RUN_ID FROM WF_RUN_STAGE_RES_LIST A "
                             + " INNER JOIN WF_TEAM_STAGE_DET C ON A.STAGE_ID=C.STAGE_ID"
                             + " INNER JOIN WF_RUN B ON A.RUN_ID=B.RUN_ID AND B.WF_TEAM_ID=C.WF_TEAM_ID"
-                            + " WHERE B.WF_TEAM_ID=" + iID + " AND B.STATUS=0  AND B.OBJECT_TYPE='DOC' "
+                            + " WHERE B.WF_TEAM_ID=" + iWfTeamId + " AND B.STATUS=0  AND B.OBJECT_TYPE='DOC' "
                             + " AND B.OBJECT_ID=" + iDocumentID + " AND C.STAGE_TYPE=3 AND LOGIN_NAME ='" + oTools.CompileSQL(oTools.LoginName) + "'";
                     iRet = oTools.GetData(oTools.Native, sSQL, ref oDS, ref sErr);
                     if (iRet != 1) throw (new Exception(sErr));
@@ -1306,11 +1306,11 @@ namespace WorkspaceCustomer
         private int UpdateDetails()
         {
             int iRet = -1;
-            int iRet1 = -1;
+            int iRetVal = -1;
             int iClnt = 0;
             string sMessage = "";
-            string sNewValue = "";
-            string SOldValue = "";
+            string sApprovalRequestCode = "";
+            string sAppStatusCode = "";
             string[] sSQL = new string[1];
             Workflow.cWorkFlow oWF;
             DocumentTools oDocTools;
@@ -1340,13 +1340,13 @@ namespace WorkspaceCustomer
                 if (txtApprovalStatusCode.Text.ToString().Equals(""))
                 {
                     iRet = 0;
-                    throw (new Exception(oTools.GetMessage(MsgManager.GetMessage("M_17339"), 2500013, true)));
+                    throw (new Exception(oTools.GetMessage(MsgManager.GetMessage("M_17339"), (int)Enumerators.MessageCode.CW_NotFound, true)));
                 }
                 else
                 {
                     if (txtARC.Tag != null && txtARC.Tag.ToString() != "")
-                        sNewValue = txtARC.Tag.ToString();
-                    SOldValue = txtApprovalStatusCode.Text.ToString();
+                        sApprovalRequestCode = txtARC.Tag.ToString();
+                    sAppStatusCode = txtApprovalStatusCode.Text.ToString();
                 }
 
                 if (txtNextLCS.Tag != null && txtNextLCS.Tag.ToString() != "")
@@ -1421,10 +1421,10 @@ namespace WorkspaceCustomer
                     sNextLcsRevSerId = "0";
                     oRow["NEXT_REV_OVERRIDDEN"] = 1;
                 }
-                oRow["APP_STAT_CODE"] = SOldValue;
+                oRow["APP_STAT_CODE"] = sAppStatusCode;
                 oRow["CLIENT_REF"] = txtCR.Text.ToString();
                 oRow["RECIVE_BACK_ON"] = dtpRBOn.Value.ToString("yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.CreateSpecificCulture("en-US"));
-                oRow["APR_REQ_CODE"] = sNewValue;
+                oRow["APR_REQ_CODE"] = sApprovalRequestCode;
                 oRow["NEXT_LCS_CODE"] = sNextLCS;
                 oRow["NEXT_LCS_REV_SER_ID"] = sNextLcsRevSerId;
                 oRow["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
@@ -1477,9 +1477,7 @@ namespace WorkspaceCustomer
                 }
                 else if (rbFromWrench.Checked)
                 {
-                    int iAdded = -1;
-                    iAdded = AddingExistingClientComment();
-                    if (iAdded < 0)
+                    if (AddingExistingClientComment() < 0)
                         return -1;
                 }
 
@@ -1564,7 +1562,7 @@ namespace WorkspaceCustomer
                             {
                                 if (oDS.Tables[0].Rows[0]["APP_STAT_CODE"].ToString() != string.Empty)
                                 {
-                                    int iFromIntRevNumber = 0, iFromIntIntNumber = 0;
+                                    int iFromIntRevNumber = 0;
                                     if (iIsRev == 1 && iClnt != 1)
                                     {
                                         DataSet oDsDocsRevision = new DataSet();
@@ -1576,7 +1574,6 @@ namespace WorkspaceCustomer
                                         {
                                             Utilities.DocumentTools.GetRevisionDetails typGetRevision = new Utilities.DocumentTools.GetRevisionDetails();
                                             typGetRevision.iDocId = iDocumentID;
-                                            int.TryParse(oDsDocsRevision.Tables[0].Rows[0]["INT_REV_NO"].ToString(), out iFromIntIntNumber);
                                             int.TryParse(oDsDocsRevision.Tables[0].Rows[0]["INT_REV_NO"].ToString(), out iFromIntRevNumber);
                                             typGetRevision.iInternalRevNo = iFromIntRevNumber;
                                             int.TryParse(oDsDocsRevision.Tables[0].Rows[0]["REV_NO_INDEX"].ToString(), out iFromIntRevNumber);
@@ -1614,7 +1611,6 @@ namespace WorkspaceCustomer
                                         {
                                             Utilities.DocumentTools.GetRevisionDetails typGetRevision = new Utilities.DocumentTools.GetRevisionDetails();
                                             typGetRevision.iDocId = iDocumentID;
-                                            int.TryParse(oDsDocsRevision.Tables[0].Rows[0]["INT_REV_NO"].ToString(), out iFromIntIntNumber);
                                             int.TryParse(oDsDocsRevision.Tables[0].Rows[0]["INT_REV_NO"].ToString(), out iFromIntRevNumber);
                                             typGetRevision.iInternalRevNo = iFromIntRevNumber;
                                             int.TryParse(oDsDocsRevision.Tables[0].Rows[0]["REV_NO_INDEX"].ToString(), out iFromIntRevNumber);
@@ -1724,19 +1720,19 @@ namespace WorkspaceCustomer
                         oWBSPublicTools = new WBSPublicTools(ref oTools);
                         decimal dActualValue = 0;
                         int iStatus = -1;
-                        string[] sSQL97 = new string[1];
-                        DataSet oDSTaskcount = new DataSet();
+                        string[] sSQLTaskRuns = new string[1];
+                        DataSet oDsTaskRuns = new DataSet();
                         DataRow[] oDr = null;
 
                         if (oDSDoc != null && oDSDoc.Tables.Count > 0 && oDSDoc.Tables[0].Rows.Count > 0)
                         {
-                            sSQL97[0] = "*,SELECT DI.IDOC_ID,WR.OBJECT_ID,WR.OBJECT_TYPE,0 AS STATUS " +
+                            sSQLTaskRuns[0] = "*,SELECT DI.IDOC_ID,WR.OBJECT_ID,WR.OBJECT_TYPE,0 AS STATUS " +
                                     " FROM   WF_RUN WR  " +
                                     " INNER JOIN WBS_OBJECTS WO ON WO.TASK_ID=WR.OBJECT_ID AND WO.LINK_TYPE=0 AND WO.OBJECT_TYPE=0 " +
                                     " left JOIN DOC_INFO DI ON DI.IDOC_ID=WO.OBJECT_ID " +
                                     " where WR.OBJECT_TYPE='TSK' and  DI.IDOC_ID in(" + sDocId + ")";
-                            iRet = oTools.GetData(oTools.Native, sSQL97, ref oDSTaskcount, ref sMessage);
-                            if (oDSTaskcount != null && oDSTaskcount.Tables.Count > 0 && oDSTaskcount.Tables[0].Rows.Count > 0)
+                            iRet = oTools.GetData(oTools.Native, sSQLTaskRuns, ref oDsTaskRuns, ref sMessage);
+                            if (oDsTaskRuns != null && oDsTaskRuns.Tables.Count > 0 && oDsTaskRuns.Tables[0].Rows.Count > 0)
                             {
                                 cWorkFlow oPromptTask = new cWorkFlow(ref oTools);
                                 if (oPromptTask.Prompt("TSK", Enumerators.ObjectSendType.Actual) == 1)
@@ -1751,25 +1747,25 @@ namespace WorkspaceCustomer
                             for (int i = 0; i < oDSDoc.Tables[0].Rows.Count; i++)
                             {
                                 int.TryParse(oDSDoc.Tables[0].Rows[i]["IDOC_ID"].ToString(), out iDocID);
-                                iRet = oWBSPublicTools.CaptureActualPercentage(iDocID, 1, ref sSQL97, ref dActualValue, ref sMessage);
+                                iRet = oWBSPublicTools.CaptureActualPercentage(iDocID, 1, ref sSQLTaskRuns, ref dActualValue, ref sMessage);
                                 if (iStatus == 1)
                                 {
-                                    if (oDSTaskcount != null && oDSTaskcount.Tables.Count > 0 && oDSTaskcount.Tables[0].Rows.Count > 0)
+                                    if (oDsTaskRuns != null && oDsTaskRuns.Tables.Count > 0 && oDsTaskRuns.Tables[0].Rows.Count > 0)
                                     {
-                                        oDr = oDSTaskcount.Tables[0].Select("IDOC_ID=" + iDocID);
+                                        oDr = oDsTaskRuns.Tables[0].Select("IDOC_ID=" + iDocID);
                                     }
                                     if (oDr.Length > 0 && oTools.ConvertToInt(oDr[0]["STATUS"].ToString()) != 1)
                                     {
                                         oTools.oIShowObj.PromptAndSentDocTask(iDocID, false, ref sMessage);
 
-                                        oDr = oDSTaskcount.Tables[0].Select("OBJECT_ID=" + oDr[0]["OBJECT_ID"].ToString());
+                                        oDr = oDsTaskRuns.Tables[0].Select("OBJECT_ID=" + oDr[0]["OBJECT_ID"].ToString());
                                         if (oDr.Length > 0)
                                         {
                                             for (int j = 0; j < oDr.Length; j++)
                                             {
                                                 oDr[j]["STATUS"] = 1;
                                             }
-                                            oDSTaskcount.Tables[0].AcceptChanges();
+                                            oDsTaskRuns.Tables[0].AcceptChanges();
                                         }
                                     }
                                 }
@@ -1778,7 +1774,7 @@ namespace WorkspaceCustomer
                     }
                 }
 
-                iRet1 = 1;
+                iRetVal = 1;
                 this.Hide();
             }
 
@@ -1800,7 +1796,7 @@ namespace WorkspaceCustomer
                 }
                 oCWTools = null;
             }
-            return iRet1;
+            return iRetVal;
         }
 
         private void UpdateforCompletedTasks()
@@ -1808,8 +1804,8 @@ namespace WorkspaceCustomer
             int iRet = -1;
             string sMessage = string.Empty;
             string[] sSQL = new string[1];
-            string sNewValue = "";
-            string SOldValue = "";
+            string sApprovalRequestCode = "";
+            string sAppStatusCode = "";
             DocumentTools oDocTools;
             WBSPublicTools oWB;
             DataSet oDS = new DataSet();
@@ -1824,8 +1820,8 @@ namespace WorkspaceCustomer
                 oWB = new WBSPublicTools(ref oTools);
 
                 if (txtARC.Tag != null && txtARC.Tag.ToString() != "")
-                    sNewValue = txtARC.Tag.ToString();
-                SOldValue = oTools.CompileSQL(txtApprovalStatusCode.Text.ToString());
+                    sApprovalRequestCode = txtARC.Tag.ToString();
+                sAppStatusCode = oTools.CompileSQL(txtApprovalStatusCode.Text.ToString());
 
                 if (iCalledForTask == 1)
                 {
@@ -1848,10 +1844,10 @@ namespace WorkspaceCustomer
                     oRow["PROCESS_ID"] = 1;
                     oRow["OBJECT_ID"] = iTaskID;
                     oRow["OBJECT_TYPE"] = 1;
-                    oRow["APP_STAT_CODE"] = SOldValue;
+                    oRow["APP_STAT_CODE"] = sAppStatusCode;
                     oRow["CLIENT_REF"] = txtCR.Text.ToString();
                     oRow["RECIVE_BACK_ON"] = dtpRBOn.Value.ToString("yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.CreateSpecificCulture("en-US"));
-                    oRow["APR_REQ_CODE"] = sNewValue;
+                    oRow["APR_REQ_CODE"] = sApprovalRequestCode;
 
 
                     oDsSchema.Tables["INPUT_MAIN"].Rows.Add(oRow);
@@ -1906,14 +1902,14 @@ namespace WorkspaceCustomer
                     {
                         if (oWF == null)
                             oWF = new cWorkFlow(ref oTools);
-                        DataTable oDTAssocTasks1 = new DataTable();
-                        oDTAssocTasks1.Columns.Add("OBJECT_ID", typeof(Int32));
-                        DataRow oDrAssocTasks1 = oDTAssocTasks1.NewRow();
-                        oDrAssocTasks1["OBJECT_ID"] = iTaskID;
-                        oDTAssocTasks1.Rows.Add(oDrAssocTasks1);
-                        oDTAssocTasks1.AcceptChanges();
-                        iRet = oWF.SendClientCommNotification(4, true, oDTAssocTasks1, ref sMessage);
-                        oDTAssocTasks1 = null;
+                        DataTable oDTAssocTasks = new DataTable();
+                        oDTAssocTasks.Columns.Add("OBJECT_ID", typeof(Int32));
+                        DataRow oDrAssocTasks = oDTAssocTasks.NewRow();
+                        oDrAssocTasks["OBJECT_ID"] = iTaskID;
+                        oDTAssocTasks.Rows.Add(oDrAssocTasks);
+                        oDTAssocTasks.AcceptChanges();
+                        iRet = oWF.SendClientCommNotification(4, true, oDTAssocTasks, ref sMessage);
+                        oDTAssocTasks = null;
                     }
 
                     this.Hide();
@@ -2224,7 +2220,7 @@ namespace WorkspaceCustomer
                 Shared.CWEIManager oCWEIMng = null;
                 object oSender = null;
                 oCWEIMng = new Shared.CWEIManager(ref oTools);
-                oSender = (object)this;
+                oSender = this;
                 string sErr = string.Empty;
                 oCWEIMng.Initialise(System.Reflection.Assembly.GetExecutingAssembly().ManifestModule.Name, this.Name, ref oSender, ref sErr);
             }
@@ -2368,7 +2364,7 @@ namespace WorkspaceCustomer
             string sSheetNo = "0";
             int iVersionNo = 0;
             int iIntRevNo = 0;
-            int iDocTypeId = 0;
+            int iAssoDocId = 0;
             int iAssoType = 0;
             int iAccessType = 0;
             int iFileId = 0;
@@ -2379,7 +2375,6 @@ namespace WorkspaceCustomer
 
             string sDocDest = string.Empty;
             string sOriFileName = string.Empty;
-            string sMessage = string.Empty;
 
             string sAssoPurpose = string.Empty;
 
@@ -2387,7 +2382,7 @@ namespace WorkspaceCustomer
             string sDocNo = string.Empty;
             DataSet oDsScratch = new DataSet();
 
-            int iAssoDocType = 1;
+            int iProcessId = 1;
             Nucleus_GateWay.cDocument oDoc = new Nucleus_GateWay.cDocument(ref oTools);
             DataSet oDsRecord = null;
             string sErr = string.Empty;
@@ -2418,7 +2413,7 @@ namespace WorkspaceCustomer
                         iVersionNo = iIntRevNo;
 
                         oRow = oDsRecord.Tables["INPUT_MAIN"].NewRow();
-                        oRow["PROCESS_ID"] = iAssoDocType;
+                        oRow["PROCESS_ID"] = iProcessId;
                         oRow["MAIN_DOC_ID"] = iDocId;
                         oRow["MAIN_DOC_REV_NO"] = iVersionNo;
                         oDsRecord.Tables["INPUT_MAIN"].Rows.Add(oRow);
@@ -2426,7 +2421,7 @@ namespace WorkspaceCustomer
 
                         for (int i = 0; i < oDsDocsAdvSearch.Tables[0].Rows.Count; i++)
                         {
-                            iDocTypeId = Convert.ToInt32(oDsDocsAdvSearch.Tables[0].Rows[i]["IDOC_ID"].ToString());
+                            iAssoDocId = Convert.ToInt32(oDsDocsAdvSearch.Tables[0].Rows[i]["IDOC_ID"].ToString());
                             iAssoType = 11;
 
                             sSheetNo = oDsDocsAdvSearch.Tables[0].Rows[i]["SHEET_NO"] == DBNull.Value ? "0" : oDsDocsAdvSearch.Tables[0].Rows[i]["SHEET_NO"].ToString();
@@ -2437,11 +2432,10 @@ namespace WorkspaceCustomer
                             iFileId = Convert.ToInt32(oDsDocsAdvSearch.Tables[0].Rows[i]["FILE_ID"].ToString());
 
                             oRowDet = oDsRecord.Tables["INPUT_DOC_ATTACHMENTS"].NewRow();
-                            oRowDet["PROCESS_ID"] = iAssoDocType;
+                            oRowDet["PROCESS_ID"] = iProcessId;
                             oRowDet["ASSO_TYPE"] = iAssoType;
                             oRowDet["FILE_NAME"] = sOriFileName;
-                            sMessage = string.Empty;
-                            oRowDet["FILE_TYPE"] = sMessage;
+                            oRowDet["FILE_TYPE"] = string.Empty;
                             oRowDet["FILE_ID"] = iFileId;
                             oRowDet["DESCRIPTION"] = oDsDocsAdvSearch.Tables[0].Rows[i]["DOC_DESCRIPTION"].ToString();
                             oRowDet["ASSO_PURPOSE"] = sAssoPurpose;
@@ -2463,15 +2457,15 @@ namespace WorkspaceCustomer
                 {
                     string[] sSQL1 = new string[1];
                     string sMsg = string.Empty;
-                    DataSet oDsScratchLocal = new DataSet();
+                    DataSet oDsTaskDocs = new DataSet();
                     sSQL1[0] = "*,SELECT DF.INT_REV_NO,DF.VERSION_NO,DF.IDOC_ID,WF.RUN_ID, DF.GENO_KEY " +
                     "  FROM DOC_INFO DF " +
                     " INNER JOIN WBS_OBJECTS WO ON WO.OBJECT_ID = DF.IDOC_ID AND WO.OBJECT_TYPE=0" +
                     " INNER JOIN WBS_DETAILS WD ON WD.TASK_ID = WO.TASK_ID " +
                     " INNER JOIN WF_RUN WF ON WF.OBJECT_ID = WD.TASK_ID " +
                     " WHERE WO.TASK_ID =" + iTaskID + "AND WF.OBJECT_TYPE = 'TSK'" + "AND WO.LINK_TYPE =0";
-                    iRet = oTools.GetData(oTools.Native, sSQL1, ref oDsScratchLocal, ref sMsg);
-                    if (oDsScratchLocal != null && oDsScratchLocal.Tables.Count > 0 && oDsScratchLocal.Tables[0].Rows.Count > 0)
+                    iRet = oTools.GetData(oTools.Native, sSQL1, ref oDsTaskDocs, ref sMsg);
+                    if (oDsTaskDocs != null && oDsTaskDocs.Tables.Count > 0 && oDsTaskDocs.Tables[0].Rows.Count > 0)
                     {
                         if (oDsDocsAdvSearch != null && oDsDocsAdvSearch.Tables.Count > 0 && oDsDocsAdvSearch.Tables[0].Rows.Count > 0)
                         {
@@ -2479,18 +2473,18 @@ namespace WorkspaceCustomer
                             {
                                 throw new Exception(sErr);
                             }
-                            for (int iDocumentCount = 0; iDocumentCount < oDsScratchLocal.Tables[0].Rows.Count; iDocumentCount++)
+                            for (int iDocumentCount = 0; iDocumentCount < oDsTaskDocs.Tables[0].Rows.Count; iDocumentCount++)
                             {
                                 oRow = oDsRecord.Tables["INPUT_MAIN"].NewRow();
-                                oRow["PROCESS_ID"] = iAssoDocType;
-                                oRow["MAIN_DOC_ID"] = Convert.ToInt32(oDsScratchLocal.Tables[0].Rows[iDocumentCount]["IDOC_ID"].ToString());
-                                oRow["MAIN_DOC_REV_NO"] = oDsScratchLocal.Tables[0].Rows[iDocumentCount]["INT_REV_NO"] == DBNull.Value ? 0 : Convert.ToInt32(oDsScratchLocal.Tables[0].Rows[iDocumentCount]["INT_REV_NO"].ToString());
+                                oRow["PROCESS_ID"] = iProcessId;
+                                oRow["MAIN_DOC_ID"] = Convert.ToInt32(oDsTaskDocs.Tables[0].Rows[iDocumentCount]["IDOC_ID"].ToString());
+                                oRow["MAIN_DOC_REV_NO"] = oDsTaskDocs.Tables[0].Rows[iDocumentCount]["INT_REV_NO"] == DBNull.Value ? 0 : Convert.ToInt32(oDsTaskDocs.Tables[0].Rows[iDocumentCount]["INT_REV_NO"].ToString());
                                 oDsRecord.Tables["INPUT_MAIN"].Rows.Add(oRow);
                                 oDsRecord.AcceptChanges();
 
                                 for (int i = 0; i < oDsDocsAdvSearch.Tables[0].Rows.Count; i++)
                                 {
-                                    iDocTypeId = Convert.ToInt32(oDsDocsAdvSearch.Tables[0].Rows[i]["IDOC_ID"].ToString());
+                                    iAssoDocId = Convert.ToInt32(oDsDocsAdvSearch.Tables[0].Rows[i]["IDOC_ID"].ToString());
                                     iAssoType = 11;
 
                                     sSheetNo = oDsDocsAdvSearch.Tables[0].Rows[i]["SHEET_NO"] == DBNull.Value ? "0" : oDsDocsAdvSearch.Tables[0].Rows[i]["SHEET_NO"].ToString();
@@ -2501,11 +2495,10 @@ namespace WorkspaceCustomer
                                     iFileId = Convert.ToInt32(oDsDocsAdvSearch.Tables[0].Rows[i]["FILE_ID"].ToString());
 
                                     oRowDet = oDsRecord.Tables["INPUT_DOC_ATTACHMENTS"].NewRow();
-                                    oRowDet["PROCESS_ID"] = iAssoDocType;
+                                    oRowDet["PROCESS_ID"] = iProcessId;
                                     oRowDet["ASSO_TYPE"] = iAssoType;
                                     oRowDet["FILE_NAME"] = sOriFileName;
-                                    sMessage = string.Empty;
-                                    oRowDet["FILE_TYPE"] = sMessage;
+                                    oRowDet["FILE_TYPE"] = string.Empty;
                                     oRowDet["FILE_ID"] = iFileId;
                                     oRowDet["DESCRIPTION"] = oDsDocsAdvSearch.Tables[0].Rows[i]["DOC_DESCRIPTION"].ToString();
                                     oRowDet["ASSO_PURPOSE"] = sAssoPurpose;
@@ -2516,7 +2509,7 @@ namespace WorkspaceCustomer
                                     oDsRecord.AcceptChanges();
                                 }
 
-                                iAssoDocType++;
+                                iProcessId++;
 
                             }
                             if (oDoc.AddAssoDocument(ref oDsRecord, ref sErr) != NucleusEnumerators.ReturnCode_Nucleus.Normal)
@@ -2586,7 +2579,7 @@ namespace WorkspaceCustomer
 
         private void btnNxtLCS_Click(object sender, EventArgs e)
         {
-            int iRet = -1;
+            int iUserRevSeriesId = -1;
             CWTools oCWTools = null;
             string sNextLCS = string.Empty;
             string sNextLCSDesc = string.Empty;
@@ -2594,7 +2587,7 @@ namespace WorkspaceCustomer
             string sNextUsrRevNo = string.Empty;
             string[] sSQL = new string[1];
             DataSet oDs = new DataSet();
-            string sMessageQueue = "";
+            string sMessage = "";
             try
             {
                 oTools.Msg("Loading...");
@@ -2612,14 +2605,12 @@ namespace WorkspaceCustomer
                     oCWTools.OObjects = Enumerators.Objects.TSK;
 
                 
-                oCWTools.IDocid = iDocumentID; 
-                oCWTools.ITaskId = iTaskID;
                 sSQL[0] = "*,SELECT TOP 1 USER_REV_SERIES_ID from DOC_LCS_HISTORY where IDOC_ID = " + iDocumentID + " ORDER BY INT_USER_REV_NO DESC";
-                oTools.GetData(oTools.Native, sSQL, ref oDs, ref sMessageQueue);
+                oTools.GetData(oTools.Native, sSQL, ref oDs, ref sMessage);
                 if (oDs != null && oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
                 {
-                    int.TryParse(oDs.Tables[0].Rows[0]["USER_REV_SERIES_ID"].ToString(), out iRet);
-                    oCWTools.INextLcsRevId = iRet;
+                    int.TryParse(oDs.Tables[0].Rows[0]["USER_REV_SERIES_ID"].ToString(), out iUserRevSeriesId);
+                    oCWTools.INextLcsRevId = iUserRevSeriesId;
                 }
                 oCWTools.SelectedSamePrjt = bSelectedSamePrjt;
                 if (oCWTools.ShowLCSList(iOrderID, ref sNextLCS, ref sNextLCSDesc, ref sNextUsrRevNo, ref sError) < 1)
