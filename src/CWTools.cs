@@ -23,7 +23,7 @@ namespace WorkspaceCustomer
 		int iNextIntRevNo = -1;
 		DataSet oDsTaskDoc = null;
 		DataSet oDsRevSeries = null;
-		int iINextLcsRevId = -1;
+		int iNextLcsRevId = -1;
 		bool bIsFromDocDetails = false;
 		Shared.Enumerators.Objects oObjects = Shared.Enumerators.Objects.None;
 		public bool bIsCancelled = false;
@@ -100,8 +100,8 @@ namespace WorkspaceCustomer
 
 		public int INextLcsRevId
 		{
-			get { return iINextLcsRevId; }
-			set { iINextLcsRevId = value; }
+			get { return iNextLcsRevId; }
+			set { iNextLcsRevId = value; }
 		}
 
 		public DataSet ODsRevSeries
@@ -576,7 +576,7 @@ namespace WorkspaceCustomer
 			sNextLcs=string.Empty;
 			sNextUserRev=string.Empty;
 			int iRetVal=-1;
-			int iRetVal2 = 0;
+			int iUseExtRevSeries = 0;
 			int iRevSeriesId = -1;
 			DataSet oDsLCS = new DataSet();
 			Search.CommomSearch oCommonSearch = new Search.CommomSearch(ref oTools);
@@ -608,9 +608,9 @@ namespace WorkspaceCustomer
                     {
                         sNextLcsCode = oDsLCS.Tables[0].Rows[0]["STATUS_CODE"].ToString();
                         sNextLcs = oDsLCS.Tables[0].Rows[0]["STATUS_DESC"].ToString();
-                        int.TryParse(oDsLCS.Tables[0].Rows[0]["USE_EXT_REV_SERIES"].ToString(), out iRetVal2);
+                        int.TryParse(oDsLCS.Tables[0].Rows[0]["USE_EXT_REV_SERIES"].ToString(), out iUseExtRevSeries);
                         int.TryParse(oDsLCS.Tables[0].Rows[0]["REV_SERIES_ID"].ToString(), out iRevSeriesId);
-                        if (iRevSeriesId == -1 && iRetVal2 == 1 && iOrderId > 0 && this.bSelectedSamePrjt)
+                        if (iRevSeriesId == -1 && iUseExtRevSeries == 1 && iOrderId > 0 && this.bSelectedSamePrjt)
                         {
                             sArrSql[0] = "*, SELECT DOC_REV_SERIES_ID FROM ORDER_MASTER " +
                                             " WHERE ORDER_ID=" + iOrderId;
@@ -619,11 +619,11 @@ namespace WorkspaceCustomer
                             {
                                 int.TryParse(oDsTemp.Tables[0].Rows[0]["DOC_REV_SERIES_ID"].ToString(), out iRevSeriesId);
                                 if (iRevSeriesId > 0)
-                                    iRetVal2 = 0;
+                                    iUseExtRevSeries = 0;
                             }
                         }
-                        this.GetRevisionSeries(iRetVal2, sNextLcsCode, iRevSeriesId, ref sNextUserRev);
-                        this.iUseExtRevisionSer = iRetVal2;
+                        this.GetRevisionSeries(iUseExtRevSeries, sNextLcsCode, iRevSeriesId, ref sNextUserRev);
+                        this.iUseExtRevisionSer = iUseExtRevSeries;
                         this.iRevisionId = iRevSeriesId;
                         return 1;
                     }
@@ -660,7 +660,7 @@ namespace WorkspaceCustomer
                         oTools.GetData(oTools.Native, sArrSql, ref oDsTemp, ref sErr);
                         if (oDsTemp != null && oDsTemp.Tables.Count > 0 && oDsTemp.Tables[0].Rows.Count > 0)
                         {
-                            int.TryParse(oDsTemp.Tables[0].Rows[0]["USER_REV_SERIES_ID"].ToString(), out this.iINextLcsRevId);
+                            int.TryParse(oDsTemp.Tables[0].Rows[0]["USER_REV_SERIES_ID"].ToString(), out this.iNextLcsRevId);
                         }
 						#endregion
 					}
@@ -671,11 +671,11 @@ namespace WorkspaceCustomer
 
 					sNextLcsCode =oDsLCS.Tables[0].Rows[0]["STATUS_CODE"].ToString();
 					sNextLcs = oDsLCS.Tables[0].Rows[0]["STATUS_DESC"].ToString();
-					int.TryParse(oDsLCS.Tables[0].Rows[0]["USE_EXT_REV_SERIES"].ToString(),out iRetVal2);
+					int.TryParse(oDsLCS.Tables[0].Rows[0]["USE_EXT_REV_SERIES"].ToString(),out iUseExtRevSeries);
 					int.TryParse(oDsLCS.Tables[0].Rows[0]["REV_SERIES_ID"].ToString(),out iRevSeriesId);
 					//Get Revision Series of the Next LCS (Always go ahead)
 
-					this.GetRevisionSeries(iRetVal2,sNextLcsCode,iRevSeriesId,ref sNextUserRev);
+					this.GetRevisionSeries(iUseExtRevSeries,sNextLcsCode,iRevSeriesId,ref sNextUserRev);
 				}
 			}
 			catch(Exception exc)
@@ -765,9 +765,7 @@ namespace WorkspaceCustomer
                 DataRow[] oDrFilter;
                 if (oDsTemp != null && oDsTemp.Tables.Count > 0 && oDsTemp.Tables[0].Rows.Count > 0)
                 {
-                    string sFilterExpr = string.Empty;
-                    sFilterExpr = " USER_REV_SERIES_ID>0 ";
-                    oDsTemp.Tables[0].DefaultView.RowFilter = sFilterExpr; //Filter out records having USER_REV_SERIES_ID >0
+                    oDsTemp.Tables[0].DefaultView.RowFilter = " USER_REV_SERIES_ID>0 "; //Filter out records having USER_REV_SERIES_ID >0
                     DataTable oDtTemp = oDsTemp.Tables[0].DefaultView.ToTable();
                     if (oDtTemp != null && oDtTemp.Rows.Count > 0)
                     {
@@ -784,10 +782,7 @@ namespace WorkspaceCustomer
                         int.TryParse(oDsTemp.Tables[1].Rows[0]["REV_SERIES_ID"].ToString(), out iNextRevId);
                         if (!(iNextRevId > 0))
                             throw (new ApplicationException("Failed to collect old revision noumber."));
-                        this.iNextRevId = iNextRevId;
                     }
-                    else
-                        this.iNextRevId = iNextRevId;
 
                 }
                 else

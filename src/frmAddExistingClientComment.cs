@@ -1,5 +1,5 @@
 // Asks where the client comment comes from, for frmMultipleCustumerWS: From is 1 for a file on disk, 2 for an existing
-// document, 0 when cancelled. Written for this module from its callers.
+// document, 0 when cancelled.
 using System.Windows.Forms;
 
 namespace WorkspaceCustomer

@@ -1,5 +1,5 @@
 // The approval status code picker that CWTools, frmCustomerWS and frmMultipleCustumerWS open: the order's codes,
-// else those of the document's genealogy level. Written for this module from its callers.
+// else those of the document's genealogy level.
 using System;
 using System.Data;
 using System.Windows.Forms;

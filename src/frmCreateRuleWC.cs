@@ -49,7 +49,7 @@ namespace WorkspaceCustomer
         /// Supplied as the value editor for every clause by BeforeShowValueEditor; its items are
         /// filled in on Load.
         /// </summary>
-        private RepositoryItemComboBox ricbStatus = new RepositoryItemComboBox();
+        private RepositoryItemComboBox ricbValue = new RepositoryItemComboBox();
         /// <summary>
         /// Text editor attached to the File Name column registration.
         /// </summary>
@@ -80,12 +80,12 @@ namespace WorkspaceCustomer
                 // string clause class.
                 fltrRule.FilterColumns.Add(new UnboundFilterColumn("File Name", "FILE NAME", typeof(string), rpiString, DevExpress.Data.Filtering.Helpers.FilterColumnClauseClass.String));
 
-                ricbStatus.AutoHeight = false;
-                ricbStatus.Items.AddRange(new object[] { "Document Number", "Client Document Number", "Sheet Number", "Internal Revision Number" });
-                ricbStatus.Name = "ricbStatus";
+                ricbValue.AutoHeight = false;
+                ricbValue.Items.AddRange(new object[] { "Document Number", "Client Document Number", "Sheet Number", "Internal Revision Number" });
+                ricbValue.Name = "ricbValue";
                 // HideTextEditor blocks typing into the box; a value is chosen from its list.
-                ricbStatus.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor;
-                ricbStatus.ReadOnly = false;
+                ricbValue.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor;
+                ricbValue.ReadOnly = false;
 
                 // GetFilterString leaves query unchanged when it finds no row or hits an error, so
                 // the length check keeps the control's default filter in those cases.
@@ -111,7 +111,7 @@ namespace WorkspaceCustomer
                 // Every value editor the control opens is swapped for the combo, whatever the
                 // column or operator. ReadOnly is cleared again through the event args, so a value
                 // can be chosen.
-                e.CustomRepositoryItem = ricbStatus;
+                e.CustomRepositoryItem = ricbValue;
                 e.CustomRepositoryItem.ReadOnly = false;
             }
             catch (Exception ex)
@@ -137,16 +137,16 @@ namespace WorkspaceCustomer
                     // that have not been checked yet. Example: with Equals, Does not equal,
                     // Contains at 0 to 2, index 1 is removed and index 0 is still visited
                     // correctly. Captions must match exactly, or the item is dropped.
-                    for (int i = (((DevExpress.Utils.Menu.DXSubMenuItem)(e.Menu)).Items.Count - 1); i >= 0; i--)
+                    for (int i = (e.Menu.Items.Count - 1); i >= 0; i--)
                     {
-                        if (((DevExpress.Utils.Menu.DXSubMenuItem)(e.Menu)).Items[i].Caption != "Equals"
-                            && ((DevExpress.Utils.Menu.DXSubMenuItem)(e.Menu)).Items[i].Caption != "Contains"
-                            && ((DevExpress.Utils.Menu.DXSubMenuItem)(e.Menu)).Items[i].Caption != "Begins with"
-                            && ((DevExpress.Utils.Menu.DXSubMenuItem)(e.Menu)).Items[i].Caption != "Ends with"
-                            && ((DevExpress.Utils.Menu.DXSubMenuItem)(e.Menu)).Items[i].Caption != "Is like"
+                        if (e.Menu.Items[i].Caption != "Equals"
+                            && e.Menu.Items[i].Caption != "Contains"
+                            && e.Menu.Items[i].Caption != "Begins with"
+                            && e.Menu.Items[i].Caption != "Ends with"
+                            && e.Menu.Items[i].Caption != "Is like"
                             )
                         {
-                            ((DevExpress.Utils.Menu.DXSubMenuItem)(e.Menu)).Items.RemoveAt(i);
+                            e.Menu.Items.RemoveAt(i);
                         }
                     }
                 }
@@ -248,18 +248,18 @@ namespace WorkspaceCustomer
             string sErrMsg = string.Empty;
             string[] cmd = new string[1];
             string[] oParam = new string[1];
-            StringBuilder sSql = new StringBuilder();
+            StringBuilder sbSql = new StringBuilder();
 
             try
             {
                 // The login and the filter text each pass through CompileSQL before they are
                 // wrapped in N'...' Unicode literals.
-                sSql.Append(@" IF NOT EXISTS (SELECT * FROM USER_CACHE WHERE LOGIN_NAME= N'" + oTools.CompileSQL(oTools.LoginName) + @"' )");
-                sSql.Append(@" INSERT INTO USER_CACHE(LOGIN_NAME,FILTER_STRING) VALUES( N'" + oTools.CompileSQL(oTools.LoginName) + @"', N'" + oTools.CompileSQL(sFilterString) + @"')");
-                sSql.Append(@" ELSE ");
-                sSql.Append(@" UPDATE USER_CACHE SET FILTER_STRING = N'" + oTools.CompileSQL(sFilterString) + @"'  WHERE LOGIN_NAME= N'" + oTools.CompileSQL(oTools.LoginName) + @"' ");
+                sbSql.Append(@" IF NOT EXISTS (SELECT * FROM USER_CACHE WHERE LOGIN_NAME= N'" + oTools.CompileSQL(oTools.LoginName) + @"' )");
+                sbSql.Append(@" INSERT INTO USER_CACHE(LOGIN_NAME,FILTER_STRING) VALUES( N'" + oTools.CompileSQL(oTools.LoginName) + @"', N'" + oTools.CompileSQL(sFilterString) + @"')");
+                sbSql.Append(@" ELSE ");
+                sbSql.Append(@" UPDATE USER_CACHE SET FILTER_STRING = N'" + oTools.CompileSQL(sFilterString) + @"'  WHERE LOGIN_NAME= N'" + oTools.CompileSQL(oTools.LoginName) + @"' ");
                 
-                cmd[0] = sSql.ToString();
+                cmd[0] = sbSql.ToString();
                 // A result of -1 is the only failure signal checked. Returning early here has the
                 // same effect as reaching the end, since nothing follows.
                 iRet = oTools.ExecuteSQL(oTools.Native, cmd, ref oParam, ref sErrMsg);
@@ -279,7 +279,7 @@ namespace WorkspaceCustomer
                 sErrMsg = string.Empty;
                 cmd = null;
                 oParam = null;
-                sSql = null;
+                sbSql = null;
             }
         }
 
