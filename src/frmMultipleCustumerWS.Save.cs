@@ -72,7 +72,7 @@ namespace WorkspaceCustomer
             string sClientComPurpose = string.Empty;
             string sClientReference = string.Empty;
             string sApprovalRequestCode = string.Empty;
-            string[] sSqlParams = new string[2];
+            string[] sQry = new string[2];
             string[] aSqlParams = new string[2];
             DataRow[] foundRows = null;
             // Receives the two result tables of the task query; in task mode its first table is
@@ -81,7 +81,7 @@ namespace WorkspaceCustomer
             DataSet dsSatgesOfWork = null;
             // Built after the save as a one-column list of object IDs for
             // SendClientCommNotification.
-            DataTable customerWSUpdate = null;
+            DataTable dtNotifyObjects = null;
             DataRow drCustomerWSUpdate = null;
             // All helpers share the form's oTools. oDocumentTools and objCommonTools are separate
             // DocumentTools instances, and only oDocumentTools gets iClientcomment set before
@@ -148,17 +148,17 @@ namespace WorkspaceCustomer
                     DataSet ds = new DataSet();
                     DataRow row = null;
                     string sReturnMessage = string.Empty;
-                    DataSet dsCustWs1 = new DataSet();
+                    DataSet dsCustWsUpdate = new DataSet();
 
                     // Task mode checks the checked rows here, fetches the documents of the tasks
                     // that pass with one query, and passes them to AddTskDocClientComment instead of using
                     // the per-row loop below.
                     if (iCalledForTask == 1)
                     {
-                        string sTaskID = string.Empty;
+                        string sTaskIDList = string.Empty;
                         // Seeded with "-99", so the list is never blank; it keeps that value when
                         // every checked row fails a check.
-                        sTaskID = "-99";
+                        sTaskIDList = "-99";
                         foundRows = oDsSelected.Tables[0].Select("ICHK=1 ");
                         if (foundRows.Length == 0)
                             MessageBox.Show(MsgManager.GetMessage("M_4558"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -197,10 +197,10 @@ namespace WorkspaceCustomer
                                 returnValue = -1;
                             }
                             else
-                                sTaskID += "," + foundRows[i]["TASK_ID"].ToString();
+                                sTaskIDList += "," + foundRows[i]["TASK_ID"].ToString();
                         }
 
-                        if (!(sTaskID.Trim().Length > 0))
+                        if (!(sTaskIDList.Trim().Length > 0))
                         {
                             oDsSelected.AcceptChanges();
                             return;
@@ -213,7 +213,7 @@ namespace WorkspaceCustomer
                         // come from DP1, the level row of that default key. DOC_ID_ASSO,
                         // DOC_NO_ASSO and IS_SUCCESS are seeded as 0 or empty so that later steps
                         // and the mail filter can read them.
-                        sSqlParams[0] = string.Format(@"*,SELECT DOC_INFO.IDOC_ID, DOC_INFO.INT_REV_NO,
+                        sQry[0] = string.Format(@"*,SELECT DOC_INFO.IDOC_ID, DOC_INFO.INT_REV_NO,
                                                 DOC_INFO.REV_SERIES_ID, DOC_INFO.GENO_KEY, DOC_INFO.APP_STAT_CODE,WO.TASK_ID
                                                 ,CASE WHEN ISNULL(DP_LEVEL_DOC.DEF_GENO_KEY_COMMENT,0)=0 THEN DOC_INFO.GENO_KEY ELSE DP_LEVEL_DOC.DEF_GENO_KEY_COMMENT END DEF_GENO_KEY_COMMENT
                                                 ,CASE WHEN ISNULL(DP_LEVEL_DOC.DEF_GENO_KEY_COMMENT,0)=0 THEN DP_LEVEL_DOC.ADD_AS_RELEASED ELSE DP1.ADD_AS_RELEASED END ADD_AS_RELEASED
@@ -229,18 +229,18 @@ namespace WorkspaceCustomer
                                                 LEFT JOIN ORDER_MASTER OM ON OM.ORDER_ID=DOC_INFO.ORDER_ID 
                                                 LEFT JOIN DP_LEVEL_DOC DP1 ON DP1.GENO_KEY = DP_LEVEL_DOC.DEF_GENO_KEY_COMMENT
                                                 WHERE  OBJECT_TYPE =0 AND LINK_TYPE = 0 AND WO.TASK_ID IN({0})",
-                                                sTaskID);
+                                                sTaskIDList);
 
                         // Second query: the lowest internal revision number of each revision
                         // series, one row per series.
-                        sSqlParams[1] = string.Format(@"*, SELECT REV_SERIES_ID, MIN(INTERNAL_REV_NO) AS INTERNAL_REV_NO 
+                        sQry[1] = @"*, SELECT REV_SERIES_ID, MIN(INTERNAL_REV_NO) AS INTERNAL_REV_NO 
 	                                                FROM REV_SERIES_DTL_MSTR
-	                                                GROUP BY REV_SERIES_ID");
+	                                                GROUP BY REV_SERIES_ID";
 
                         // Both queries go in one call, and the code reads Tables[0] as the task
                         // documents and Tables[1] as the revision minima. A non-success result
                         // throws with the returned message.
-                        returnValue = oTools.GetData(oTools.Native, sSqlParams, ref dsCustWs, ref sMessage);
+                        returnValue = oTools.GetData(oTools.Native, sQry, ref dsCustWs, ref sMessage);
                         if (returnValue != (int)ReturnCode.Success)
                             throw new Exception(sMessage);
 
@@ -311,12 +311,6 @@ namespace WorkspaceCustomer
                                 progressBar1.Value = iPercentageAddind;
                                 progressBar1.Visible = true;
 
-
-                                if (oDsSelected.Tables[0].Rows[l]["REV_REQ_STATUS"].ToString() != "")
-                                {
-                                }
-
-
                                 // Read once per row and length-checked in each branch before
                                 // anything is written for the row.
                                 sClientReference = oDsSelected.Tables[0].Rows[l]["CLIENT_REF"].ToString();
@@ -358,13 +352,13 @@ namespace WorkspaceCustomer
                                     if (oDsSelected.Tables[0].Rows[l]["ITEM_ID"]!=DBNull.Value)
                                     {
                                         int nDocId = 0;
-                                        string fileName = "0";
+                                        string sSheetNo = "0";
                                         int newVersion = 0, newIntRev = 0;
-                                        int DOCId = 0, processId = 0, sourceDocId = 0, runId = 0, routingId = 0, routingSubId = 0;
+                                        int DOCId = 0, processId = 0, iMainDocRevNo = 0, runId = 0, routingId = 0, routingSubId = 0;
 
                                         string sSourceOrigFileFullPath = string.Empty, sDestAddAssoPath = string.Empty;
-                                        int sSourceOrigFileId = -1;
-                                        string fileType = string.Empty, docFileName = string.Empty;
+                                        int iSourceOrigFileId = -1;
+                                        string fileType = string.Empty, sAssoPurpose = string.Empty;
                                         int AssociationType = 0;
                                         DataTable newTable = new DataTable();
                                         DataSet parentDS = new DataSet();
@@ -373,7 +367,7 @@ namespace WorkspaceCustomer
                                         cDocument DocumentObj = new cDocument(ref oTools);
 
                                         DataSet dsFrom_AddAssoc = null;
-                                        DataRow drAssoc = null, drAssoc1 = null;
+                                        DataRow drAssoc = null, drAssocAttachment = null;
 
                                         // Supplies the empty input tables INPUT_MAIN and
                                         // INPUT_DOC_ATTACHMENTS. A failure here, or in either
@@ -385,7 +379,7 @@ namespace WorkspaceCustomer
                                         }
 
                                         DOCId = Int32.Parse(oDsSelected.Tables[0].Rows[l]["IDOC_ID"].ToString());
-                                        DataSet ds1 = new DataSet();
+                                        DataSet dsMainDocDetails = new DataSet();
                                         string sDocumentTitle = string.Empty;
                                         List<DocumentProperties> v_document_properties_list = new List<DocumentProperties>();
                                         ReturnCode_Nucleus rtnValue = ReturnCode_Nucleus.UnexpectedError;
@@ -393,20 +387,18 @@ namespace WorkspaceCustomer
                                         // Only the internal revision of the selected document is
                                         // requested; it becomes MAIN_DOC_REV_NO of the
                                         // association.
-                                        if (DocumentObj.GetDocumentDetails(DOCId, -1, v_document_properties_list, ref ds1, ref sReturnMessage) != ReturnCode_Nucleus.Success)
+                                        if (DocumentObj.GetDocumentDetails(DOCId, -1, v_document_properties_list, ref dsMainDocDetails, ref sReturnMessage) != ReturnCode_Nucleus.Success)
                                         {
                                             throw new Exception(sReturnMessage);
                                         }
-                                        int internalRevNo = Convert.ToInt32(ds1.Tables[0].Rows[0]["INT_REV_NO"].ToString());
-
-                                        sourceDocId = internalRevNo;
+                                        iMainDocRevNo = Convert.ToInt32(dsMainDocDetails.Tables[0].Rows[0]["INT_REV_NO"].ToString());
 
                                         // Both the INPUT_MAIN row and the attachment row carry
                                         // process ID 1 (iAssociationProcessId has the same value).
                                         drAssoc = dsFrom_AddAssoc.Tables["INPUT_MAIN"].NewRow();
                                         drAssoc["PROCESS_ID"] = 1;
                                         drAssoc["MAIN_DOC_ID"] = DOCId;
-                                        drAssoc["MAIN_DOC_REV_NO"] = sourceDocId;
+                                        drAssoc["MAIN_DOC_REV_NO"] = iMainDocRevNo;
 
                                         dsFrom_AddAssoc.Tables["INPUT_MAIN"].Rows.Add(drAssoc);
                                         // AcceptChanges marks the new main row Unchanged before
@@ -417,9 +409,9 @@ namespace WorkspaceCustomer
                                         // file ID, original file name and description.
                                         nDocId = Convert.ToInt32(oDsSelected.Tables[0].Rows[l]["ITEM_ID"].ToString());
                                         DataSet dsDocDetails = new DataSet();
-                                        List<DocumentProperties> v_document_properties_list_ = new List<DocumentProperties>();
-                                        v_document_properties_list_.Add(DocumentProperties.INTERNAL_REV_NO);
-                                        if (DocumentObj.GetDocumentDetails(nDocId, -1, v_document_properties_list_, ref dsDocDetails, ref sReturnMessage) != ReturnCode_Nucleus.Success)
+                                        List<DocumentProperties> v_comment_doc_properties_list = new List<DocumentProperties>();
+                                        v_comment_doc_properties_list.Add(DocumentProperties.INTERNAL_REV_NO);
+                                        if (DocumentObj.GetDocumentDetails(nDocId, -1, v_comment_doc_properties_list, ref dsDocDetails, ref sReturnMessage) != ReturnCode_Nucleus.Success)
                                         {
                                             throw new Exception(sReturnMessage);
                                         }
@@ -430,33 +422,33 @@ namespace WorkspaceCustomer
                                         AssociationType = (int)Utilities.DocumentGridII.cDocumentGrid.AssociationTypes.Comments_on_Submissions;
                                         // Sheet number, version and internal revision fall back to
                                         // "0" or 0 when the column is DBNull.
-                                        fileName = (dsDocDetails.Tables[0].Rows[0]["SHEET_NO"] == DBNull.Value) ? "0" : dsDocDetails.Tables[0].Rows[0]["SHEET_NO"].ToString();
+                                        sSheetNo = (dsDocDetails.Tables[0].Rows[0]["SHEET_NO"] == DBNull.Value) ? "0" : dsDocDetails.Tables[0].Rows[0]["SHEET_NO"].ToString();
                                         newVersion = (dsDocDetails.Tables[0].Rows[0]["VERSION_NO"] == DBNull.Value) ? 0 : Convert.ToInt32(dsDocDetails.Tables[0].Rows[0]["VERSION_NO"].ToString());
                                         newIntRev = (dsDocDetails.Tables[0].Rows[0]["INT_REV_NO"] == DBNull.Value) ? 0 : Convert.ToInt32(dsDocDetails.Tables[0].Rows[0]["INT_REV_NO"].ToString());
                                         int iOriginalFileId = 0;
 
                                         string originalFileName = dsDocDetails.Tables[0].Rows[0]["ORIGINAL_F_NAME"].ToString();
 
-                                        sSourceOrigFileId = Convert.ToInt32(dsDocDetails.Tables[0].Rows[0]["FILE_ID"].ToString());
-                                        drAssoc1 = dsFrom_AddAssoc.Tables["INPUT_DOC_ATTACHMENTS"].NewRow();
-                                        drAssoc1["PROCESS_ID"] = iAssociationProcessId;
-                                        drAssoc1["ASSO_TYPE"] = AssociationType;
-                                        drAssoc1["SHARE_TYPE"] = oTools.GetDefaultCommentShareType(AssociationType);
-                                        drAssoc1["FILE_NAME"] = originalFileName;
+                                        iSourceOrigFileId = Convert.ToInt32(dsDocDetails.Tables[0].Rows[0]["FILE_ID"].ToString());
+                                        drAssocAttachment = dsFrom_AddAssoc.Tables["INPUT_DOC_ATTACHMENTS"].NewRow();
+                                        drAssocAttachment["PROCESS_ID"] = iAssociationProcessId;
+                                        drAssocAttachment["ASSO_TYPE"] = AssociationType;
+                                        drAssocAttachment["SHARE_TYPE"] = oTools.GetDefaultCommentShareType(AssociationType);
+                                        drAssocAttachment["FILE_NAME"] = originalFileName;
 
                                         // FILE_TYPE and ASSO_PURPOSE go in as empty strings, and
                                         // the run and routing IDs go in as 0.
-                                        docFileName = string.Empty;
+                                        sAssoPurpose = string.Empty;
 
-                                        drAssoc1["FILE_TYPE"] = fileType;
-                                        drAssoc1["FILE_ID"] = sSourceOrigFileId;
-                                        drAssoc1["DESCRIPTION"] = dsDocDetails.Tables[0].Rows[0]["DOC_DESCRIPTION"].ToString();
-                                        drAssoc1["ASSO_PURPOSE"] = docFileName;
-                                        drAssoc1["RUN_ID"] = runId;
-                                        drAssoc1["ROUTING_ID"] = routingId;
-                                        drAssoc1["ROUTING_SUB_ID"] = routingSubId;
+                                        drAssocAttachment["FILE_TYPE"] = fileType;
+                                        drAssocAttachment["FILE_ID"] = iSourceOrigFileId;
+                                        drAssocAttachment["DESCRIPTION"] = dsDocDetails.Tables[0].Rows[0]["DOC_DESCRIPTION"].ToString();
+                                        drAssocAttachment["ASSO_PURPOSE"] = sAssoPurpose;
+                                        drAssocAttachment["RUN_ID"] = runId;
+                                        drAssocAttachment["ROUTING_ID"] = routingId;
+                                        drAssocAttachment["ROUTING_SUB_ID"] = routingSubId;
 
-                                        dsFrom_AddAssoc.Tables["INPUT_DOC_ATTACHMENTS"].Rows.Add(drAssoc1);
+                                        dsFrom_AddAssoc.Tables["INPUT_DOC_ATTACHMENTS"].Rows.Add(drAssocAttachment);
                                         dsFrom_AddAssoc.AcceptChanges();
 
                                         // On failure, STATUS takes the returned message only when
@@ -628,12 +620,12 @@ namespace WorkspaceCustomer
                                     // A schema is requested for each row before that row's single
                                     // INPUT_MAIN record is added; a failure throws and ends the
                                     // batch.
-                                    if (oTransmittal.GetSchemaUpdateCustomerWorkSpace(ref dsCustWs1, ref sReturnMessage) != ReturnCode_Nucleus.Success)
+                                    if (oTransmittal.GetSchemaUpdateCustomerWorkSpace(ref dsCustWsUpdate, ref sReturnMessage) != ReturnCode_Nucleus.Success)
                                     {
                                         throw new Exception(sReturnMessage);
                                     }
 
-                                    drCustomerWSUpdate = dsCustWs1.Tables["INPUT_MAIN"].NewRow();
+                                    drCustomerWSUpdate = dsCustWsUpdate.Tables["INPUT_MAIN"].NewRow();
                                     drCustomerWSUpdate["PROCESS_ID"] = 1;
 
                                     // OBJECT_TYPE 0 marks a document keyed by IDOC_ID, and 1 marks
@@ -668,12 +660,12 @@ namespace WorkspaceCustomer
                                     // parsed from APP_STATUS_PERCENT at the start of this row.
                                     drCustomerWSUpdate["REV_REQ"] = 0;
                                     drCustomerWSUpdate["WORK_PERCENT"] = iAppStatusPercentage;
-                                    dsCustWs1.Tables["INPUT_MAIN"].Rows.Add(drCustomerWSUpdate);
-                                    dsCustWs1.AcceptChanges();
+                                    dsCustWsUpdate.Tables["INPUT_MAIN"].Rows.Add(drCustomerWSUpdate);
+                                    dsCustWsUpdate.AcceptChanges();
                                     // A failed update records the returned message on the row. The
                                     // association refresh, the success flag and the progress step
                                     // are then skipped.
-                                    if (oTransmittal.UpdateCustomerWorkSpace(ref dsCustWs1, ref sReturnMessage) != ReturnCode_Nucleus.Success)
+                                    if (oTransmittal.UpdateCustomerWorkSpace(ref dsCustWsUpdate, ref sReturnMessage) != ReturnCode_Nucleus.Success)
                                     {
                                         oDsSelected.Tables[0].Rows[l]["STATUS"] = sReturnMessage;
                                         returnValue = -1;
@@ -903,7 +895,7 @@ namespace WorkspaceCustomer
                             {
                                 // Sends a Modify notice about the comment documents. A failure
                                 // throws into the catch just below, not the outer one.
-                                returnValue = oMailDocumentTools.SendMailForDocModification(mailDS, (DocumentTools.DocumentModificationType)DocumentTools.DocumentModificationType.Modify, true, ref sMessage);
+                                returnValue = oMailDocumentTools.SendMailForDocModification(mailDS, DocumentTools.DocumentModificationType.Modify, true, ref sMessage);
                                 if (!(returnValue == (int)ReturnCode.Success))
                                 {
                                     throw new Exception(sMessage);
@@ -935,39 +927,39 @@ namespace WorkspaceCustomer
                     }
 
                     // Send approval notifications
-                    customerWSUpdate = null;
+                    dtNotifyObjects = null;
                     drCustomerWSUpdate = null;
                     // Every flagged row is notified, whether or not it has an association number.
                     dr_records = oDsSelected.Tables[0].Select("IS_SUCCESS =1");
 
                     if (dr_records != null && dr_records.Length > 0)
                     {
-                        customerWSUpdate = new DataTable();
+                        dtNotifyObjects = new DataTable();
                         // One OBJECT_ID column holds TASK_ID in task mode and IDOC_ID in document
                         // mode. If neither flag is set, the rows are added with a null OBJECT_ID.
-                        customerWSUpdate.Columns.Add("OBJECT_ID", typeof(int));
+                        dtNotifyObjects.Columns.Add("OBJECT_ID", typeof(int));
 
 
                         for (int i = 0; i < dr_records.Length; i++)
                         {
-                            drCustomerWSUpdate = customerWSUpdate.NewRow();
+                            drCustomerWSUpdate = dtNotifyObjects.NewRow();
 
                             if (iCalledForTask == 1)
                                 drCustomerWSUpdate["OBJECT_ID"] = int.Parse(dr_records[i]["TASK_ID"].ToString());
                             else if (iCalledForDocument == 1)
                                 drCustomerWSUpdate["OBJECT_ID"] = int.Parse(dr_records[i]["IDOC_ID"].ToString());
 
-                            customerWSUpdate.Rows.Add(drCustomerWSUpdate);
+                            dtNotifyObjects.Rows.Add(drCustomerWSUpdate);
                         }
 
 
-                        customerWSUpdate.AcceptChanges();
+                        dtNotifyObjects.AcceptChanges();
                         // The notification result becomes returnValue and decides which final
                         // message appears.
                         if (iCalledForTask == 1)
-                            returnValue = oWorkFlow.SendClientCommNotification((int)ObjectType.Task, true, customerWSUpdate, ref sMessage);
+                            returnValue = oWorkFlow.SendClientCommNotification((int)ObjectType.Task, true, dtNotifyObjects, ref sMessage);
                         else if (iCalledForDocument == 1)
-                            returnValue = oWorkFlow.SendClientCommNotification((int)ObjectType.Document, true, customerWSUpdate, ref sMessage);
+                            returnValue = oWorkFlow.SendClientCommNotification((int)ObjectType.Document, true, dtNotifyObjects, ref sMessage);
                     }
 
 
@@ -982,15 +974,13 @@ namespace WorkspaceCustomer
                         MessageBox.Show(MsgManager.GetMessage("M_3675"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);                        
 
                         CWEIManager oCWEIManager = null;
-                        object args = null;
+                        object oOwner = null;
                         // CWEIManager is initialised with this form as its argument; its return
                         // value does not change what follows.
                         oCWEIManager = new CWEIManager(ref oTools);
-                        args = this;
-                        if (!(oCWEIManager.Initialise("WorkspaceCustomer.dll",
-                            "frmMultipleCustumerWS", ref args, ref sMessage) == (int)ReturnCode.Success))
-                        {
-                        }
+                        oOwner = this;
+                        oCWEIManager.Initialise("WorkspaceCustomer.dll",
+                            "frmMultipleCustumerWS", ref oOwner, ref sMessage);
 
                         #region recently_added
                         // The client comments box is cleared only after a successful save.
@@ -1055,7 +1045,7 @@ namespace WorkspaceCustomer
         private int AddTskDocClientComment(DataSet dsCustWs, int iPercentageAddind, int incrementRange)
         {
             string sMessage = string.Empty;
-            DataSet dsCustWs1 = null;
+            DataSet dsCustWsUpdate = null;
             CWTools cwTools = new CWTools(ref oTools);
             cWorkFlow oWorkFlow = new cWorkFlow(ref oTools);
             DocumentTools oDocumentTools = new DocumentTools(ref oTools);
@@ -1111,10 +1101,10 @@ namespace WorkspaceCustomer
                         continue;
                     }
 
-                    if (oTransmittal.GetSchemaUpdateCustomerWorkSpace(ref dsCustWs1, ref sMessage) != ReturnCode_Nucleus.Success)
+                    if (oTransmittal.GetSchemaUpdateCustomerWorkSpace(ref dsCustWsUpdate, ref sMessage) != ReturnCode_Nucleus.Success)
                         throw new Exception(sMessage);
 
-                    DataRow drCustomerWSUpdate = dsCustWs1.Tables["INPUT_MAIN"].NewRow();
+                    DataRow drCustomerWSUpdate = dsCustWsUpdate.Tables["INPUT_MAIN"].NewRow();
                     drCustomerWSUpdate["PROCESS_ID"] = 1;
                     drCustomerWSUpdate["OBJECT_ID"] = iTaskId;
                     drCustomerWSUpdate["OBJECT_TYPE"] = 1;
@@ -1124,9 +1114,9 @@ namespace WorkspaceCustomer
                     drCustomerWSUpdate["APR_REQ_CODE"] = oTools.CompileSQL(drTask["APR_REQ_CODE"].ToString());
                     drCustomerWSUpdate["REV_REQ"] = 0;
                     drCustomerWSUpdate["WORK_PERCENT"] = iAppStatusPercentage;
-                    dsCustWs1.Tables["INPUT_MAIN"].Rows.Add(drCustomerWSUpdate);
-                    dsCustWs1.AcceptChanges();
-                    if (oTransmittal.UpdateCustomerWorkSpace(ref dsCustWs1, ref sMessage) != ReturnCode_Nucleus.Success)
+                    dsCustWsUpdate.Tables["INPUT_MAIN"].Rows.Add(drCustomerWSUpdate);
+                    dsCustWsUpdate.AcceptChanges();
+                    if (oTransmittal.UpdateCustomerWorkSpace(ref dsCustWsUpdate, ref sMessage) != ReturnCode_Nucleus.Success)
                     {
                         drTask["STATUS"] = sMessage;
                         continue;

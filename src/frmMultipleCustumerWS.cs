@@ -646,8 +646,8 @@ namespace WorkspaceCustomer
         }// end of function
 
         /// <summary>
-        /// Applying runs under a wait cursor. On an exception the cursor reset line is skipped, and
-        /// the error is only logged with this handler's name, with no message box.
+        /// Applying runs under a wait cursor. On an exception the cursor is reset, the message is
+        /// shown, and the error is logged with this handler's name.
         /// </summary>
         private void btnApply_Click(object sender, System.EventArgs e)
         {
