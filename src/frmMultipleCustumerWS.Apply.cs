@@ -33,7 +33,7 @@ namespace WorkspaceCustomer
             // selected" warning. iRevOverridden becomes 1 when the typed revision cannot be found
             // in the loaded series.
             int iReviRqd = 0, iSelect = -1, iRevOverridden = 0;
-            string sCode = string.Empty, sCodeInt = string.Empty, sRevSerId = string.Empty, sReOverRid = string.Empty, sNextStatus = string.Empty;
+            string sCode = string.Empty, sApprovalReqCode = string.Empty, sNextLcsCode = string.Empty, sNextLcsRevSerId = string.Empty, sNextRevNo = string.Empty;
             DataRow[] oDataRows = null;
             try
             {
@@ -49,32 +49,32 @@ namespace WorkspaceCustomer
                 iReviRqd = (chkRevisionRquired.Checked ? 1 : 0);
 
                 //Check ARC blanked or not
-                if (txtARC.Tag != null && txtARC.Tag.ToString() != string.Empty) sCodeInt = oTools.CompileSQL(txtARC.Tag.ToString());
+                if (txtARC.Tag != null && txtARC.Tag.ToString() != string.Empty) sApprovalReqCode = oTools.CompileSQL(txtARC.Tag.ToString());
 
                 //Approve status code
                 sCode = oTools.CompileSQL(txtApprovalStatusCode.Text.ToString());
 
                 //Next LCS
-                if (txtNextLCS.Tag != null && txtNextLCS.Tag.ToString() != string.Empty) sRevSerId = oTools.CompileSQL(txtNextLCS.Tag.ToString());
+                if (txtNextLCS.Tag != null && txtNextLCS.Tag.ToString() != string.Empty) sNextLcsCode = oTools.CompileSQL(txtNextLCS.Tag.ToString());
 
                 //Next revision series
-                if (lblNextRevisionNo.Tag != null && lblNextRevisionNo.Tag.ToString() != string.Empty) sReOverRid = oTools.CompileSQL(lblNextRevisionNo.Tag.ToString());
+                if (lblNextRevisionNo.Tag != null && lblNextRevisionNo.Tag.ToString() != string.Empty) sNextLcsRevSerId = oTools.CompileSQL(lblNextRevisionNo.Tag.ToString());
                 // The combo text may be an item from the bound series list or free text the user
                 // typed; the lookup below tells the two apart.
-                sNextStatus = cmbNxtRevNo.Text.ToString();
+                sNextRevNo = cmbNxtRevNo.Text.ToString();
 
                 // Worked case: if the series table holds EXTERNAL_REV_NO "A" (INTERNAL_REV_NO 1)
                 // and "B" (2), typing "B" gives index 2 with overridden 0. Typing "X" leaves the
                 // index at -1 and sets overridden to 1. An empty combo skips all of this, leaving
                 // -1 and 0.
-                if (sNextStatus.Length > 0)
+                if (sNextRevNo.Length > 0)
                 {
                     if ((oDsLcsRevSeries != null) && oDsLcsRevSeries.Tables.Count > 0 && oDsLcsRevSeries.Tables[0].Rows.Count > 0)
                     {
                         // DataTable.Select takes a filter expression, so the typed text is put
                         // between quotes to compare it as a string. Only the first matching row is
                         // used.
-                        oDataRows = oDsLcsRevSeries.Tables[0].Select("EXTERNAL_REV_NO='" + oTools.CompileSQL(sNextStatus) + "'");
+                        oDataRows = oDsLcsRevSeries.Tables[0].Select("EXTERNAL_REV_NO='" + oTools.CompileSQL(sNextRevNo) + "'");
                         if (oDataRows != null && oDataRows.Length != 0)
                         {
                             // If INTERNAL_REV_NO does not parse, TryParse sets the index to 0, not
@@ -110,7 +110,7 @@ namespace WorkspaceCustomer
                         if (txtARC.Text.ToString().Trim().Length > 0)
                         {
                             oDsSelected.Tables[0].Rows[k]["APR_REQ_DESC"] = oTools.CompileSQL(txtARC.Text);
-                            oDsSelected.Tables[0].Rows[k]["APR_REQ_CODE"] = sCodeInt;
+                            oDsSelected.Tables[0].Rows[k]["APR_REQ_CODE"] = sApprovalReqCode;
                         }
                         oDsSelected.Tables[0].Rows[k]["REV_REQ"] = iReviRqd;
                         // FILE_PATH takes the comment-file path from the text box. The
@@ -119,15 +119,15 @@ namespace WorkspaceCustomer
                         oDsSelected.Tables[0].Rows[k]["FILE_PATH"] = oTools.CompileSQL(txtClientComments.Text.Trim());
                         oDsSelected.Tables[0].Rows[k]["COMMENTS_PURPOSE"] = oTools.CompileSQL(txtAssocPurpose.Text.Trim());
                         //Next / Resulting LCS
-                        if (sRevSerId.Length > 0)
+                        if (sNextLcsCode.Length > 0)
                         {
                             // These next-state columns are written only when btnNxtLCS_Click has
                             // stored a code in txtNextLCS.Tag. Otherwise the rows keep their
                             // previous next-state values.
-                            oDsSelected.Tables[0].Rows[k]["NEXT_LCS_CODE"] = sRevSerId;
+                            oDsSelected.Tables[0].Rows[k]["NEXT_LCS_CODE"] = sNextLcsCode;
                             oDsSelected.Tables[0].Rows[k]["STATUS_DESC"] = oTools.CompileSQL(txtNextLCS.Text.Trim());
-                            oDsSelected.Tables[0].Rows[k]["NEXT_LCS_REV_SER_ID"] = sReOverRid;
-                            oDsSelected.Tables[0].Rows[k]["NEXT_USER_REV_NO_VALUE"] = oTools.CompileSQL(sNextStatus);
+                            oDsSelected.Tables[0].Rows[k]["NEXT_LCS_REV_SER_ID"] = sNextLcsRevSerId;
+                            oDsSelected.Tables[0].Rows[k]["NEXT_USER_REV_NO_VALUE"] = oTools.CompileSQL(sNextRevNo);
                             oDsSelected.Tables[0].Rows[k]["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
                             oDsSelected.Tables[0].Rows[k]["NEXT_REV_OVERRIDDEN"] = iRevOverridden;
                         }
@@ -156,11 +156,11 @@ namespace WorkspaceCustomer
             }
             finally
             {
-                sCodeInt = string.Empty;
+                sApprovalReqCode = string.Empty;
                 sCode = string.Empty;
-                sRevSerId = string.Empty;
-                sReOverRid = string.Empty;
-                sNextStatus = string.Empty;
+                sNextLcsCode = string.Empty;
+                sNextLcsRevSerId = string.Empty;
+                sNextRevNo = string.Empty;
                 oDataRows = null;
             }
         }
@@ -174,21 +174,19 @@ namespace WorkspaceCustomer
             String[] sSData = new String[2];
             DataSet oDsData = new DataSet();
             DataSet oDsDataTemp = new DataSet();
-            Boolean blnIsExits;
             try
             {
-                blnIsExits = System.IO.File.Exists(sFilePath);
-                if (!blnIsExits)
+                if (!System.IO.File.Exists(sFilePath))
                 {
                     sErr = MsgManager.GetMessage("M_3602");
-                    return -1;
+                    return (int)Shared.Enumerators.ReturnCode.Failure;
                 }
-                return 1;
+                return (int)Shared.Enumerators.ReturnCode.Success;
             }
             catch (Exception exc)
             {
                 sErr = exc.Message;
-                return -1;
+                return (int)Shared.Enumerators.ReturnCode.Failure;
             }
             finally
             {
@@ -293,8 +291,8 @@ namespace WorkspaceCustomer
             int iNextLcsRevId = -1;
 
             string sResCode = string.Empty;
-            string sResCodeInt = string.Empty;
-            string sResResult = string.Empty;
+            string sResNextUserRev = string.Empty;
+            string sResNextLcs = string.Empty;
             string sResErr = string.Empty;
             string sDataErr = string.Empty;
             String[] sSData = new String[1];
@@ -333,18 +331,18 @@ namespace WorkspaceCustomer
                 }
 
                 // A result below 1 means the list failed or was dismissed, and sResErr is shown.
-                // An empty sResResult on success changes nothing on the form.
-                if (oWsTools.ShowLCSList(iOrderID, ref sResCode, ref sResResult, ref sResCodeInt, ref sResErr) < 1)
+                // An empty sResNextLcs on success changes nothing on the form.
+                if (oWsTools.ShowLCSList(iOrderID, ref sResCode, ref sResNextLcs, ref sResNextUserRev, ref sResErr) < 1)
                 {
                     //catch error
                     ShowMessege(sResErr, MessageBoxIcon.Asterisk);
                 }
                 else
                 {
-                    if (sResResult.Length > 0)
+                    if (sResNextLcs.Length > 0)
                     {
                         //Set values to Textbox
-                        txtNextLCS.Text = sResResult.ToString();
+                        txtNextLCS.Text = sResNextLcs.ToString();
                         // The Tags carry the codes that ApplyToSlectedFiles reads back.
                         // txtNextLCS.Tag becomes NEXT_LCS_CODE and lblNextRevisionNo.Tag becomes
                         // NEXT_LCS_REV_SER_ID.
@@ -362,8 +360,8 @@ namespace WorkspaceCustomer
 
                         // Sets the combo to the suggested revision. When none is suggested, the
                         // binding is removed so the combo holds no list.
-                        cmbNxtRevNo.Text = sResCodeInt.ToString();
-                        if (sResCodeInt.ToString() == "")
+                        cmbNxtRevNo.Text = sResNextUserRev.ToString();
+                        if (sResNextUserRev.ToString() == "")
                         {
                             cmbNxtRevNo.DataSource = null;
                         }
@@ -385,8 +383,8 @@ namespace WorkspaceCustomer
             finally
             {
                 sResCode = string.Empty;
-                sResCodeInt = string.Empty;
-                sResResult = string.Empty;
+                sResNextUserRev = string.Empty;
+                sResNextLcs = string.Empty;
                 sResErr = string.Empty;
                 sDataErr = string.Empty;
                 sSData = null;
@@ -476,7 +474,7 @@ namespace WorkspaceCustomer
                     // Directory.GetFiles with no search option lists only the folder's top level,
                     // so files in subfolders are never matched.
                     string[] files = Directory.GetFiles(fd.SelectedPath);
-                    string sFilePath = fd.SelectedPath;
+                    string sFolderPath = fd.SelectedPath;
                     foreach (string sFile in files)
                     {
                         // Full path 
@@ -557,7 +555,7 @@ namespace WorkspaceCustomer
             int iChk = -1;
             int iTaskId = -1;
             string sFileName=string.Empty;
-            string sFilePath = string.Empty;
+            string sFolderPath = string.Empty;
             DataRow[] arrDr=null;
             FolderBrowserDialog fd = new FolderBrowserDialog();
             try
@@ -571,8 +569,8 @@ namespace WorkspaceCustomer
                 // this rule shown as the active one.
                 if (fd.ShowDialog() != DialogResult.Cancel)
                 {
-                    sFilePath = fd.SelectedPath;
-                    string[] files = Directory.GetFiles(sFilePath);
+                    sFolderPath = fd.SelectedPath;
+                    string[] files = Directory.GetFiles(sFolderPath);
                     foreach (string sFile in files)
                     {
                         // Full path 
@@ -627,7 +625,7 @@ namespace WorkspaceCustomer
             }
             finally
             {
-                sFilePath = string.Empty;
+                sFolderPath = string.Empty;
                 sFileName = string.Empty;
                 arrDr = null;
                 fd = null;
@@ -644,7 +642,7 @@ namespace WorkspaceCustomer
             int iChk = -1;
             int iTaskId = -1;
             string sFileName = string.Empty;
-            string sFilePath=string.Empty;
+            string sFolderPath=string.Empty;
             DataRow[] arrDr=null;
             FolderBrowserDialog fd = new FolderBrowserDialog();
             try
@@ -656,8 +654,8 @@ namespace WorkspaceCustomer
                 // Cancelling the folder dialog leaves every row and the data set unchanged.
                 if (fd.ShowDialog() != DialogResult.Cancel)
                 {
-                    sFilePath = fd.SelectedPath;
-                    string[] files = Directory.GetFiles(sFilePath);
+                    sFolderPath = fd.SelectedPath;
+                    string[] files = Directory.GetFiles(sFolderPath);
                     foreach (string sFile in files)
                     {
                         // Full path 
@@ -709,7 +707,7 @@ namespace WorkspaceCustomer
             }
             finally
             {
-                sFilePath = string.Empty;
+                sFolderPath = string.Empty;
                 sFileName = string.Empty;
                 arrDr = null;
                 fd = null;

@@ -375,10 +375,10 @@ namespace WorkspaceCustomer
         /// </summary>
         private void repBtnNextLCS_ButtonClick(object sender, ButtonPressedEventArgs e)
         {
-            int iLcsId = -1;
+            int iNextRevId = -1;
             int iDocId = 0;
             int iRevSeriesId = -1;
-            int iInternalLcsRev = 0;
+            int iRevOverridden = 0;
             int[] ai = null;
             string sLcsCode = string.Empty;
             string sLcsCodeDesc = string.Empty;
@@ -387,7 +387,7 @@ namespace WorkspaceCustomer
             string[] sQuery = new string[1];
             string sAssociatedRev = string.Empty;
             DataSet dsRev = new DataSet();
-            CWTools cwObj=null;
+            CWTools oCWTools=null;
             try
             {
                 ai = (gcMultipleSelect.FocusedView as GridView).GetSelectedRows();
@@ -395,7 +395,7 @@ namespace WorkspaceCustomer
                 oTools.Msg("Loading...");
                 Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
-                cwObj=new CWTools(ref oTools);
+                oCWTools=new CWTools(ref oTools);
                 // With no rows there is no document to base the list on. The exception is only
                 // logged.
                 if(!(oDsSelected!=null && oDsSelected.Tables.Count>0 && oDsSelected.Tables[0].Rows.Count>0))
@@ -411,9 +411,9 @@ namespace WorkspaceCustomer
                 else if (iCalledForTask == 1 && oDsSelected.Tables.Count > 1 && oDsSelected.Tables[1].Rows.Count > 0)
                     int.TryParse(oDsSelected.Tables[1].Rows[0]["IDOC_ID"].ToString(), out iDocId);
 
-                cwObj.IDocid = iDocId;
-                cwObj.OObjects = Shared.Enumerators.Objects.Document;
-                cwObj.CalledFromBulkUpdation = 1;
+                oCWTools.IDocid = iDocId;
+                oCWTools.OObjects = Shared.Enumerators.Objects.Document;
+                oCWTools.CalledFromBulkUpdation = 1;
 
                 // Looks up REV_SERIES_ID on the DOC_REVISION_SERIES row with the highest PK_REV_ID
                 // for this document. If no row matches, INextLcsRevId is not set.
@@ -422,11 +422,11 @@ namespace WorkspaceCustomer
                 if (dsRev != null && dsRev.Tables.Count > 0 && dsRev.Tables[0].Rows.Count > 0)
                 {
                     int.TryParse(dsRev.Tables[0].Rows[0]["REV_SERIES_ID"].ToString(), out iRevSeriesId);
-                    cwObj.INextLcsRevId = iRevSeriesId;
+                    oCWTools.INextLcsRevId = iRevSeriesId;
                 }
                 // A result below 1 means failure and sErrMsg is shown. On success, the row is
                 // changed only when a description came back.
-                if (cwObj.ShowLCSList(iOrderID, ref sLcsCode, ref sLcsCodeDesc, ref sAssociatedRev, ref sErrMsg) < 1)
+                if (oCWTools.ShowLCSList(iOrderID, ref sLcsCode, ref sLcsCodeDesc, ref sAssociatedRev, ref sErrMsg) < 1)
                 {
                     ShowMessege(sErrMsg, MessageBoxIcon.Information);
                 }
@@ -435,8 +435,8 @@ namespace WorkspaceCustomer
                     (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["STATUS_DESC"] = sLcsCodeDesc.ToString();
                     (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["NEXT_LCS_CODE"] = sLcsCode.ToString();
                     (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["NEXT_USER_REV_NO_VALUE"] = sAssociatedRev.ToString();
-                    (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["USE_EXT_REV_SERIES"] = cwObj.UseExtRevisionSer;
-                    (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["REV_SERIES_ID"] = cwObj.RevisionId;
+                    (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["USE_EXT_REV_SERIES"] = oCWTools.UseExtRevisionSer;
+                    (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["REV_SERIES_ID"] = oCWTools.RevisionId;
                     gcMultipleSelect.RefreshDataSource();
                     gcMultipleSelect.Refresh();
                     // The revision combo is emptied so it lists only revisions of the newly picked
@@ -447,13 +447,13 @@ namespace WorkspaceCustomer
                     {
                         // GetRevisionSeries may replace sAssociatedRev through the ref. Its
                         // INextRevId becomes the row's NEXT_LCS_REV_SER_ID.
-                        cwObj.GetRevisionSeries(cwObj.UseExtRevisionSer, sLcsCode, cwObj.RevisionId, ref sAssociatedRev);
-                        iLcsId = cwObj.INextRevId;
-                        (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["NEXT_LCS_REV_SER_ID"] = iLcsId;
+                        oCWTools.GetRevisionSeries(oCWTools.UseExtRevisionSer, sLcsCode, oCWTools.RevisionId, ref sAssociatedRev);
+                        iNextRevId = oCWTools.INextRevId;
+                        (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["NEXT_LCS_REV_SER_ID"] = iNextRevId;
 
                         // oDsLcsRevSeries is a form field, so the series list stays available
                         // after this handler ends.
-                        oDsLcsRevSeries = cwObj.ODsRevSeries;
+                        oDsLcsRevSeries = oCWTools.ODsRevSeries;
 
                         if (oDsLcsRevSeries != null && oDsLcsRevSeries.Tables.Count > 0)
                         {
@@ -463,19 +463,19 @@ namespace WorkspaceCustomer
                                 repCmbNextLCSRev.Items.Add(item["EXTERNAL_REV_NO"].ToString());
                             }
                            //Validate the revision associated by workflow engin for the current rev series
-                            cwObj.ValidatLcs(oDsLcsRevSeries.Tables[0], sLcsCode, sAssociatedRev.ToString(), iLcsId.ToString());
+                            oCWTools.ValidatLcs(oDsLcsRevSeries.Tables[0], sLcsCode, sAssociatedRev.ToString(), iNextRevId.ToString());
 
                             // iNextLCSInternalRevNo is also a form field and keeps the last value
                             // chosen.
-                            iNextLCSInternalRevNo = cwObj.INextIntRevNo;
+                            iNextLCSInternalRevNo = oCWTools.INextIntRevNo;
 
                             // A negative index marks the revision as overridden. For example, -1
                             // stores index -1 with NEXT_REV_OVERRIDDEN 1, while 3 stores index 3
                             // with NEXT_REV_OVERRIDDEN 0.
-                            if (iNextLCSInternalRevNo < 0) iInternalLcsRev = 1;
+                            if (iNextLCSInternalRevNo < 0) iRevOverridden = 1;
 
                             (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
-                            (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["NEXT_REV_OVERRIDDEN"] = iInternalLcsRev;
+                            (gcMultipleSelect.FocusedView as GridView).GetDataRow(ai[0])["NEXT_REV_OVERRIDDEN"] = iRevOverridden;
 
                         }
                         // With no associated revision, the combo is emptied again so it offers no
@@ -514,7 +514,7 @@ namespace WorkspaceCustomer
                 sErrMsg = string.Empty;
                 sQuery = new string[1];
                 dsRev = new DataSet();
-                cwObj = null;
+                oCWTools = null;
             }
         }
 
@@ -658,15 +658,15 @@ namespace WorkspaceCustomer
                     FolderBrowserDialog oFolderBrowserDialog = new FolderBrowserDialog();
                     if (oFolderBrowserDialog.ShowDialog() != DialogResult.Cancel)
                     {
-                        string sFilePath = oFolderBrowserDialog.SelectedPath;
+                        string sFolderPath = oFolderBrowserDialog.SelectedPath;
                         // GetFiles lists only the top level of the folder; subfolders are not
                         // searched.
-                        foreach (string files in Directory.GetFiles(sFilePath))
+                        foreach (string sFile in Directory.GetFiles(sFolderPath))
                         {
-                            sFileNameWithoutExt = Path.GetFileNameWithoutExtension(files);
+                            sFileNameWithoutExt = Path.GetFileNameWithoutExtension(sFile);
                             newRow = poDs.Tables[0].NewRow();
                             newRow["FILE_NAME"] = sFileNameWithoutExt;
-                            newRow["FILE_PATH"] = Path.GetFullPath(files);
+                            newRow["FILE_PATH"] = Path.GetFullPath(sFile);
                             poDs.Tables[0].Rows.Add(newRow);
                         }
 

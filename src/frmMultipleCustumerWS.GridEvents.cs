@@ -37,13 +37,13 @@ namespace WorkspaceCustomer
     {
         private void gvMultipleSelectionWS_FocusedRowChanged(object sender, DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventArgs e)
         {
-            int iseries = 0;
-            int iRevId = 0;
-            int iNextRevId = (int)-1;
+            int iUseExtRevSeries = 0;
+            int iRevSeriesId = 0;
+            int iNextRevId = -1;
             int iOverriddenFlag = 0;
 
-            int[] iGridControl = null;
-            string str = string.Empty;
+            int[] aiSelectedRows = null;
+            string sNextLcsCode = string.Empty;
             string sRevNo = string.Empty;
             CWTools oCSTools = null;
 
@@ -51,33 +51,33 @@ namespace WorkspaceCustomer
             {
                 // Only the first selected row is used; with nothing selected, index 0 throws and
                 // the catch logs it.
-                iGridControl = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetSelectedRows();
+                aiSelectedRows = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetSelectedRows();
                 oCSTools = new CWTools(ref oTools);
                 // TryParse leaves 0 when the cell is blank or not a number, so such a
                 // USE_EXT_REV_SERIES or REV_SERIES_ID reaches GetRevisionSeries as 0.
-                int.TryParse(((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["USE_EXT_REV_SERIES"].ToString(), out iseries);
-                int.TryParse(((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["REV_SERIES_ID"].ToString(), out iRevId);
-                str = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_LCS_CODE"].ToString();
+                int.TryParse(((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["USE_EXT_REV_SERIES"].ToString(), out iUseExtRevSeries);
+                int.TryParse(((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["REV_SERIES_ID"].ToString(), out iRevSeriesId);
+                sNextLcsCode = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["NEXT_LCS_CODE"].ToString();
                 // Cleared before the lookup so that a row with an empty NEXT_LCS_CODE shows an
                 // empty drop-down, not the previous row's entries.
                 repCmbNextLCSRev.Items.Clear();
-                if (str.Length > 0)
+                if (sNextLcsCode.Length > 0)
                 {
                     // Fills sRevNo by reference and leaves INextRevId and ODsRevSeries on
                     // oCSTools, which are read just below.
-                    oCSTools.GetRevisionSeries(iseries, str, iRevId, ref sRevNo);
+                    oCSTools.GetRevisionSeries(iUseExtRevSeries, sNextLcsCode, iRevSeriesId, ref sRevNo);
                     iNextRevId = oCSTools.INextRevId;
                     // Kept in a field because repCmbNextLCSRev_SelectedValueChanged validates
                     // against this same table without loading it again.
                     oDsLcsRevSeries = oCSTools.ODsRevSeries;
                     if ((oDsLcsRevSeries !=null)&& (oDsLcsRevSeries.Tables.Count > 0))
                     {
-                        for (int dt = 0; dt < oDsLcsRevSeries.Tables[0].Rows.Count; dt++)
+                        for (int iRow = 0; iRow < oDsLcsRevSeries.Tables[0].Rows.Count; iRow++)
                         {
                             // One drop-down entry per series row, in table order.
-                            repCmbNextLCSRev.Items.Add(oDsLcsRevSeries.Tables[0].Rows[dt]["EXTERNAL_REV_NO"].ToString());
+                            repCmbNextLCSRev.Items.Add(oDsLcsRevSeries.Tables[0].Rows[iRow]["EXTERNAL_REV_NO"].ToString());
                         }
-                        oCSTools.ValidatLcs(oDsLcsRevSeries.Tables[0], str, sRevNo.ToString(), iNextRevId.ToString());
+                        oCSTools.ValidatLcs(oDsLcsRevSeries.Tables[0], sNextLcsCode, sRevNo.ToString(), iNextRevId.ToString());
                         iNextLCSInternalRevNo = oCSTools.INextIntRevNo;
                         // A negative internal number marks the revision as overridden. For
                         // example, -1 writes 1 to NEXT_REV_OVERRIDDEN, while 3 writes 0 and stores
@@ -85,9 +85,9 @@ namespace WorkspaceCustomer
                         if (iNextLCSInternalRevNo < 0)
                             iOverriddenFlag = 1;
 
-                        ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_USER_REV_NO_VALUE"] = sRevNo;
-                        ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
-                        ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_REV_OVERRIDDEN"] = iOverriddenFlag;
+                        ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["NEXT_USER_REV_NO_VALUE"] = sRevNo;
+                        ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
+                        ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["NEXT_REV_OVERRIDDEN"] = iOverriddenFlag;
                     }
                     // If the lookup gave no revision number, the entries just added are dropped
                     // again, leaving the drop-down empty.
@@ -107,8 +107,8 @@ namespace WorkspaceCustomer
             }
             finally
             {
-                iGridControl = null;
-                str = string.Empty;
+                aiSelectedRows = null;
+                sNextLcsCode = string.Empty;
                 sRevNo = string.Empty;
                 oCSTools = null;
             }
@@ -116,43 +116,43 @@ namespace WorkspaceCustomer
 
         private void repCmbNextLCSRev_SelectedValueChanged(object sender, EventArgs e)
         {
-            int iseries = 0;
-            int iRevId = 0;
-            int iNextRevId = (int)-1;
+            int iUseExtRevSeries = 0;
+            int iRevSeriesId = 0;
+            int iNextRevId = -1;
             int iOverriddenFlag = 0;
 
-            int[] iGridControl = null;
-            string str = string.Empty;
+            int[] aiSelectedRows = null;
+            string sNextLcsCode = string.Empty;
             string sRevNo = string.Empty;
             CWTools oCSTools = null;
 
             try
             {
-                iGridControl = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetSelectedRows();
+                aiSelectedRows = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetSelectedRows();
                 oCSTools = new CWTools(ref oTools);
-                int.TryParse(((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["USE_EXT_REV_SERIES"].ToString(), out iseries);
-                int.TryParse(((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["REV_SERIES_ID"].ToString(), out iRevId);
-                str = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_LCS_CODE"].ToString();
+                int.TryParse(((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["USE_EXT_REV_SERIES"].ToString(), out iUseExtRevSeries);
+                int.TryParse(((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["REV_SERIES_ID"].ToString(), out iRevSeriesId);
+                sNextLcsCode = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["NEXT_LCS_CODE"].ToString();
                 // Commits the drop-down's edit into the row first; without it,
                 // NEXT_USER_REV_NO_VALUE read below would still hold the earlier value.
                 gvMultipleSelectionWS.PostEditor();
                 // Called here for INextRevId; the sRevNo it returns is replaced on the next line
                 // by the user's pick from the row.
-                oCSTools.GetRevisionSeries(iseries, str, iRevId, ref sRevNo);
-                sRevNo = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_USER_REV_NO_VALUE"].ToString();
+                oCSTools.GetRevisionSeries(iUseExtRevSeries, sNextLcsCode, iRevSeriesId, ref sRevNo);
+                sRevNo = ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["NEXT_USER_REV_NO_VALUE"].ToString();
                 iNextRevId = oCSTools.INextRevId;
 
                 // Validates against the series GetRevisionSeries has just loaded for this row; if
                 // it loaded none, the exception goes to the catch and is logged.
-                oCSTools.ValidatLcs(oCSTools.ODsRevSeries.Tables[0], str, sRevNo.ToString(), iNextRevId.ToString());
+                oCSTools.ValidatLcs(oCSTools.ODsRevSeries.Tables[0], sNextLcsCode, sRevNo.ToString(), iNextRevId.ToString());
                 iNextLCSInternalRevNo = oCSTools.INextIntRevNo;
                 // Same rule as in the focus handler, but NEXT_USER_REV_NO_VALUE is left as the
                 // user chose it.
                 if (iNextLCSInternalRevNo < 0)
                     iOverriddenFlag = 1;
 
-                ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
-                ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(iGridControl[0])["NEXT_REV_OVERRIDDEN"] = iOverriddenFlag;
+                ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
+                ((DevExpress.XtraGrid.Views.Grid.GridView)gcMultipleSelect.FocusedView).GetDataRow(aiSelectedRows[0])["NEXT_REV_OVERRIDDEN"] = iOverriddenFlag;
                 gcMultipleSelect.RefreshDataSource();
                 gcMultipleSelect.Refresh();
             }
@@ -163,8 +163,8 @@ namespace WorkspaceCustomer
             }
             finally
             {
-                iGridControl = null;
-                str = string.Empty;
+                aiSelectedRows = null;
+                sNextLcsCode = string.Empty;
                 sRevNo = string.Empty;
                 oCSTools = null;
             }
@@ -238,7 +238,7 @@ namespace WorkspaceCustomer
 
         private void GridColumnCaching()
         {
-            String oLocalUserConfigPaths = Path.Combine(oTools.LocalUserAppDataPath, ("Cache"));
+            String sCachePath = Path.Combine(oTools.LocalUserAppDataPath, ("Cache"));
 
             try
             {
@@ -247,22 +247,22 @@ namespace WorkspaceCustomer
                 gvMultipleSelectionWS.OptionsLayout.StoreDataSettings = false;
                 // This file name must match the one LoadGridLayotfromCache reads, or the layout is
                 // saved but never restored.
-                gvMultipleSelectionWS.SaveLayoutToXml(Path.Combine(oLocalUserConfigPaths, "ApprovalStatusCodeGridLayout.xml"));
+                gvMultipleSelectionWS.SaveLayoutToXml(Path.Combine(sCachePath, "ApprovalStatusCodeGridLayout.xml"));
             }
             catch { }
         }
 
         private void LoadGridLayotfromCache()
         {
-            String oLocalUserConfigPaths = Path.Combine(oTools.LocalUserAppDataPath, ("Cache"));
+            String sCachePath = Path.Combine(oTools.LocalUserAppDataPath, ("Cache"));
 
             try
             {
-                String FilePath = Path.Combine(oLocalUserConfigPaths, "ApprovalStatusCodeGridLayout.xml");
+                String sFilePath = Path.Combine(sCachePath, "ApprovalStatusCodeGridLayout.xml");
                 // A missing file means no layout has been saved yet, so the grid keeps its current
                 // layout.
-                if (File.Exists(FilePath))
-                    gvMultipleSelectionWS.RestoreLayoutFromXml(FilePath);
+                if (File.Exists(sFilePath))
+                    gvMultipleSelectionWS.RestoreLayoutFromXml(sFilePath);
             }
             catch { }
         }
@@ -285,10 +285,9 @@ namespace WorkspaceCustomer
                 // among them, passes through unchanged.
                 if(date.TimeOfDay == TimeSpan.Zero)
                 {
-                    DateTime now = date.Add(DateTime.Now.TimeOfDay);
                     // The new value becomes a string in day-month-year order with hours and
                     // minutes, not a DateTime.
-                    e.NewValue = now.ToString("dd-MM-yyyy HH:mm");
+                    e.NewValue = date.Add(DateTime.Now.TimeOfDay).ToString("dd-MM-yyyy HH:mm");
                 }
             }
             catch (Exception) { }
