@@ -57,9 +57,8 @@ namespace DevExpress.Utils.Menu
             var strip = new ContextMenuStrip();
             foreach (DXMenuItem item in Items)
             {
-                DXMenuItem it = item;
-                var tsi = new ToolStripMenuItem(it.Caption) { Enabled = it.Enabled };
-                tsi.Click += (s, e) => it.OnClick();
+                var tsi = new ToolStripMenuItem(item.Caption) { Enabled = item.Enabled };
+                tsi.Click += (s, e) => item.OnClick();
                 strip.Items.Add(tsi);
             }
             if (strip.Items.Count > 0) strip.Show(control, pos);

@@ -3,7 +3,7 @@ using Shared;
 
 namespace WorkspaceCustomer.Tests
 {
-    // The real Shared.Tools on the test database that .ci/run loads with db/schema.sql.
+    // The real Shared.Tools on the test database wsc_test that scripts/check.sh makes anew from db/schema.sql and db/schema-libraries.sql.
     internal static class Db
     {
         public static Tools NewTools(string sLogin = "tester")
@@ -16,8 +16,8 @@ namespace WorkspaceCustomer.Tests
         public static void Run(Tools oTools, params string[] sarrSql)
         {
             string sErr = string.Empty;
-            string[] sarrParams = null;
-            if (oTools.ExecuteSQL(oTools.Native, sarrSql, ref sarrParams, ref sErr) != 1) throw new System.Exception(sErr);
+            string[] sarrCounts = null;
+            if (oTools.ExecuteSQL(oTools.Native, sarrSql, ref sarrCounts, ref sErr) != 1) throw new System.Exception(sErr);
         }
 
         public static DataTable Query(Tools oTools, string sSql)

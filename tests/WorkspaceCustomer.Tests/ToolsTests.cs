@@ -31,10 +31,10 @@ namespace WorkspaceCustomer.Tests
             Tools oTools = Db.NewTools();
             Db.Run(oTools, "DELETE FROM DOC_LCS_HISTORY WHERE IDOC_ID=9002");
             string sErr = string.Empty;
-            string[] sarrParams = null;
+            string[] sarrCounts = null;
             int iRet = oTools.ExecuteSQL(oTools.Native, new[] {
                 "INSERT INTO DOC_LCS_HISTORY (IDOC_ID, INT_USER_REV_NO) VALUES (9002, 1)",
-                "INSERT INTO NO_SUCH_TABLE VALUES (1)" }, ref sarrParams, ref sErr);
+                "INSERT INTO NO_SUCH_TABLE VALUES (1)" }, ref sarrCounts, ref sErr);
 
             Assert.Equal(-1, iRet);
             Assert.NotEmpty(sErr);

@@ -68,12 +68,11 @@ namespace WorkspaceCustomer.Tests
                     oActions.Remove(oForm.GetType());
                     // Run outside the tick: Mono's timer does not tick again until the tick returns, and the action may open
                     // a modal form of its own.
-                    Form oShown = oForm;
                     // An action that fails closes its form, so that the call the test waits on returns and the test fails.
                     oForm.BeginInvoke((MethodInvoker)(() =>
                     {
-                        try { oAction(oShown); }
-                        catch (Exception ex) { Messages.Add(ex.Message); oShown.Close(); }
+                        try { oAction(oForm); }
+                        catch (Exception ex) { Messages.Add(ex.Message); oForm.Close(); }
                     }));
                 }
             }

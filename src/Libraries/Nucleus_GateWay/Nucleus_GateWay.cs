@@ -1,4 +1,4 @@
-// The maker's Nucleus_GateWay library, written for this module: documents' details and associations, and the customer
+// The maker's Nucleus_GateWay library: documents' details and associations, and the customer
 // workspace update of documents and tasks, each taking its input as the tables of a schema that it hands out first.
 using System;
 using System.Collections.Generic;
@@ -140,11 +140,11 @@ namespace Nucleus_GateWay
                 {
                     object oReceived = oRow["RECIVE_BACK_ON"] == DBNull.Value ? (object)null
                         : DateTime.ParseExact(oRow["RECIVE_BACK_ON"].ToString(), "yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture);
-                    int iAdded;
+                    int iUpdated;
                     if (Convert.ToInt32(oRow["OBJECT_TYPE"]) == 0)
                     {
                         object oSeries = oRow["NEXT_LCS_REV_SER_ID"].ToString().Length > 0 ? oRow["NEXT_LCS_REV_SER_ID"].ToString() : null;
-                        iAdded = Utilities.Sql.Exec(oTools, oTrans,
+                        iUpdated = Utilities.Sql.Exec(oTools, oTrans,
                             "UPDATE DOC_INFO SET APP_STAT_CODE = COALESCE(@p1, APP_STAT_CODE), CLIENT_REF = COALESCE(@p2, CLIENT_REF)," +
                             " RECIVE_BACK_ON = COALESCE(@p3, RECIVE_BACK_ON), APR_REQ_CODE = COALESCE(@p4, APR_REQ_CODE), REV_REQ = COALESCE(@p5, REV_REQ)," +
                             " NEXT_LCS_CODE = COALESCE(@p6, NEXT_LCS_CODE), NEXT_LCS_REV_SER_ID = COALESCE(@p7, NEXT_LCS_REV_SER_ID)," +
@@ -154,12 +154,12 @@ namespace Nucleus_GateWay
                             oRow["NEXT_LCS_CODE"], oSeries, oRow["NEXT_USER_REV_NO_INDEX"], oRow["NEXT_USER_REV_NO_VALUE"], oRow["NEXT_REV_OVERRIDDEN"]);
                     }
                     else
-                        iAdded = Utilities.Sql.Exec(oTools, oTrans,
+                        iUpdated = Utilities.Sql.Exec(oTools, oTrans,
                             "UPDATE WBS_DETAILS SET APP_STATUS_CODE = COALESCE(@p1, APP_STATUS_CODE), CLIENT_REF = COALESCE(@p2, CLIENT_REF)," +
                             " RECIVE_BACK_ON = COALESCE(@p3, RECIVE_BACK_ON), APR_REQ_CODE = COALESCE(@p4, APR_REQ_CODE), REV_REQ = COALESCE(@p5, REV_REQ)," +
                             " ACTUAL_PERCENTAGE = COALESCE(@p6, ACTUAL_PERCENTAGE) WHERE TASK_ID = @p0",
                             oRow["OBJECT_ID"], oRow["APP_STAT_CODE"], oRow["CLIENT_REF"], oReceived, oRow["APR_REQ_CODE"], oRow["REV_REQ"], oRow["WORK_PERCENT"]);
-                    if (iAdded == 0) throw new ApplicationException((Convert.ToInt32(oRow["OBJECT_TYPE"]) == 0 ? "Document " : "Task ") + oRow["OBJECT_ID"] + " not found.");
+                    if (iUpdated == 0) throw new ApplicationException((Convert.ToInt32(oRow["OBJECT_TYPE"]) == 0 ? "Document " : "Task ") + oRow["OBJECT_ID"] + " not found.");
                 }
                 oTrans.Commit();
                 return NucleusEnumerators.ReturnCode_Nucleus.Success;

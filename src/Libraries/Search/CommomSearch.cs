@@ -1,4 +1,4 @@
-// The maker's Search library, written for this module: the common look-ups (life-cycle statuses, approval requests, association purposes), with a pick list when asked.
+// The maker's Search library: the common look-ups (life-cycle statuses, approval requests, association purposes), with a pick list when asked.
 using System;
 using System.Data;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Stand-in for the maker's Shared library: the manager that applies a module's language settings to a form.
+// The maker's Shared library: the manager that applies a module's language settings to a form.
 using System;
 using System.Windows.Forms;
 

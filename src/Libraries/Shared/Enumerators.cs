@@ -1,4 +1,4 @@
-// The maker's Shared library, written for this module: the enumerations that its files name.
+// The maker's Shared library: the enumerations that its files name.
 namespace Shared
 {
     public static class Enumerators

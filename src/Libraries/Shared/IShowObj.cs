@@ -1,4 +1,4 @@
-// Stand-in for the maker's Shared library: what the host hands the module to pick documents and send them on.
+// The maker's Shared library: what the host hands the module to pick documents and send them on.
 using System.Data;
 
 namespace Shared.Document

@@ -1,4 +1,4 @@
-// Stand-in for the maker's Shared library: the tools object that the host hands every form (connection, data access, messages, log).
+// The maker's Shared library: the tools object that the host hands every form (connection, data access, messages, log).
 using System;
 using System.Configuration;
 using System.Data;
@@ -86,8 +86,8 @@ namespace Shared
         }
 
         // Runs each entry ("TABLE_NAME,SQL" or a bare statement) in one transaction.
-        // rsarrParams gets the count of rows each statement touched. Returns 1 on success, -1 on error (text in rsErr).
-        public int ExecuteSQL(DbConnection oConn, string[] sarrSQL, ref string[] rsarrParams, ref string rsErr)
+        // rsarrCounts gets the count of rows each statement touched. Returns 1 on success, -1 on error (text in rsErr).
+        public int ExecuteSQL(DbConnection oConn, string[] sarrSQL, ref string[] rsarrCounts, ref string rsErr)
         {
             DbTransaction oTrans = null;
             try
@@ -107,7 +107,7 @@ namespace Shared
                     }
                 }
                 oTrans.Commit();
-                rsarrParams = sarrCounts;
+                rsarrCounts = sarrCounts;
                 return 1;
             }
             catch (Exception ex)

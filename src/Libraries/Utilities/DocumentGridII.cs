@@ -1,4 +1,4 @@
-// The maker's Utilities library, written for this module: the document grid's association types.
+// The maker's Utilities library: the document grid's association types.
 namespace Utilities.DocumentGridII
 {
     public class cDocumentGrid

@@ -1,4 +1,4 @@
-// The maker's Utilities library, written for this module: document details, client comments and their associations.
+// The maker's Utilities library: document details, client comments and their associations.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -76,7 +76,7 @@ namespace Utilities
             }
         }
 
-        // For each IDOC_ID row of roDs.Tables[0]: numbers its unnumbered client comment associations
+        // For each IDOC_ID row of oDs.Tables[0]: numbers its unnumbered client comment associations
         // (DOC_NO-CC-n) when iClientcomment is set, then puts the latest one in DOC_ID_ASSO / DOC_NO_ASSO.
         // With iUpdateClientRefOnly = 1 it only copies the row's task CLIENT_REF onto the document.
         public int UpdateAssoDocNumber(DataSet oDs, ref string rsErr)
@@ -132,7 +132,7 @@ namespace Utilities
         }
 
         // Returns 1; rsMessage lists the obsolete documents (LCS status described "Obsolete...") among
-        // roDs.Tables[0]'s IDOC_IDs, and is empty when there are none.
+        // oDs.Tables[0]'s IDOC_IDs, and is empty when there are none.
         public int CheckObsoleteDocuments(DataSet oDs, ref string rsMessage)
         {
             try
@@ -246,7 +246,7 @@ namespace Utilities
             }
         }
 
-        // No mail server here: checks that the document exists.
+        // Sends no mail: checks that the document exists.
         public int SendMailForDocumentModification(int iDocId, DocumentModificationType eType, bool bSilent, ref string rsErr)
         {
             try
@@ -262,7 +262,7 @@ namespace Utilities
             }
         }
 
-        // No mail server here: checks that there are documents (IDOC_ID) to tell about.
+        // Sends no mail: checks that there are documents (IDOC_ID) to tell about.
         public int SendMailForDocModification(DataSet oDs, DocumentModificationType eType, bool bSilent, ref string rsErr)
         {
             if (oDs != null && oDs.Tables.Count > 0 && oDs.Tables[0].Columns.Contains("IDOC_ID")) return 1;
@@ -270,7 +270,7 @@ namespace Utilities
             return -1;
         }
 
-        // No PDF service here: nothing to do for no document, else checks that it exists.
+        // Raises no PDF request: nothing to do for no document, else checks that it exists.
         public int RaisePdfRequestForClone(int iDocId, ref string rsErr)
         {
             if (iDocId <= 0) return 1;

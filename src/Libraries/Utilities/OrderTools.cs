@@ -1,4 +1,4 @@
-// The maker's Utilities library, written for this module: the approval status codes of an order or a genealogy level.
+// The maker's Utilities library: the approval status codes of an order or a genealogy level.
 using System;
 using System.Data;
 

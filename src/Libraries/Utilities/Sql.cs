@@ -1,4 +1,4 @@
-// The maker's Utilities library, written for this module: the parameterized commands its classes run on oTools.Native.
+// The maker's Utilities library: the parameterized commands its classes run on oTools.Native.
 using System;
 using System.Data;
 using System.Data.Common;

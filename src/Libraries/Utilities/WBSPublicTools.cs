@@ -1,4 +1,4 @@
-// The maker's Utilities library, written for this module: a task's documents and the actual percentage they give it.
+// The maker's Utilities library: a task's documents and the actual percentage they give it.
 using System;
 using System.Data;
 

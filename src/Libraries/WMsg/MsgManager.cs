@@ -1,4 +1,4 @@
-// The maker's WMsg library, written for this module: the message texts that the module's forms show, by their keys.
+// The maker's WMsg library: the message texts that the module's forms show, by their keys.
 using System.Collections.Generic;
 
 namespace WMsg

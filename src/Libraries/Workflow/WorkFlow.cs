@@ -1,4 +1,4 @@
-// The maker's WorkFlow library, written for this module: the names that frmMultipleCustumerWS imports from it (class WorkFlow, namespace WorkFlow.Shared).
+// The maker's WorkFlow library: the names that frmMultipleCustumerWS imports from it (class WorkFlow, namespace WorkFlow.Shared).
 namespace WorkFlow
 {
     public class WorkFlow

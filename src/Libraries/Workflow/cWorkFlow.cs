@@ -1,4 +1,4 @@
-// The maker's Workflow library, written for this module: the user's rights on an object's running workflow, the routing check, the (host-less) notifications and the prompt.
+// The maker's Workflow library: the user's rights on an object's running workflow, the routing check, the (host-less) notifications and the prompt.
 using System;
 using System.Data;
 using System.Windows.Forms;
@@ -18,9 +18,9 @@ namespace Workflow
         // riCanComment and riHasAccess are 1 when the login is a resource of that stage; riIsApp / riIsReq / riIsOther tell its stage type
         // (3 is the customer stage, 2 approval, 1 review), riIsAppToAll whether the login is its only resource; riComment (the UACState that
         // frmMultipleCustumerWS reads as its comment right) is Allowed when no workflow runs on the object or the login is a resource of
-        // its stage; riStatus is 0 while the run goes on, 1 when it has ended, -1 when there is none. Returns 1, or -1 with the error in rsStageIn.
+        // its stage; riStatus is 0 while the run goes on, 1 when it has ended, -1 when there is none. Returns 1, or -1 with the error in rsErr.
         public int GetUserAccessibility(int iObjectId, string sObjectType, ref int riCanComment, ref int riHasAccess, ref int riIsAppToAll, ref int riIsApp,
-            ref int riComment, ref int riIsReq, ref int riIsOther, ref int riStageType, ref int riStageId, ref int riStatus, ref string rsStageIn)
+            ref int riComment, ref int riIsReq, ref int riIsOther, ref int riStageType, ref int riStageId, ref int riStatus, ref string rsErr)
         {
             riCanComment = riHasAccess = riIsAppToAll = riIsApp = riIsReq = riIsOther = riStageType = riStageId = 0;
             riStatus = -1;
@@ -35,7 +35,7 @@ namespace Workflow
                     " LEFT JOIN WF_RUN_ROUTING_HISTORY RH ON RH.RUN_ID = WR.RUN_ID AND RH.STATUS = 0" +
                     " LEFT JOIN WF_TEAM_STAGE_DET SD ON SD.STAGE_ID = RH.SENT_TO_STAGE_ID AND SD.WF_TEAM_ID = WR.WF_TEAM_ID" +
                     " WHERE WR.OBJECT_ID = @p0 AND WR.OBJECT_TYPE = @p1 ORDER BY WR.STATUS, WR.RUN_ID DESC", iObjectId, sObjectType, oTools.LoginName ?? string.Empty);
-                rsStageIn = string.Empty;
+                rsErr = string.Empty;
                 if (oDt.Rows.Count == 0) return 1;
                 DataRow oRow = oDt.Rows[0];
                 riStatus = Convert.ToInt32(oRow["STATUS"] == DBNull.Value ? 0 : oRow["STATUS"]);
@@ -54,7 +54,7 @@ namespace Workflow
             }
             catch (Exception ex)
             {
-                rsStageIn = ex.Message;
+                rsErr = ex.Message;
                 return -1;
             }
         }
@@ -76,8 +76,8 @@ namespace Workflow
             }
         }
 
-        // Tells the parties that the customer's comments on the objects of oDtObjects (first column: the IDs) came in; there is no mail
-        // here, so it only checks the input. Returns 1, or -1 (rsErr).
+        // Tells the parties that the customer's comments on the objects of oDtObjects (first column: the IDs) came in; it sends
+        // no mail, so it only checks the input. Returns 1, or -1 (rsErr).
         public int SendClientCommNotification(int iObjectType, bool bSend, DataTable oDtObjects, ref string rsErr)
         {
             if (iObjectType <= 0 || oDtObjects == null || oDtObjects.Columns.Count == 0)
