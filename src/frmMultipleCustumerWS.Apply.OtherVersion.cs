@@ -22,20 +22,20 @@ namespace WorkspaceCustomer
 
         private void ApplyToSlectedFiles() 
         {
-            int iChker = 0;
+            int iRevReq = 0;
             int iRowssSelected = -1;
-            int iValidateFlags = 0;
+            int iRevOverridden = 0;
             string sApprovalStatusCode = string.Empty;
             string sApprovalReqCode = string.Empty;
             string sNextLCSCode = string.Empty;
             string sNxtLcsRevId = string.Empty;
             string sNxtRevNo = string.Empty;
-            DataRow[] drXs = null;
+            DataRow[] drRevSeries = null;
             try
             {
                 iNextLCSInternalRevNo = -1;
-                if (txtApprovalStatusCode.Text.ToString().Equals(string.Empty)) throw new ApplicationException(oTools.GetMessage(WMsg.MsgManager.GetMessage("M_17339").ToString(), 2500013, true));
-                iChker = chkRevisionRquired.Checked ? 1 : 0;
+                if (txtApprovalStatusCode.Text.ToString().Equals(string.Empty)) throw new ApplicationException(oTools.GetMessage(WMsg.MsgManager.GetMessage("M_17339").ToString(), (int)Shared.Enumerators.MessageCode.CW_NotFound, true));
+                iRevReq = chkRevisionRquired.Checked ? 1 : 0;
                 if ((txtARC.Tag != null) && (txtARC.Tag.ToString()!=string.Empty)) sApprovalReqCode = oTools.CompileSQL(txtARC.Tag.ToString());
                 sApprovalStatusCode = oTools.CompileSQL(txtApprovalStatusCode.Text.ToString());
                 if ((txtNextLCS.Tag != null) && (txtNextLCS.Tag.ToString()!=string.Empty)) sNextLCSCode = oTools.CompileSQL(txtNextLCS.Tag.ToString());
@@ -45,19 +45,19 @@ namespace WorkspaceCustomer
                 {
                     if (oDsLcsRevSeries != null && oDsLcsRevSeries.Tables.Count > 0 && oDsLcsRevSeries.Tables[0].Rows.Count > 0)
                     {
-                        drXs = oDsLcsRevSeries.Tables[0].Select("EXTERNAL_REV_NO='" + oTools.CompileSQL(sNxtRevNo) + "'");
-                        if (drXs != null && drXs.Length > 0)
+                        drRevSeries = oDsLcsRevSeries.Tables[0].Select("EXTERNAL_REV_NO='" + oTools.CompileSQL(sNxtRevNo) + "'");
+                        if (drRevSeries != null && drRevSeries.Length > 0)
                         {
-                            int.TryParse(drXs[0]["INTERNAL_REV_NO"].ToString(), out iNextLCSInternalRevNo);
+                            int.TryParse(drRevSeries[0]["INTERNAL_REV_NO"].ToString(), out iNextLCSInternalRevNo);
                         }
                         else
                         {
-                            iValidateFlags = 1;
+                            iRevOverridden = 1;
                         }
                     }
                     else
                     {
-                        iValidateFlags = 1;
+                        iRevOverridden = 1;
                     }
                 }
 
@@ -78,7 +78,7 @@ namespace WorkspaceCustomer
                             oDsSelected.Tables[0].Rows[iRows]["APR_REQ_DESC"] = oTools.CompileSQL(txtARC.Text);
                             oDsSelected.Tables[0].Rows[iRows]["APR_REQ_CODE"] = sApprovalReqCode;
                         }
-                        oDsSelected.Tables[0].Rows[iRows]["REV_REQ"] = iChker;
+                        oDsSelected.Tables[0].Rows[iRows]["REV_REQ"] = iRevReq;
                         oDsSelected.Tables[0].Rows[iRows]["FILE_PATH"] = oTools.CompileSQL(txtClientComments.Text.Trim());
                         oDsSelected.Tables[0].Rows[iRows]["COMMENTS_PURPOSE"] = oTools.CompileSQL(txtAssocPurpose.Text.Trim());
                         if ( sNextLCSCode.Length > 0) 
@@ -88,7 +88,7 @@ namespace WorkspaceCustomer
                             oDsSelected.Tables[0].Rows[iRows]["NEXT_LCS_REV_SER_ID"] = sNxtLcsRevId;
                             oDsSelected.Tables[0].Rows[iRows]["NEXT_USER_REV_NO_VALUE"] = oTools.CompileSQL(sNxtRevNo);
                             oDsSelected.Tables[0].Rows[iRows]["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
-                            oDsSelected.Tables[0].Rows[iRows]["NEXT_REV_OVERRIDDEN"] = iValidateFlags; 
+                            oDsSelected.Tables[0].Rows[iRows]["NEXT_REV_OVERRIDDEN"] = iRevOverridden; 
                         }
 
                         iRowssSelected = 1;
@@ -116,7 +116,7 @@ namespace WorkspaceCustomer
                 sNextLCSCode = string.Empty;
                 sNxtLcsRevId = string.Empty;
                 sNxtRevNo = string.Empty;
-                drXs = null;
+                drRevSeries = null;
             }
         }
 
@@ -136,14 +136,14 @@ namespace WorkspaceCustomer
                 if (File.Exists(sFilePath)== false)
                 {
                     sErr = WMsg.MsgManager.GetMessage("M_3602").ToString();
-                    return -1;
+                    return (int)Shared.Enumerators.ReturnCode.Failure;
                 }
-                return 1;
+                return (int)Shared.Enumerators.ReturnCode.Success;
             }
             catch (Exception oExp)
             {
                 sErr = oExp.Message;
-                return -1;
+                return (int)Shared.Enumerators.ReturnCode.Failure;
             }
             finally
             {
@@ -229,11 +229,11 @@ namespace WorkspaceCustomer
             ***********************************************************************/
             string sErr = string.Empty;
             DataSet oDataSet = new DataSet();
-            Search.CommomSearch oObj = new Search.CommomSearch(ref oTools);
+            Search.CommomSearch oSearch = new Search.CommomSearch(ref oTools);
 
             try
             {
-                if (oObj.Get_AssocPurpose(ref oDataSet, ref sErr) > 0)
+                if (oSearch.Get_AssocPurpose(ref oDataSet, ref sErr) > 0)
                 {
                     if (oDataSet != null)
                     {
@@ -257,7 +257,7 @@ namespace WorkspaceCustomer
             {
                 sErr = string.Empty;
                 oDataSet = null;
-                oObj = null;
+                oSearch = null;
             }
         }
 
@@ -280,13 +280,13 @@ namespace WorkspaceCustomer
 
         private void btnNxtLCS_Click(object sender, EventArgs e)
         {
-            int iPK = -1;
+            int iRevSeriesId = -1;
             int iDocID = 0;
             string sLCSStatusCode = string.Empty;
             string sLCSStatusDesc = string.Empty;
             string sRevLabel = string.Empty;
             string sErr = string.Empty;
-            string[] sSynSeperate = new string[1];
+            string[] sQuery = new string[1];
             DataSet ds = new DataSet();
             CWTools oCWTools = null;
             try
@@ -302,16 +302,16 @@ namespace WorkspaceCustomer
                     int.TryParse(oDsSelected.Tables[1].Rows[0]["IDOC_ID"].ToString(), out iDocID);
 
                 oCWTools.IDocid = iDocID;
-                oCWTools.OObjects = 0;
+                oCWTools.OObjects = Shared.Enumerators.Objects.None;
 
-                sSynSeperate[0] = "*,select REV_SERIES_ID from DOC_REVISION_SERIES  where PK_REV_ID = (select MAX(PK_REV_ID) FROM DOC_REVISION_SERIES WHERE IDOC_ID = " + iDocID + ")";
+                sQuery[0] = "*,select REV_SERIES_ID from DOC_REVISION_SERIES  where PK_REV_ID = (select MAX(PK_REV_ID) FROM DOC_REVISION_SERIES WHERE IDOC_ID = " + iDocID + ")";
 
-                oTools.GetData(oTools.Native, sSynSeperate, ref ds, ref sErr);
+                oTools.GetData(oTools.Native, sQuery, ref ds, ref sErr);
 
                 if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
-                    int.TryParse(ds.Tables[0].Rows[0]["REV_SERIES_ID"].ToString(), out iPK);
-                    oCWTools.INextLcsRevId = iPK;
+                    int.TryParse(ds.Tables[0].Rows[0]["REV_SERIES_ID"].ToString(), out iRevSeriesId);
+                    oCWTools.INextLcsRevId = iRevSeriesId;
                 }
 
                 if (oCWTools.ShowLCSList(iOrderID, ref sLCSStatusCode, ref sLCSStatusDesc, ref sRevLabel, ref sErr) < 1)
@@ -356,7 +356,7 @@ namespace WorkspaceCustomer
                 sLCSStatusDesc = string.Empty;
                 sRevLabel = string.Empty;
                 sErr = string.Empty;
-                sSynSeperate = null;
+                sQuery = null;
                 oCWTools = null;
                 ds = null;
             }
@@ -406,9 +406,9 @@ namespace WorkspaceCustomer
         private void tsmIMatchFileName_Click(object sender, EventArgs e)
         {
             int iChk = -1;
-            string sTmpFrmPath = string.Empty;
-            string sExtFrmDataset = string.Empty;
-            DataRow[] drXs = null;
+            string sFileName = string.Empty;
+            string sExistFilename = string.Empty;
+            DataRow[] drTask = null;
 
             try
             {
@@ -416,26 +416,26 @@ namespace WorkspaceCustomer
                 tsmIMatchDocNo.Checked = false;
                 tsmIMatchFileName.Checked = true;
                 tsmIRule.Checked = false;
-                FolderBrowserDialog fDBD = new FolderBrowserDialog();
-                if (fDBD.ShowDialog() != DialogResult.Cancel)
+                FolderBrowserDialog oFolderBrowserDialog = new FolderBrowserDialog();
+                if (oFolderBrowserDialog.ShowDialog() != DialogResult.Cancel)
                 {
-                    string sFolderName = fDBD.SelectedPath;
-                    foreach (string sFiles in Directory.GetFiles(sFolderName))
+                    string sFolderName = oFolderBrowserDialog.SelectedPath;
+                    foreach (string sFile in Directory.GetFiles(sFolderName))
                     {
-                        sTmpFrmPath = string.Empty; sExtFrmDataset = string.Empty;
-                        sTmpFrmPath = System.IO.Path.GetFileNameWithoutExtension(sFiles).ToUpper();
+                        sFileName = string.Empty; sExistFilename = string.Empty;
+                        sFileName = System.IO.Path.GetFileNameWithoutExtension(sFile).ToUpper();
 
                         if (iCalledForDocument == 1)
                         {
-                            for (int x = 0; x < oDsSelected.Tables[0].Rows.Count; x++)
+                            for (int iRow = 0; iRow < oDsSelected.Tables[0].Rows.Count; iRow++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Rows[x]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Rows[iRow]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
-                                    sExtFrmDataset = Path.GetFileNameWithoutExtension(oDsSelected.Tables[0].Rows[x]["ORIGINAL_F_NAME"].ToString()).ToUpper();
-                                    if (sTmpFrmPath.Equals(sExtFrmDataset))
+                                    sExistFilename = Path.GetFileNameWithoutExtension(oDsSelected.Tables[0].Rows[iRow]["ORIGINAL_F_NAME"].ToString()).ToUpper();
+                                    if (sFileName.Equals(sExistFilename))
                                     {
-                                        oDsSelected.Tables[0].Rows[x]["FILE_PATH"] = sFiles.ToString();  
+                                        oDsSelected.Tables[0].Rows[iRow]["FILE_PATH"] = sFile.ToString();  
                                     }
                                 }
                             }
@@ -443,16 +443,16 @@ namespace WorkspaceCustomer
                         }
                         else if (iCalledForTask == 1)
                         {
-                             for (int x = 0; x < oDsSelected.Tables[1].Rows.Count; x++)
+                             for (int iRow = 0; iRow < oDsSelected.Tables[1].Rows.Count; iRow++)
                             {
-                            int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[x]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
+                            int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[iRow]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                              if (iChk == 1)
                              {
-                                    sExtFrmDataset = Path.GetFileNameWithoutExtension(oDsSelected.Tables[1].Rows[x]["ORIGINAL_F_NAME"].ToString()).ToUpper();
-                                    if (sTmpFrmPath.Equals(sExtFrmDataset))
+                                    sExistFilename = Path.GetFileNameWithoutExtension(oDsSelected.Tables[1].Rows[iRow]["ORIGINAL_F_NAME"].ToString()).ToUpper();
+                                    if (sFileName.Equals(sExistFilename))
                                     {
-                                        drXs = oDsSelected.Tables[0].Select("TASK_ID=" + Convert.ToInt32(oDsSelected.Tables[1].Rows[x]["TASK_ID"].ToString())); 
-                                        drXs[0]["FILE_PATH"] = sFiles.ToString();                                      
+                                        drTask = oDsSelected.Tables[0].Select("TASK_ID=" + Convert.ToInt32(oDsSelected.Tables[1].Rows[iRow]["TASK_ID"].ToString())); 
+                                        drTask[0]["FILE_PATH"] = sFile.ToString();                                      
                                     }
                                 }
                             }
@@ -463,15 +463,15 @@ namespace WorkspaceCustomer
            }
            catch (Exception oExp)
            {
-               drXs = null;
+               drTask = null;
                try { oTools.ErrorLog(oExp.ToString(), oExp.Message, "chkSelectAll_CheckedChanged", this.Name, "WorkspaceCustomer"); }
                catch { }
           }
           finally
           {
-              sTmpFrmPath = string.Empty; 
-              sExtFrmDataset = string.Empty;
-              drXs = null;
+              sFileName = string.Empty; 
+              sExistFilename = string.Empty;
+              drTask = null;
           }
         }
     
@@ -479,10 +479,10 @@ namespace WorkspaceCustomer
         {
             int iChk = -1; 
             int iTaskID = -1;
-            string sTmpFrmPath = string.Empty;
+            string sFileName = string.Empty;
             string sFolderName = string.Empty;
-            DataRow[] drXs = null;
-            FolderBrowserDialog fDBD = new FolderBrowserDialog();
+            DataRow[] drTask = null;
+            FolderBrowserDialog oFolderBrowserDialog = new FolderBrowserDialog();
             try
             {
                 tsmIMatchClientDocNo.Checked = false; 
@@ -490,23 +490,23 @@ namespace WorkspaceCustomer
                 tsmIMatchFileName.Checked = false;
                 tsmIRule.Checked = false;
 
-                if (fDBD.ShowDialog() != DialogResult.Cancel)
+                if (oFolderBrowserDialog.ShowDialog() != DialogResult.Cancel)
                 {
-                    sFolderName = fDBD.SelectedPath;
-                    foreach (string sFiles in Directory.GetFiles(sFolderName))
+                    sFolderName = oFolderBrowserDialog.SelectedPath;
+                    foreach (string sFile in Directory.GetFiles(sFolderName))
                     {
-                        sTmpFrmPath = Path.GetFileNameWithoutExtension(sFiles).ToUpper();
+                        sFileName = Path.GetFileNameWithoutExtension(sFile).ToUpper();
 
                         if (iCalledForDocument == 1)
                         {
-                            for (int x = 0; x < oDsSelected.Tables[0].Rows.Count; x++)
+                            for (int iRow = 0; iRow < oDsSelected.Tables[0].Rows.Count; iRow++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Rows[x]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Rows[iRow]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
-                                    if (sTmpFrmPath.Equals(oDsSelected.Tables[0].Rows[x]["DOC_NO"].ToString().ToUpper()))
+                                    if (sFileName.Equals(oDsSelected.Tables[0].Rows[iRow]["DOC_NO"].ToString().ToUpper()))
                                     {
-                                        oDsSelected.Tables[0].Rows[x]["FILE_PATH"] = sFiles.ToString();
+                                        oDsSelected.Tables[0].Rows[iRow]["FILE_PATH"] = sFile.ToString();
                                     }
                                 }
                             }
@@ -514,17 +514,17 @@ namespace WorkspaceCustomer
                         }
                         else if (iCalledForTask == 1)
                         {
-                            for (int x = 0; x < oDsSelected.Tables[1].Rows.Count; x++)
+                            for (int iRow = 0; iRow < oDsSelected.Tables[1].Rows.Count; iRow++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[x]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[iRow]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
-                                    if (sTmpFrmPath.Equals(oDsSelected.Tables[1].Rows[x]["DOC_NO"].ToString().ToUpper()))
+                                    if (sFileName.Equals(oDsSelected.Tables[1].Rows[iRow]["DOC_NO"].ToString().ToUpper()))
                                     {
-                                        int.TryParse(oDsSelected.Tables[1].Rows[x]["TASK_ID"].ToString(), out iTaskID);
-                                        drXs = oDsSelected.Tables[0].Select("TASK_ID=" + iTaskID); 
-                                        if (drXs != null && drXs.Length > 0)
-                                        drXs[0]["FILE_PATH"] = sFiles.ToString();                                      
+                                        int.TryParse(oDsSelected.Tables[1].Rows[iRow]["TASK_ID"].ToString(), out iTaskID);
+                                        drTask = oDsSelected.Tables[0].Select("TASK_ID=" + iTaskID); 
+                                        if (drTask != null && drTask.Length > 0)
+                                        drTask[0]["FILE_PATH"] = sFile.ToString();                                      
                                     }
                                 }
                             }
@@ -541,9 +541,9 @@ namespace WorkspaceCustomer
            finally
            {
                sFolderName = string.Empty; 
-               sTmpFrmPath = string.Empty;
-               drXs = null;
-               fDBD = null;
+               sFileName = string.Empty;
+               drTask = null;
+               oFolderBrowserDialog = null;
            }
         }
 
@@ -551,10 +551,10 @@ namespace WorkspaceCustomer
         {
             int iChk = -1;
             int iTaskID = -1;
-            string sTmpFrmPath = string.Empty;
+            string sFileName = string.Empty;
             string sFolderName = string.Empty;
-            DataRow[] drXs = null;
-            FolderBrowserDialog fDBD = new FolderBrowserDialog();
+            DataRow[] drTask = null;
+            FolderBrowserDialog oFolderBrowserDialog = new FolderBrowserDialog();
             try
             {
                 tsmIMatchClientDocNo.Checked = true; 
@@ -562,23 +562,23 @@ namespace WorkspaceCustomer
                 tsmIMatchFileName.Checked = false;
                 tsmIRule.Checked = false;
                
-                if (fDBD.ShowDialog() != DialogResult.Cancel)
+                if (oFolderBrowserDialog.ShowDialog() != DialogResult.Cancel)
                 {
-                    sFolderName = fDBD.SelectedPath;
-                    foreach (string sFiles in Directory.GetFiles(sFolderName))
+                    sFolderName = oFolderBrowserDialog.SelectedPath;
+                    foreach (string sFile in Directory.GetFiles(sFolderName))
                     {
-                        sTmpFrmPath = Path.GetFileNameWithoutExtension(sFiles).ToUpper();
+                        sFileName = Path.GetFileNameWithoutExtension(sFile).ToUpper();
 
                         if (iCalledForDocument == 1)
                         {
-                            for (int x = 0; x < oDsSelected.Tables[0].Rows.Count; x++)
+                            for (int iRow = 0; iRow < oDsSelected.Tables[0].Rows.Count; iRow++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Rows[x]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Rows[iRow]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
-                                    if (sTmpFrmPath.Equals(oDsSelected.Tables[0].Rows[x]["CLIENT_DOC_NO"].ToString().ToUpper()))
+                                    if (sFileName.Equals(oDsSelected.Tables[0].Rows[iRow]["CLIENT_DOC_NO"].ToString().ToUpper()))
                                     {
-                                        oDsSelected.Tables[0].Rows[x]["FILE_PATH"] = sFiles.ToString();
+                                        oDsSelected.Tables[0].Rows[iRow]["FILE_PATH"] = sFile.ToString();
                                     }
                                 }
                             }
@@ -586,17 +586,17 @@ namespace WorkspaceCustomer
                         }
                         else if (iCalledForTask == 1)
                         {
-                            for (int x = 0; x < oDsSelected.Tables[1].Rows.Count; x++)
+                            for (int iRow = 0; iRow < oDsSelected.Tables[1].Rows.Count; iRow++)
                             {
-                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[x]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
+                                int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[iRow]["TASK_ID"])[0]["ICHK"].ToString(), out iChk);
                                 if (iChk == 1)
                                 {
-                                    if (sTmpFrmPath.Equals(oDsSelected.Tables[1].Rows[x]["CLIENT_DOC_NO"].ToString().ToUpper()))
+                                    if (sFileName.Equals(oDsSelected.Tables[1].Rows[iRow]["CLIENT_DOC_NO"].ToString().ToUpper()))
                                     {
-                                        int.TryParse(oDsSelected.Tables[1].Rows[x]["TASK_ID"].ToString(), out iTaskID);
-                                        drXs = oDsSelected.Tables[0].Select("TASK_ID=" + iTaskID); 
-                                        if (drXs != null && drXs.Length > 0)
-                                        drXs[0]["FILE_PATH"] = sFiles.ToString();                                      
+                                        int.TryParse(oDsSelected.Tables[1].Rows[iRow]["TASK_ID"].ToString(), out iTaskID);
+                                        drTask = oDsSelected.Tables[0].Select("TASK_ID=" + iTaskID); 
+                                        if (drTask != null && drTask.Length > 0)
+                                        drTask[0]["FILE_PATH"] = sFile.ToString();                                      
                                     }
                                 }
                             }
@@ -614,9 +614,9 @@ namespace WorkspaceCustomer
            finally
            {
                sFolderName = string.Empty;
-               sTmpFrmPath = string.Empty;
-               drXs = null;
-               fDBD = null;
+               sFileName = string.Empty;
+               drTask = null;
+               oFolderBrowserDialog = null;
            }
         }
 
@@ -733,32 +733,32 @@ namespace WorkspaceCustomer
 
         private void rchkSlect_CheckStateChanged(object sender, EventArgs e)
         {
-            DataRow[] drAll = null;
+            DataRow[] drChecked = null;
             try
             {
                 gvMultipleSelectionWS.PostEditor();
                 gvMultipleSelectionWS.RefreshEditor(true);
                 oDsSelected.AcceptChanges();
-                drAll = oDsSelected.Tables[0].Select("ICHK=1");
-                if (drAll.Length > 0)
+                drChecked = oDsSelected.Tables[0].Select("ICHK=1");
+                if (drChecked.Length > 0)
                 {
                     tsbBtnSelect.Enabled = true;
                     tsbtnBulkUpdate.Enabled = true;
                 }
                     
-                else if (!(drAll.Length > 0))
+                else if (!(drChecked.Length > 0))
                 {
                     tsbBtnSelect.Enabled = false;
                     tsbtnBulkUpdate.Enabled = false;
                 }
-                if (drAll.Length == 0)
+                if (drChecked.Length == 0)
                 {
 
                     chkSelectAll.CheckState = CheckState.Unchecked;
    
                 }
 
-                if (oDsSelected.Tables[0].Rows.Count == drAll.Length)
+                if (oDsSelected.Tables[0].Rows.Count == drChecked.Length)
                 {
                     chkSelectAll.CheckState = CheckState.Checked;
                 }
@@ -770,7 +770,7 @@ namespace WorkspaceCustomer
             }
             finally
             {
-                drAll = null;
+                drChecked = null;
             }
         }
 

@@ -356,10 +356,10 @@ namespace WorkspaceCustomer
         private void repBtnNextLCS_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
         {
 
-            int iRevId = -1;
+            int iRevSeriesId = -1;
             int iDocId = 0;
-            int lCSDefaultrev = 0;
-            int iLCSRevSerlId = -1;
+            int iRevOverridden = 0;
+            int iNextRevId = -1;
             int[] iRows = null;
             string sLCSId = string.Empty;
             string sLCSDesc = string.Empty;
@@ -367,7 +367,7 @@ namespace WorkspaceCustomer
             string sLCSErr = string.Empty;
             string[] strQuery = new string[1];
             string sErr = string.Empty;
-            DataSet oDs1 = new DataSet();
+            DataSet oDsRev = new DataSet();
             CWTools oCWTools = null;
             try
             {
@@ -390,11 +390,11 @@ namespace WorkspaceCustomer
                 oCWTools.OObjects = Shared.Enumerators.Objects.DocumentMaster;
                 oCWTools.CalledFromBulkUpdation = 1;
                 strQuery[0] = "*,select REV_SERIES_ID from DOC_REVISION_SERIES  where PK_REV_ID = (select MAX(PK_REV_ID) FROM DOC_REVISION_SERIES WHERE IDOC_ID = " + iDocId + ")";
-                oTools.GetData(oTools.Native, strQuery, ref oDs1, ref sErr);
-                if (oDs1 != null && oDs1.Tables.Count > 0 && oDs1.Tables[0].Rows.Count > 0)
+                oTools.GetData(oTools.Native, strQuery, ref oDsRev, ref sErr);
+                if (oDsRev != null && oDsRev.Tables.Count > 0 && oDsRev.Tables[0].Rows.Count > 0)
                 {
-                    int.TryParse(oDs1.Tables[0].Rows[0]["REV_SERIES_ID"].ToString(), out iRevId);
-                    oCWTools.INextLcsRevId = iRevId;
+                    int.TryParse(oDsRev.Tables[0].Rows[0]["REV_SERIES_ID"].ToString(), out iRevSeriesId);
+                    oCWTools.INextLcsRevId = iRevSeriesId;
                 }
 
                 if (oCWTools.ShowLCSList(iOrderID, ref sLCSId, ref sLCSDesc, ref sLCSExRev, ref sLCSErr) < 1)
@@ -414,8 +414,8 @@ namespace WorkspaceCustomer
                     if (sLCSId.Length > 0)
                     {
                         oCWTools.GetRevisionSeries(oCWTools.UseExtRevisionSer, sLCSId, oCWTools.RevisionId, ref sLCSExRev);
-                        iLCSRevSerlId = oCWTools.INextRevId;
-                        (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetDataRow(iRows[0])["NEXT_LCS_REV_SER_ID"] = iLCSRevSerlId;
+                        iNextRevId = oCWTools.INextRevId;
+                        (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetDataRow(iRows[0])["NEXT_LCS_REV_SER_ID"] = iNextRevId;
                         oDsLcsRevSeries = oCWTools.ODsRevSeries;
 
                         if (oDsLcsRevSeries != null && oDsLcsRevSeries.Tables.Count > 0)
@@ -425,12 +425,12 @@ namespace WorkspaceCustomer
                                 repCmbNextLCSRev.Items.Add(row["EXTERNAL_REV_NO"].ToString());
                             }
 
-                            oCWTools.ValidatLcs(oDsLcsRevSeries.Tables[0], sLCSId, sLCSExRev.ToString(), iLCSRevSerlId.ToString());
+                            oCWTools.ValidatLcs(oDsLcsRevSeries.Tables[0], sLCSId, sLCSExRev.ToString(), iNextRevId.ToString());
                             iNextLCSInternalRevNo = oCWTools.INextIntRevNo;
                             if (iNextLCSInternalRevNo < 0)
-                                lCSDefaultrev = 1;
+                                iRevOverridden = 1;
                             (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetDataRow(iRows[0])["NEXT_USER_REV_NO_INDEX"] = iNextLCSInternalRevNo;
-                            (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetDataRow(iRows[0])["NEXT_REV_OVERRIDDEN"] = lCSDefaultrev;
+                            (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetDataRow(iRows[0])["NEXT_REV_OVERRIDDEN"] = iRevOverridden;
                         }
                         if (sLCSExRev.ToString() == "")
                         {
@@ -464,7 +464,7 @@ namespace WorkspaceCustomer
                 sLCSErr = string.Empty;
                 strQuery = new string[1];
                 sErr = string.Empty;
-                oDs1 = new DataSet();
+                oDsRev = new DataSet();
                 oCWTools = null;
             }
         }
@@ -480,8 +480,8 @@ namespace WorkspaceCustomer
                 {
                     if (oDs != null && oDs.Tables.Count > 0 && oDs.Tables[0].Rows.Count > 0)
                     {
-                        int[] Rows = (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetSelectedRows();
-                        (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetDataRow(Rows[0])["COMMENTS_PURPOSE"] = oDs.Tables[0].Rows[0]["ASSOC_PURPOSE"].ToString();
+                        int[] iRows = (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetSelectedRows();
+                        (gcMultipleSelect.FocusedView as DevExpress.XtraGrid.Views.Base.ColumnView).GetDataRow(iRows[0])["COMMENTS_PURPOSE"] = oDs.Tables[0].Rows[0]["ASSOC_PURPOSE"].ToString();
                         gcMultipleSelect.RefreshDataSource();
                         gcMultipleSelect.Refresh();
                     }
@@ -552,15 +552,15 @@ namespace WorkspaceCustomer
         private void tsmIRule_Click(object sender, EventArgs e)
         {
             int iChecked = -1;
-            string FileName = string.Empty;
+            string sFileName = string.Empty;
             string sQuery = string.Empty;
-            string sData = string.Empty;
+            string sFilter = string.Empty;
             string sPath = string.Empty;
             string[] strQuery = new string[1];
             List<string> lstFiles = new List<string>();
             DataRow[] drFiles=null;
             DataRow dataRow;
-            DataSet oDs1 = new DataSet();
+            DataSet oDsFiles = new DataSet();
             frmCreateRuleWC frm = new frmCreateRuleWC(ref oTools);
 
             try
@@ -586,10 +586,10 @@ namespace WorkspaceCustomer
                     sQuery = sQuery.Replace("[FILE NAME]", "FILE_NAME");
 
                 // here comes the code open the folder and read the data.
-                oDs1.Tables.Add();
-                oDs1.Tables[0].Columns.Add("FILE_NAME", typeof(string));
-                oDs1.Tables[0].Columns.Add("FILE_PATH", typeof(string));
-                oDs1.AcceptChanges();
+                oDsFiles.Tables.Add();
+                oDsFiles.Tables[0].Columns.Add("FILE_NAME", typeof(string));
+                oDsFiles.Tables[0].Columns.Add("FILE_PATH", typeof(string));
+                oDsFiles.AcceptChanges();
 
                 if (sQuery.Length > 0)
                 {
@@ -603,12 +603,12 @@ namespace WorkspaceCustomer
 
                         for (int i = 0; i < files.Length; i++)
                         {
-                            var file = files[i];
-                            FileName = System.IO.Path.GetFileNameWithoutExtension(file);
-                            dataRow = oDs1.Tables[0].NewRow();
-                            dataRow["FILE_NAME"] = FileName;
-                            dataRow["FILE_PATH"] = System.IO.Path.GetFullPath(file);
-                            oDs1.Tables[0].Rows.Add(dataRow);
+                            var sFile = files[i];
+                            sFileName = System.IO.Path.GetFileNameWithoutExtension(sFile);
+                            dataRow = oDsFiles.Tables[0].NewRow();
+                            dataRow["FILE_NAME"] = sFileName;
+                            dataRow["FILE_PATH"] = System.IO.Path.GetFullPath(sFile);
+                            oDsFiles.Tables[0].Rows.Add(dataRow);
 
                         }
                         if (iCalledForDocument == 1)
@@ -620,21 +620,21 @@ namespace WorkspaceCustomer
                                 if (iChecked == 1)
                                 {
 
-                                    sData = sQuery;
-                                    if (sData.Contains("Client Document Number"))
-                                        sData = sData.Replace("Client Document Number", oDsSelected.Tables[0].Rows[j]["CLIENT_DOC_NO"].ToString().Replace("'", "''"));
+                                    sFilter = sQuery;
+                                    if (sFilter.Contains("Client Document Number"))
+                                        sFilter = sFilter.Replace("Client Document Number", oDsSelected.Tables[0].Rows[j]["CLIENT_DOC_NO"].ToString().Replace("'", "''"));
 
-                                    if (sData.Contains("Document Number"))
-                                        sData = sData.Replace("Document Number", oDsSelected.Tables[0].Rows[j]["DOC_NO"].ToString().Replace("'", "''"));
+                                    if (sFilter.Contains("Document Number"))
+                                        sFilter = sFilter.Replace("Document Number", oDsSelected.Tables[0].Rows[j]["DOC_NO"].ToString().Replace("'", "''"));
 
-                                    if (sData.Contains("Sheet Number"))
-                                        sData = sData.Replace("Sheet Number", oDsSelected.Tables[0].Rows[j]["SHEET_NO"].ToString().Replace("'", "''"));
+                                    if (sFilter.Contains("Sheet Number"))
+                                        sFilter = sFilter.Replace("Sheet Number", oDsSelected.Tables[0].Rows[j]["SHEET_NO"].ToString().Replace("'", "''"));
 
-                                    if (sData.Contains("Revision Number"))
-                                        sData = sData.Replace("Revision Number", oDsSelected.Tables[0].Rows[j]["REV_NO_VALUE"].ToString().Replace("'", "''"));
+                                    if (sFilter.Contains("Revision Number"))
+                                        sFilter = sFilter.Replace("Revision Number", oDsSelected.Tables[0].Rows[j]["REV_NO_VALUE"].ToString().Replace("'", "''"));
 
 
-                                    drFiles = oDs1.Tables[0].Select(sData);
+                                    drFiles = oDsFiles.Tables[0].Select(sFilter);
 
                                     if (drFiles.Length > 0)
                                     {
@@ -650,21 +650,21 @@ namespace WorkspaceCustomer
                                 int.TryParse(oDsSelected.Tables[0].Select("TASK_ID=" + oDsSelected.Tables[1].Rows[j]["TASK_ID"])[0]["ICHK"].ToString(), out iChecked);
                                 if (iChecked == 1)
                                 {
-                                    sData = sQuery;
-                                    if (sData.Contains("Client Document Number"))
-                                        sData = sData.Replace("Client Document Number", oDsSelected.Tables[1].Rows[j]["CLIENT_DOC_NO"].ToString().Replace("'", "''"));
+                                    sFilter = sQuery;
+                                    if (sFilter.Contains("Client Document Number"))
+                                        sFilter = sFilter.Replace("Client Document Number", oDsSelected.Tables[1].Rows[j]["CLIENT_DOC_NO"].ToString().Replace("'", "''"));
 
-                                    if (sData.Contains("Document Number"))
-                                        sData = sData.Replace("Document Number", oDsSelected.Tables[1].Rows[j]["DOC_NO"].ToString().Replace("'", "''"));
+                                    if (sFilter.Contains("Document Number"))
+                                        sFilter = sFilter.Replace("Document Number", oDsSelected.Tables[1].Rows[j]["DOC_NO"].ToString().Replace("'", "''"));
 
-                                    if (sData.Contains("Sheet Number"))
-                                        sData = sData.Replace("Sheet Number", oDsSelected.Tables[1].Rows[j]["SHEET_NO"].ToString().Replace("'", "''"));
+                                    if (sFilter.Contains("Sheet Number"))
+                                        sFilter = sFilter.Replace("Sheet Number", oDsSelected.Tables[1].Rows[j]["SHEET_NO"].ToString().Replace("'", "''"));
 
-                                    if (sData.Contains("Revision Number"))
-                                        sData = sData.Replace("Revision Number", oDsSelected.Tables[1].Rows[j]["REV_NO_VALUE"].ToString().Replace("'", "''"));
+                                    if (sFilter.Contains("Revision Number"))
+                                        sFilter = sFilter.Replace("Revision Number", oDsSelected.Tables[1].Rows[j]["REV_NO_VALUE"].ToString().Replace("'", "''"));
 
 
-                                    drFiles = oDs1.Tables[0].Select(sData);
+                                    drFiles = oDsFiles.Tables[0].Select(sFilter);
 
                                     if (drFiles.Length > 0)
                                     {
@@ -692,15 +692,15 @@ namespace WorkspaceCustomer
             }
             finally
             {
-                FileName = string.Empty;
+                sFileName = string.Empty;
                 sQuery = string.Empty;
-                sData = string.Empty;
+                sFilter = string.Empty;
                 sPath = string.Empty;
                 strQuery = null;
                 lstFiles = null;
                 drFiles = null;
                 dataRow = null;
-                oDs1 = null;
+                oDsFiles = null;
                 frm.Dispose();
                 frm = null;
 

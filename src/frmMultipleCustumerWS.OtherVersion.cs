@@ -355,8 +355,8 @@ namespace WorkspaceCustomer
                 oDsSelected.Tables[0].Columns.Add("USE_EXT_REV_SERIES", typeof(int));
                 oDsSelected.Tables[0].Columns.Add("REV_SERIES_ID", typeof(int));
 
-                string date = string.Empty;
-                iReturn = oTools.GetDate(ref date, ref sErrorMsg);
+                string sToday = string.Empty;
+                iReturn = oTools.GetDate(ref sToday, ref sErrorMsg);
 
                 #region update records DEFAULT VALUES
 
@@ -365,7 +365,7 @@ namespace WorkspaceCustomer
                     oDsSelected.Tables[0].Rows[i]["IS_APPLIED"] = 0;
 
                     if (oDsSelected.Tables[0].Rows[i]["RECIVE_BACK_ON"].ToString().Length == 0)
-                        oDsSelected.Tables[0].Rows[i]["RECIVE_BACK_ON"] = date;
+                        oDsSelected.Tables[0].Rows[i]["RECIVE_BACK_ON"] = sToday;
                 }
 
                 #endregion
@@ -512,7 +512,7 @@ namespace WorkspaceCustomer
                     txtApprovalStatusCodeClient.Text = ofrmASC.sAppStatusClientCode;
                     txtApprovalStatusDescr.Text = ofrmASC.StatusDescription.ToString();
                     iAppStatusPercentage = ofrmASC.iAppStatusPercentage;
-                    iRevisionRequired = (int)ofrmASC.iRevisionRequired;
+                    iRevisionRequired = ofrmASC.iRevisionRequired;
 
                     if (iRevisionRequired == 1)
                         this.chkRevisionRquired.Checked = true;
@@ -550,7 +550,7 @@ namespace WorkspaceCustomer
 
             try
             {
-                iReturn = oSearch.Get_ApprovalRequest(ref dsSearchResults, ref strErrorMessage); ;
+                iReturn = oSearch.Get_ApprovalRequest(ref dsSearchResults, ref strErrorMessage);
 
                 if (iReturn != (int)Errors.Passed)
                     throw new System.Exception(strErrorMessage);

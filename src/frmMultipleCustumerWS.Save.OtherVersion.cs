@@ -27,16 +27,16 @@ namespace WorkspaceCustomer
             int iCheckOCR = 0, iClientupdate = 0;
             int iIsRevisionReq = 0, iOCRSTatus = 0;
             int iApprovalStat = -1, iIsRecDateEditable = 0;
-            int iRecordsUpdated = 5, iCheckRestriction = 1;
+            int iProgressValue = 5, iProgressStep = 1;
             int iItemID = 0, iDocId = 0, iRevNo = 0, intRev_No = 0, iAssoType = 0;
             int iFileId = 0, iRunId = 0, iRoutingId = 0, iRoutingSubId = 0;
             string sErrorMsg = string.Empty;
             string sAppReqCode = string.Empty;
-            string strAppRequestCode = string.Empty;
+            string strAppStatusCode = string.Empty;
             string strClientRef = string.Empty;
-            string strClientCommentFilePath = string.Empty;
-            string sAppStatCode = string.Empty;
-            string strReviewpath = string.Empty;
+            string strCommentsPurpose = string.Empty;
+            string sSheetNo = string.Empty;
+            string strFileName = string.Empty;
             string strtrClientReposPath = string.Empty;
             string[] sSQL = new string[2];
             string[] strWBSArr = new string[2];
@@ -61,15 +61,15 @@ namespace WorkspaceCustomer
                     return;
                 //To track progress of attachments uploads
                 if (oDsSelected.Tables[0].Select("ICHK=1").Length > 0)
-                    iCheckRestriction = 100 / oDsSelected.Tables[0].Select("ICHK=1").Length + 1;
-                if (iCheckRestriction == 0)
-                    iCheckRestriction = 1;
-                iRecordsUpdated = iCheckRestriction;
-                if (iRecordsUpdated > 100)
+                    iProgressStep = 100 / oDsSelected.Tables[0].Select("ICHK=1").Length + 1;
+                if (iProgressStep == 0)
+                    iProgressStep = 1;
+                iProgressValue = iProgressStep;
+                if (iProgressValue > 100)
                 {
-                    iRecordsUpdated = 80;
+                    iProgressValue = 80;
                 }
-                progressBar1.Value = iRecordsUpdated;
+                progressBar1.Value = iProgressValue;
                 progressBar1.Visible = true;
                 progressBar1.BringToFront();
 
@@ -157,14 +157,14 @@ namespace WorkspaceCustomer
                             return;
 
                         //Running the progress bar
-                        iRecordsUpdated = iRecordsUpdated + iCheckRestriction;
-                        if (iRecordsUpdated > 100)
+                        iProgressValue = iProgressValue + iProgressStep;
+                        if (iProgressValue > 100)
                         {
-                            iRecordsUpdated = 80;
+                            iProgressValue = 80;
                         }
-                        progressBar1.Value = iRecordsUpdated;
+                        progressBar1.Value = iProgressValue;
 
-                        iRetVal = AddTskDocClientComment(oDsTaskData, iRecordsUpdated, iCheckRestriction);
+                        iRetVal = AddTskDocClientComment(oDsTaskData, iProgressValue, iProgressStep);
                         if (iRetVal != 1) return;
                         oDsSelected.AcceptChanges();
                         #endregion
@@ -187,15 +187,15 @@ namespace WorkspaceCustomer
                             else if (int.Parse(oDsSelected.Tables[0].Rows[iRow]["ICHK"].ToString()) == 1 && oDsSelected.Tables[0].Rows[iRow]["RECIVE_BACK_ON"].ToString() != "")
                             {
                                 //To track progress of attachments uploads
-                                if (iRecordsUpdated > 100)
+                                if (iProgressValue > 100)
                                 {
-                                    iRecordsUpdated = 80;
+                                    iProgressValue = 80;
                                 }
 
-                                progressBar1.Value = iRecordsUpdated;
+                                progressBar1.Value = iProgressValue;
                                 progressBar1.Visible = true;
                                 strClientRef = oDsSelected.Tables[0].Rows[iRow]["CLIENT_REF"].ToString();
-                                strClientCommentFilePath = oDsSelected.Tables[0].Rows[iRow]["COMMENTS_PURPOSE"].ToString();
+                                strCommentsPurpose = oDsSelected.Tables[0].Rows[iRow]["COMMENTS_PURPOSE"].ToString();
                                 if (iCalledForDocument == 1)
                                 {
                                     iRetVal = oCW.Validate_ClientCommentDate(Enumerators.ObjectType.Document, int.Parse(oDsSelected.Tables[0].Rows[iRow]["IDOC_ID"].ToString()), oDsSelected.Tables[0].Rows[iRow]["RECIVE_BACK_ON"].ToString(), ref sErrorMsg);
@@ -205,7 +205,7 @@ namespace WorkspaceCustomer
                                         oDsSelected.Tables[0].Rows[iRow]["STATUS"] = "You have exceeded the maximum number of charachters allowed for Client Reference.";
                                         iRetVal = -1; continue;
                                     }
-                                    if (strClientCommentFilePath.Length > 63)
+                                    if (strCommentsPurpose.Length > 63)
                                     {
                                         oDsSelected.Tables[0].Rows[iRow]["STATUS"] = "You have exceeded the maximum number of charachters allowed for Client Comments Purpose.";
                                         iRetVal = -1; continue;
@@ -215,7 +215,7 @@ namespace WorkspaceCustomer
                                         #region "Client Comments association"
 
                                         iItemID = 0;
-                                        sAppStatCode = "0";
+                                        sSheetNo = "0";
                                         iRevNo = 0;
                                         intRev_No = 0;
                                         iAssoType = 0;
@@ -225,7 +225,7 @@ namespace WorkspaceCustomer
                                         iRoutingId = 0;
                                         iRoutingSubId = 0;
                                         int iDocRevNo = 0;
-                                        strReviewpath = string.Empty;
+                                        strFileName = string.Empty;
                                         string sAssoPurpose = string.Empty;
                                         System.Data.DataSet oAddAssoDS = null;
                                         int iProcessId = 1;
@@ -253,12 +253,12 @@ namespace WorkspaceCustomer
                                         iDocRevNo = System.Convert.ToInt32(oDsDocInfo.Tables[0].Rows[0]["INT_REV_NO"].ToString());
 
                                         //Create asso row
-                                        DataRow oAddAssoRow3 = null;
-                                        oAddAssoRow3 = oAddAssoDS.Tables["INPUT_MAIN"].NewRow();
-                                        oAddAssoRow3["PROCESS_ID"] = iProcessId;
-                                        oAddAssoRow3["MAIN_DOC_ID"] = iDocId;
-                                        oAddAssoRow3["MAIN_DOC_REV_NO"] = iDocRevNo;
-                                        oAddAssoDS.Tables["INPUT_MAIN"].Rows.Add(oAddAssoRow3);
+                                        DataRow oAddAssoMainRow = null;
+                                        oAddAssoMainRow = oAddAssoDS.Tables["INPUT_MAIN"].NewRow();
+                                        oAddAssoMainRow["PROCESS_ID"] = iProcessId;
+                                        oAddAssoMainRow["MAIN_DOC_ID"] = iDocId;
+                                        oAddAssoMainRow["MAIN_DOC_REV_NO"] = iDocRevNo;
+                                        oAddAssoDS.Tables["INPUT_MAIN"].Rows.Add(oAddAssoMainRow);
                                         oAddAssoDS.AcceptChanges();
 
                                         iItemID = System.Convert.ToInt32(oDsSelected.Tables[0].Rows[iRow]["ITEM_ID"].ToString());
@@ -274,20 +274,18 @@ namespace WorkspaceCustomer
 
                                         //Create doc attachments row
                                         iAssoType = (int)Shared.NucleusEnumerators.DocumentAssociationType.DOCCOMMENTFROMCUSTOMERWORKSPACE;
-                                        sAppStatCode = oDsDocInfo.Tables[0].Rows[0]["SHEET_NO"] == DBNull.Value ? "0" : oDsDocInfo.Tables[0].Rows[0]["SHEET_NO"].ToString();
+                                        sSheetNo = oDsDocInfo.Tables[0].Rows[0]["SHEET_NO"] == DBNull.Value ? "0" : oDsDocInfo.Tables[0].Rows[0]["SHEET_NO"].ToString();
                                         iRevNo = oDsDocInfo.Tables[0].Rows[0]["VERSION_NO"] == DBNull.Value ? 0 : Convert.ToInt32(oDsDocInfo.Tables[0].Rows[0]["VERSION_NO"].ToString());
                                         intRev_No = oDsDocInfo.Tables[0].Rows[0]["INT_REV_NO"] == DBNull.Value ? 0 : Convert.ToInt32(oDsDocInfo.Tables[0].Rows[0]["INT_REV_NO"].ToString());
-                                        strReviewpath = oDsDocInfo.Tables[0].Rows[0]["ORIGINAL_F_NAME"].ToString();
+                                        strFileName = oDsDocInfo.Tables[0].Rows[0]["ORIGINAL_F_NAME"].ToString();
                                         iFileId = Convert.ToInt32(oDsDocInfo.Tables[0].Rows[0]["FILE_ID"].ToString());
                                         DataRow oAddAssoRow = null;
                                         oAddAssoRow = oAddAssoDS.Tables["INPUT_DOC_ATTACHMENTS"].NewRow();
                                         oAddAssoRow["PROCESS_ID"] = iProcessId;
                                         oAddAssoRow["ASSO_TYPE"] = iAssoType;
-                                        oAddAssoRow["FILE_NAME"] = strReviewpath;
+                                        oAddAssoRow["FILE_NAME"] = strFileName;
 
-                                        string sAssoFileType = string.Empty;
-
-                                        oAddAssoRow["FILE_TYPE"] = sAssoFileType;
+                                        oAddAssoRow["FILE_TYPE"] = string.Empty;
                                         oAddAssoRow["FILE_ID"] = iFileId;
 
                                         oAddAssoRow["DESCRIPTION"] = oDsDocInfo.Tables[0].Rows[0]["DOC_DESCRIPTION"].ToString();
@@ -339,7 +337,7 @@ namespace WorkspaceCustomer
                                         iRetVal = -1;
                                         continue;
                                     }
-                                    if (strClientCommentFilePath.Length > 63)
+                                    if (strCommentsPurpose.Length > 63)
                                     {
                                         oDsSelected.Tables[0].Rows[iRow]["STATUS"] = "You have exceeded the maximum number of charachters allowed for Client Comments Purpose.";
                                         iRetVal = -1;
@@ -375,7 +373,7 @@ namespace WorkspaceCustomer
                                     }
                                 }
 
-                                strAppRequestCode = oTools.CompileSQL(oDsSelected.Tables[0].Rows[iRow]["APP_STATUS_CODE"].ToString());
+                                strAppStatusCode = oTools.CompileSQL(oDsSelected.Tables[0].Rows[iRow]["APP_STATUS_CODE"].ToString());
                                 sAppReqCode = oTools.CompileSQL(oDsSelected.Tables[0].Rows[iRow]["APR_REQ_CODE"].ToString());
 
                                 if (ICalledFrom != 0) iRetVal = oWorkFlow.CheckEntryStillThere(int.Parse(oDsSelected.Tables[0].Rows[iRow]["ROUTING_ID"].ToString()), int.Parse(oDsSelected.Tables[0].Rows[iRow]["ROUTING_SUB_ID"].ToString()), ref sErrorMsg);
@@ -406,7 +404,7 @@ namespace WorkspaceCustomer
                                         oRow["OBJECT_TYPE"] = 1;
                                     }
 
-                                    oRow["APP_STAT_CODE"] = strAppRequestCode;
+                                    oRow["APP_STAT_CODE"] = strAppStatusCode;
                                     oRow["CLIENT_REF"] = oDsSelected.Tables[0].Rows[iRow]["CLIENT_REF"].ToString();
                                     oRow["RECIVE_BACK_ON"] = Convert.ToDateTime(oDsSelected.Tables[0].Rows[iRow]["RECIVE_BACK_ON"].ToString()).ToString("yyyy/MM/dd HH:mm", CultureInfo.CreateSpecificCulture("en-US"));
                                     oRow["APR_REQ_CODE"] = sAppReqCode;
@@ -452,7 +450,7 @@ namespace WorkspaceCustomer
                                                 iRetVal = -1;
                                                 continue;
                                             }
-                                            if (strClientCommentFilePath.Length > 63)
+                                            if (strCommentsPurpose.Length > 63)
                                             {
                                                 oDsSelected.Tables[0].Rows[iRow]["STATUS"] = "You have exceeded the maximum number of charachters allowed for Client Comments Purpose.";
                                                 iRetVal = -1;
@@ -473,7 +471,7 @@ namespace WorkspaceCustomer
                                                 iRetVal = -1;
                                                 continue;
                                             }
-                                            if (strClientCommentFilePath.Length > 63)
+                                            if (strCommentsPurpose.Length > 63)
                                             {
                                                 oDsSelected.Tables[0].Rows[iRow]["STATUS"] = "You have exceeded the maximum number of charachters allowed for Client Comments Purpose.";
                                                 iRetVal = -1;
@@ -507,8 +505,8 @@ namespace WorkspaceCustomer
                                         }
 
                                         //Running the progress bar
-                                        iRecordsUpdated = iRecordsUpdated + iCheckRestriction;
-                                        if (iRecordsUpdated > 100) iRecordsUpdated = iCheckRestriction;
+                                        iProgressValue = iProgressValue + iProgressStep;
+                                        if (iProgressValue > 100) iProgressValue = iProgressStep;
                                     }
                                 }
                             }
@@ -534,7 +532,7 @@ namespace WorkspaceCustomer
                     //For DocModification mail
                     iRetVal = -1;
                     string[] strGenokeyLists = new string[1];
-                    DataTable dtGenoTable = null;
+                    DataTable dtDocModRows = null;
                     DataSet oNewDocModDS = new DataSet();
                     string strErrorMsg = string.Empty;
                     DataSet oGenoDS = new DataSet();
@@ -545,7 +543,7 @@ namespace WorkspaceCustomer
                     {
                         if (drSelected != null && drSelected.Length > 0)
                         {
-                            dtGenoTable = new DataTable();
+                            dtDocModRows = new DataTable();
                             if (iCalledForTask == 1)
                             {
                                 if (oDsTaskData != null && oDsTaskData.Tables.Count > 0 && oDsTaskData.Tables[0].Rows.Count > 0)
@@ -553,15 +551,15 @@ namespace WorkspaceCustomer
                                     drSelected = oDsTaskData.Tables[0].Select("IS_SUCCESS =1 AND ISNULL(DOC_ID_ASSO,0) <> 0");
                                     if (drSelected.Length > 0)
                                     {
-                                        dtGenoTable = drSelected.CopyToDataTable();
-                                        oNewDocModDS.Tables.Add(dtGenoTable);
+                                        dtDocModRows = drSelected.CopyToDataTable();
+                                        oNewDocModDS.Tables.Add(dtDocModRows);
                                     }
                                 }
                             }
                             else if (iCalledForDocument == 1)
                             {
-                                dtGenoTable = drSelected.CopyToDataTable();
-                                oNewDocModDS.Tables.Add(dtGenoTable);
+                                dtDocModRows = drSelected.CopyToDataTable();
+                                oNewDocModDS.Tables.Add(dtDocModRows);
                             }
                             if (oNewDocModDS != null && oNewDocModDS.Tables.Count > 0 && oNewDocModDS.Tables[0].Rows.Count > 0)
                             {
@@ -593,13 +591,13 @@ namespace WorkspaceCustomer
                     {
                         dtSourceData = new DataTable();
                         dtSourceData.Columns.Add("OBJECT_ID", typeof(int));
-                        for (int dr = 0; dr < oDRS.Length; dr++)
+                        for (int i = 0; i < oDRS.Length; i++)
                         {
                             drRow = dtSourceData.NewRow();
                             if (iCalledForTask == 1)
-                                drRow["OBJECT_ID"] = int.Parse(oDRS[dr]["TASK_ID"].ToString());
+                                drRow["OBJECT_ID"] = int.Parse(oDRS[i]["TASK_ID"].ToString());
                             else if (iCalledForDocument == 1)
-                                drRow["OBJECT_ID"] = int.Parse(oDRS[dr]["IDOC_ID"].ToString());
+                                drRow["OBJECT_ID"] = int.Parse(oDRS[i]["IDOC_ID"].ToString());
                             dtSourceData.Rows.Add(drRow);
                         }
                         dtSourceData.AcceptChanges();
@@ -612,11 +610,11 @@ namespace WorkspaceCustomer
                     if (iRetVal == 1)
                     {
                         MessageBox.Show(WMsg.MsgManager.GetMessage("M_3675"), oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        Shared.CWEIManager cwEi = null;
-                        object obj = null;
-                        cwEi = new Shared.CWEIManager(ref oTools);
-                        obj = this;
-                        iRetVal = cwEi.Initialise("WorkspaceCustomer.dll", "frmMultipleCustumerWS", ref obj, ref sErrorMsg);
+                        Shared.CWEIManager oCWEIManager = null;
+                        object oCWEInstance = null;
+                        oCWEIManager = new Shared.CWEIManager(ref oTools);
+                        oCWEInstance = this;
+                        iRetVal = oCWEIManager.Initialise("WorkspaceCustomer.dll", "frmMultipleCustumerWS", ref oCWEInstance, ref sErrorMsg);
                         txtClientComments.Text = string.Empty;
                         for (int i = 0; i < oDsSelected.Tables[0].Rows.Count; i++)
                         {
